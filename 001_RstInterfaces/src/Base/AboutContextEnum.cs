@@ -1,0 +1,11 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Pages of the about view.
+    /// </summary>
+    public enum AboutContextEnum
+    {
+        LicenceDetails,
+        AboutApplication
+    }
+}

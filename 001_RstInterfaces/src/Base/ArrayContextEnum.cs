@@ -1,0 +1,11 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Array operations the view can switch to.
+    /// </summary>
+    public enum ArrayContextEnum
+    {
+        AddDiskToArray,
+        AddVolumeToArray
+    }
+}

@@ -1,0 +1,12 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Steps of the create-volume wizard, in the order they are shown.
+    /// </summary>
+    public enum RAIDContextEnum
+    {
+        Selection,
+        Configuration,
+        Confirmation
+    }
+}

@@ -1,0 +1,11 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Pages of the settings view.
+    /// </summary>
+    public enum SettingsContextEnum
+    {
+        Settings,
+        VMDRemapping
+    }
+}

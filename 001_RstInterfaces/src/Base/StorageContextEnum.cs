@@ -1,0 +1,11 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Has only one member, Storage.
+    /// </summary>
+    public enum StorageContextEnum
+    {
+        Storage
+    }
+    
+}

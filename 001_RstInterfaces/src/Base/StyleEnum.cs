@@ -1,0 +1,11 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Visual theme choices.
+    /// </summary>
+    public enum StyleEnum
+    {
+        Default,
+        HighContrast
+    }
+}

@@ -1,0 +1,18 @@
+namespace RstInterfaces.Base
+{
+    /// <summary>
+    /// Volume operations the view can switch to.
+    /// </summary>
+    public enum VolumeContextEnum
+    {
+        Rename,
+        Initialize,
+        Verify,
+        Delete,
+        IncreaseVolumeSize,
+        ChangeCacheMode,
+        ChangeRaidType,
+        MarkAsNormal,
+        Rebuild
+    }
+}

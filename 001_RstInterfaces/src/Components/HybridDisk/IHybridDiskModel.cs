@@ -1,0 +1,24 @@
+using RstData.Model.Components.Disk;
+using RstData.Model.Components.Optane;
+
+namespace RstInterfaces.Components.HybridDisk
+{
+	/// <summary>
+	/// Pairs a caching disk with a storage disk under one identifier.
+	/// </summary>
+	public interface IHybridDiskModel
+	{
+		uint Id { get; }
+
+		IDiskModel CachingDisk { get; }
+
+		IDiskModel StorageDisk { get; }
+
+		/// <summary>
+		/// Controller details are exposed through OptaneController alongside this flag.
+		/// </summary>
+		bool IsOptaneEnabled { get; }
+
+		IOptaneControllerModel OptaneController { get; }
+	}
+}

@@ -1,0 +1,20 @@
+using RST.Types;
+using System;
+
+#pragma warning disable UnitTest_CheckTestMethods
+namespace RstInterfaces.Settings
+{
+    [Flags]
+    public enum DeviceTypeEnum
+    {
+        None = 0,
+        [Localization("OPTANE_PRODUCT_NAME")]
+        Optane = 1 << 0,
+        [Localization("RAID_VOLUME")]
+        RaidVolume = 1 << 1,
+        [Localization("PASS_THROUGH_DISK")]
+        Disk = 1 << 2,
+        [Localization("SYSTEM")]
+        System = Optane | RaidVolume | Disk
+    }
+}

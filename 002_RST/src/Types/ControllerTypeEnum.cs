@@ -1,0 +1,14 @@
+namespace RST.Types
+{
+    /// <summary>
+    /// Explicit values start at 0; insert new types only before UnsupportedValue.
+    /// </summary>
+    public enum ControllerTypeEnum : ulong
+    {
+        ControllerTypeUnknown = 0,
+        ControllerTypeAHCI = 1,
+        ControllerTypeNVMe = 2,
+        ControllerTypeVmd = 3,
+        [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
+    }
+}

@@ -1,0 +1,14 @@
+namespace RST.Types
+{
+    /// <summary>
+    /// Distinguishes disks from non-disk storage and non-storage devices.
+    /// </summary>
+    public enum DeviceTypeEnum : ulong
+    {
+        Unknown = 0,
+        Disk,
+        NonDiskStorage,
+        NonStorage,
+        [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
+    }
+}

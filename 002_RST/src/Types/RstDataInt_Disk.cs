@@ -1,0 +1,5 @@
+using RstHsaMwRpcClientInterface;
+
+namespace RST.Types
+{
+}

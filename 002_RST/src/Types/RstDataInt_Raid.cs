@@ -1,0 +1,121 @@
+using System;
+using RstHsaMwRpcClientInterface;
+
+namespace RST.Types
+{
+    /// <summary>
+    /// Most levels are single bits, but NGSA at 0x20 sits between Raid6 and RaidIrrt; several
+    /// unsupported levels share the UNKNOWN display key.
+    /// </summary>
+    public enum RaidLevelEnum : UInt64
+    {
+        [Localization("RAID_INVALID")]
+        RaidInvalid = 0,
+        [Localization("RAID0")]
+        Raid0 = 1,
+        [Localization("RAID1")]
+        Raid1 = 2,
+        [Localization("RAID10")]
+        Raid10 = 4,
+        [Localization("RAID5")]
+        Raid5 = 8,
+        [Localization("UNKNOWN")]
+        Raid6 = 0x10,
+        [Localization("RECOVERY")]
+        RaidIrrt = 0x1000,
+        [Localization("UNKNOWN")]
+        Raid1E = 0x2000,
+        [Localization("UNKNOWN")]
+        Raid3 = 0x4000,
+        [Localization("UNKNOWN")]
+        Raid30 = 0x8000,
+        [Localization("UNKNOWN")]
+        Raid50 = 0x10000,
+        [Localization("UNKNOWN")]
+        Raid60 = 0x20000,
+        /// <summary>
+        /// Displayed with the same key as Raid0.
+        /// </summary>
+        [Localization("RAID0")]
+        RaidSDR0 = 0x40000,
+        [Localization("UNKNOWN")]
+        RaidUnknown = 0x80000000,
+        NGSA = 0x20,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+    public enum SystemFeaturesEnum : UInt64
+    {
+        EmailNotification = 0x1,
+        Enterprise = 0x2,
+        PerformanceModeSupport = 0x4,
+        LakeTinySupport = 0x8,
+        VmdRemapSupport = 0x10,
+        PinningSupport = 0x20,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+
+    public enum PersistentEventsEnum : UInt64
+    {
+        PinningFeatureRemoved = 0x1,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+
+    /// <summary>
+    /// Flag bits a service may advertise together.
+    /// </summary>
+    public enum ServiceFeaturesEnum : UInt64
+    {
+        AdministratorOnlyAccess = 0x01,
+        NormalUserAccess = 0x02,
+        SoftReset = 0x04,
+        NgsaAutomationErrors = 0x08,
+        SingleStorageUtilityInstance = 0x10,
+        ActionDataLossValidation = 0x20,
+        MultipleHsaLaunchNotification = 0x40,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+
+    public enum IrrtSyncSettingEnum : UInt64
+    {
+        IrrtInvalidSync = 0,
+        IrrtManualSync = 1,
+        IrrtAutomaticSync = 2,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+
+    public enum LockSecuritySettingsEnum : UInt64
+    {
+        Unknown = 0,
+        None = 1,
+        High = 2,
+        Max = 3,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+
+    public enum NgsaFileCacheModeEnum : UInt64
+    {
+        Default = 0,
+        Performance = 1,
+        Responsive = 2,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+    /// <summary>
+    /// Sequential codes, not bits; the names do not match the values, so Rsa5 is 2 and Rsa6 is 3.
+    /// </summary>
+    public enum RaidSizeAlgorithmEnum : UInt64
+    {
+        Rsa0 = 0,
+        Rsa1 = 1,
+        Rsa5 = 2,
+        Rsa6 = 3,
+        [Localization("UNSUPPORTED_VALUE")]
+        UnsupportedValue = UInt64.MaxValue
+    };
+}
