@@ -1,3 +1,5 @@
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
 using RstInterfaces.Components;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.HybridDisk;

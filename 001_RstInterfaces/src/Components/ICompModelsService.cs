@@ -19,8 +19,8 @@ namespace RstInterfaces.Components
         Func<IEnumerable<IThirdPartyDiskModel>> ThirdPartyDiskModelsFunc { get; }
         Func<IEnumerable<IVolumeModel>> VolumeModelsFunc { get; }
         Func<IEnumerable<IArrayModel>> ArrayModelsFunc { get; }
-        Func<IEnumerable<IPortModel>> PortModelsFunc { get; }
-        Func<IEnumerable<IATAPIDeviceModel>> AtapiDevicesFunc { get; }
+        Func<IEnumerable<Port.IPortModel>> PortModelsFunc { get; }
+        Func<IEnumerable<AtapiDevice.IATAPIDeviceModel>> AtapiDevicesFunc { get; }
         Func<IEnumerable<IOptaneControllerModel>> OptaneControllerModelsFunc { get; }
         Func<IEnumerable<IHybridDiskModel>> HybridDiskModelsFunc { get; }
     }

@@ -1,3 +1,5 @@
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
 using System;
 using System.Collections.Generic;
 using RstInterfaces.Base;

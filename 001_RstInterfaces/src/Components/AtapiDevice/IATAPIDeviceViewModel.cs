@@ -1,4 +1,3 @@
-using RstData.Model.Components.ATAPIDevice;
 using RstInterfaces.Base;
 
 namespace RstInterfaces.Components.AtapiDevice

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using RstData.Model.Components.Disk;
 using RstInterfaces.Base;
 
 namespace RstInterfaces.Components.Disk

@@ -1,5 +1,3 @@
-using RstData.Model.Components.Disk;
-using RstData.Model.Components.Optane;
 
 namespace RstInterfaces.Components.HybridDisk
 {

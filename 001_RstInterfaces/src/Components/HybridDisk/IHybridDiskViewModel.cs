@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using RstData.Model.Components.HybridDisk;
 using RstInterfaces.Base;
 using RstInterfaces.Components.Disk;
 using RstInterfaces.Components.Optane;

@@ -1,4 +1,3 @@
-using RstData.Model.Components.Port;
 using RstInterfaces.Base;
 
 namespace RstInterfaces.Components.Port

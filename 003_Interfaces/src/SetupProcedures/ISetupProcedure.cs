@@ -1,0 +1,9 @@
+namespace Interfaces.SetupProcedures
+{
+    /// <summary>
+    /// Common base of the installer's setup steps.
+    /// </summary>
+    public interface ISetupProcedure
+    {
+    }
+}
