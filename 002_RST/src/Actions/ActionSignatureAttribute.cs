@@ -16,6 +16,8 @@ namespace RST.Actions
             _signature = new List<string>(signature);
         }
 
+        public IReadOnlyList<string> Signature => _signature;
+
         /// <summary>
         /// Matching checks only containment: extra tokens in the caller's string are ignored, and
         /// order does not matter.

@@ -75,5 +75,7 @@ namespace RST.Types
         UInt16? NvmeControllerVendorId { get; }
         UInt16? NvmeControllerDeviceId { get; }
         bool? IsPasswordProtected { get; }
+        UInt32? HDRaidSubClassCodeSwitchCounter { get; }
+        bool? HDRaidSubClassCodeInRaid { get; }
     }
 }
