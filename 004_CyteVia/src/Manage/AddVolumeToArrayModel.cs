@@ -7,6 +7,7 @@ using RstInterfaces.ActivityManagement;
 using RstInterfaces.Manage;
 using RstInterfaces.Verifiers;
 using RstUtils;
+using RstUtils.Verifiers;
 using RST.Types;
 using Autofac.Features.AttributeFilters;
 

@@ -6,6 +6,7 @@ using RstInterfaces.Components.Disk;
 using RstInterfaces.Utils;
 using RstInterfaces.Verifiers;
 using RstUtils;
+using RstUtils.Verifiers;
 using System;
 using System.ComponentModel;
 using System.Text;

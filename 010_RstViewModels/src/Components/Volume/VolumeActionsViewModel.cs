@@ -8,6 +8,7 @@ using RstInterfaces.Components.Volume;
 using RstInterfaces.Utils;
 using RstInterfaces.Verifiers;
 using RstUtils;
+using RstUtils.Verifiers;
 using RstViewModels.Common;
 
 namespace RstViewModels.Components.Volume
