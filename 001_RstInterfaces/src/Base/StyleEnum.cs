@@ -6,6 +6,7 @@ namespace RstInterfaces.Base
     public enum StyleEnum
     {
         Default,
-        HighContrast
+        HighContrast,
+        Dark
     }
 }

@@ -568,5 +568,18 @@ namespace RstInterfaces.Utils
         /// after it without touching this line.
         /// </summary>
         TEXT_INPUT,
+        IDS_Event_View_Button,
+        IDS_Edge_Application_Name,
+        Critical,
+        Notification_UnknownNotification,
+        SMARTConditionOccured,
+        VolumeStatusChangedToFailed,
+        VolumeStatusChangedToDegraded,
+        SMARTConditionOnOptaneFastDiskOccured,
+        SMARTConditionOnOptaneSlowDiskOccured,
+        BadBlockOccuredDuringMigration,
+        MigrationStoppedRollback,
+        NgsaRebuildSeparation,
+        NgsaRebuildConcatenation,
     }
 }

@@ -22,7 +22,7 @@ namespace RstInfrastructure.AppModel
         /// </summary>
         public IDictionary<String, Object> LocalSettings => ApplicationData.Current?.LocalSettings?.Values;
         public string StoragePath => GetStoragePath();
-        public (string activationKind, string previousExecutionState) ActivationArgs => GetActivationArgs();
+        public (string, string) ActivationArgs => GetActivationArgs();
         public string Version => GetVersion();
         #endregion
 

@@ -18,7 +18,7 @@ namespace RstNotifier.ServiceNotifications
         public (string header, string content) GetContent()
         {
             var header = _resourceFetcher.Fetch(ResourceKeys.Critical);
-            var content = _resourceFetcher.Fetch(ResourceKeys.SMARTConditionOnOptaneFastDiskOccured);
+            var content = _resourceFetcher.Fetch(ResourceKeys.SMARTConditionOnOptaneSlowDiskOccured);
             return (header, content);
         }
     }
