@@ -1,9 +1,9 @@
 using Localization;
-using SolretorInterfaces.MailService;
-using SolretorInterfaces.Utils;
+using RstInterfaces.MailService;
+using RstInterfaces.Utils;
 using System;
 using System.Globalization;
-using SOLRETOR.Types;
+using RST.Types;
 using Localization.Languages;
 
 namespace SyvaRex
@@ -88,7 +88,7 @@ namespace SyvaRex
 
 
 
-        public (bool isLocalized, string value) TryGetEnumString(Enum value)
+        public (bool success, string value) TryGetEnumString(Enum value)
         {
             try
             {

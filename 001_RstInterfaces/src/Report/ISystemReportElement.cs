@@ -4,7 +4,9 @@ namespace RstInterfaces.Report
     {
         SystemInformation,
         IRST,
-        HardwareInformation
+        HardwareInformation,
+        Generic = SystemInformation,
+        Controller = IRST,
     }
 
     public interface ISystemReportElement

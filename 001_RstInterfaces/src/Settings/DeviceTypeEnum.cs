@@ -15,6 +15,16 @@ namespace RstInterfaces.Settings
         [Localization("PASS_THROUGH_DISK")]
         Disk = 1 << 2,
         [Localization("SYSTEM")]
-        System = Optane | RaidVolume | Disk
+        System = Optane | RaidVolume | Disk,
+        [Localization("OPTANE_PRODUCT_NAME")]
+        VirtualVolume = Optane,
+        [Localization("RAID_VOLUME")]
+        VolumeType = RaidVolume,
+        [Localization("PASS_THROUGH_DISK")]
+        PhysicalDriveType = Disk,
+        /// <summary>
+        /// A bit that no setting checks, so an unknown event never passes the filter.
+        /// </summary>
+        Unknown = 1 << 3,
     }
 }

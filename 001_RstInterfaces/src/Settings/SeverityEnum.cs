@@ -17,5 +17,9 @@ namespace RstInterfaces.Settings
         Warning = 1 << 1,
         [Localization("ERROR")]
         Error = 1 << 2,
+        /// <summary>
+        /// A bit that no setting checks, so an unknown event never passes the filter.
+        /// </summary>
+        Unknown = 1 << 3,
     }
 }

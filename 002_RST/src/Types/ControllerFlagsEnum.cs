@@ -7,6 +7,7 @@ namespace RST.Types
     {
         ControlerInRaid = 0x00000008,
         ControlerInAhci = 0x00000004,
+        Unknown = 0,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

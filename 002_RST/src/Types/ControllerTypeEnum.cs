@@ -9,6 +9,8 @@ namespace RST.Types
         ControllerTypeAHCI = 1,
         ControllerTypeNVMe = 2,
         ControllerTypeVmd = 3,
+        CTRL_TYPE_RST_VMD = ControllerTypeVmd,
+        CTRL_TYPE_RST_RAID = 0x100,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

@@ -15,6 +15,7 @@ namespace RST.Types
         [Localization("LOCKED")] Locked,  /// Disk is locked.
         [Localization("MANUAL_OFFLINE")] ManualOffline, /// Disk was manually offlined.
         [Localization("FORMATTING")] Formatting,  /// Disk is formatting.
+        DS_ONLINE_DISK = 0x100,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

@@ -14,6 +14,8 @@ namespace RST.Types
         [Localization("UNKNOWN")] ArrayMemberReadOnlyMount, /// Readable, but not writable.
         [Localization("AVALIABLE")] PassThruReadOnlyMount, /// Hosted but not writable.
         [Localization("ENHANCED_DISK")] EnhancedDisk, /// This disk has partner disk. Supported on RRTP and RakerLake platforms.
+        [Localization("ARRAY_DISK")] DU_DATA_DISK = ArrayMember,
+        DU_BOOT_DISK = 0x100,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

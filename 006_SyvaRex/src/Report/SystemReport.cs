@@ -87,8 +87,8 @@ namespace SyvaRex.Report
         /// </summary>
         private void Add(SystemReportCategory category, ResourceKeys label, bool value)
         {
-            string valueEnglish = value ? _resourceFetcher.FetchEnglish(ResourceKeys.Yes) : _resourceFetcher.FetchEnglish(ResourceKeys.No);
-            string valueLocalized = value ? _resourceFetcher.Fetch(ResourceKeys.Yes) : _resourceFetcher.Fetch(ResourceKeys.No);
+            string valueEnglish = value ? _resourceFetcher.FetchEnglish(ResourceKeys.YES) : _resourceFetcher.FetchEnglish(ResourceKeys.NO);
+            string valueLocalized = value ? _resourceFetcher.Fetch(ResourceKeys.YES) : _resourceFetcher.Fetch(ResourceKeys.NO);
 
             Add(category, label, valueEnglish, valueLocalized);
         }
@@ -170,7 +170,7 @@ namespace SyvaRex.Report
         {
             foreach (var controller in controllerList)
             {
-                Add(SystemReportCategory.Controller, ResourceKeys.Controller, controller.Name);
+                Add(SystemReportCategory.Controller, ResourceKeys.CONTROLLER, controller.Name);
                 Add(SystemReportCategory.Controller, ResourceKeys.ControllerType, GetControllerFromHashSet(controller.ControllerFlags));
                 Add(SystemReportCategory.Controller, ResourceKeys.ControllerTotalDisks, controller.TotalDisksSupported);
                 Add(SystemReportCategory.Controller, ResourceKeys.ControllerTotalVolumes, controller.TotalVolumesSupported);
@@ -228,13 +228,13 @@ namespace SyvaRex.Report
         {
             if (disk.State == DiskStateEnum.DS_ONLINE_DISK)
             {
-                return _resourceFetcher.Fetch(ResourceKeys.Controller) + " " + _resourceFetcher.Fetch(ResourceKeys.NotApplicable)
-                    + ", " + _resourceFetcher.Fetch(ResourceKeys.Port) + " " + _resourceFetcher.Fetch(ResourceKeys.NotApplicable);
+                return _resourceFetcher.Fetch(ResourceKeys.CONTROLLER) + " " + _resourceFetcher.Fetch(ResourceKeys.NotApplicable)
+                    + ", " + _resourceFetcher.Fetch(ResourceKeys.PORT) + " " + _resourceFetcher.Fetch(ResourceKeys.NotApplicable);
             }
             else
             {
-                return $"{_resourceFetcher.Fetch(ResourceKeys.Controller)} {disk.DiskAddressController}, " +
-                       $"{_resourceFetcher.Fetch(ResourceKeys.Port)} {disk.DiskAddressPort}";
+                return $"{_resourceFetcher.Fetch(ResourceKeys.CONTROLLER)} {disk.DiskAddressController}, " +
+                       $"{_resourceFetcher.Fetch(ResourceKeys.PORT)} {disk.DiskAddressPort}";
             }
         }
 

@@ -2,7 +2,7 @@ using System.Linq;
 using Microsoft.Management.Infrastructure.Generic;
 using Microsoft.Management.Infrastructure;
 
-namespace SyvaRex.Report.Cim
+namespace RstMailServiceUtils.Cim
 {
 	public static class CimExtensions
 	{

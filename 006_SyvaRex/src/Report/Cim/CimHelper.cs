@@ -6,7 +6,7 @@ using Microsoft.Management.Infrastructure.Options;
 using NLog;
 using ILogger = NLog.ILogger;
 
-namespace SyvaRex.Report.Cim
+namespace RstMailServiceUtils.Cim
 {
 	public interface ICimHelper
 	{
