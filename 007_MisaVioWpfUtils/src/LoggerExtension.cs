@@ -2,6 +2,8 @@ using NLog;
 using RST.Types;
 using RstInterfaces.ActivityManagement;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstUtils;
 using System.Linq;
 using System.Text;

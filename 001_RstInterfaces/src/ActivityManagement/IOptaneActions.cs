@@ -11,11 +11,11 @@ namespace RstInterfaces.ActivityManagement
     {
         IAction DisableOptaneAction { get; }
         IAction DisableOptaneWithForce { get; }
-        IAction<(IDiskModel fastDisk, IDiskModel slowDisk)> EnableOptaneAction { get; }
+        IAction<(IDiskModel slowDisk, IDiskModel fastDisk)> EnableOptaneAction { get; }
         /// <summary>
         /// Same as EnableOptaneAction, but it also picks the file cache mode.
         /// </summary>
-        IAction<(IDiskModel fastDisk, IDiskModel slowDisk, NgsaFileCacheModeEnum mode)> EnableOptaneActionWithMode { get; }
+        IAction<(IDiskModel slowDisk, IDiskModel fastDisk, NgsaFileCacheModeEnum mode)> EnableOptaneActionWithMode { get; }
         IAction RebootAction { get; }
 
     }

@@ -6,6 +6,8 @@ namespace RstInterfaces.Base
     public enum AboutContextEnum
     {
         LicenceDetails,
-        AboutApplication
+        AboutApplication,
+        About = AboutApplication,
+        Licence = LicenceDetails,
     }
 }

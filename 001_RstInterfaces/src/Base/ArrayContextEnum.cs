@@ -6,6 +6,8 @@ namespace RstInterfaces.Base
     public enum ArrayContextEnum
     {
         AddDiskToArray,
-        AddVolumeToArray
+        AddVolumeToArray,
+        AddDisk = AddDiskToArray,
+        AddVolume = AddVolumeToArray,
     }
 }

@@ -6,6 +6,12 @@ namespace RstInterfaces.Base
     public enum DiskContextEnum
     {
         MarkAsSpare,
-        ClearMetadata
+        ClearMetadata,
+        SafeDeviceRemoval = 2,
+        RestartAfterSafeDeviceRemoval = 3,
+        ClearMetadataContext = ClearMetadata,
+        ClearMetadataDisk = ClearMetadata,
+        MarkAsSpareContext = MarkAsSpare,
+        RestartRequired = RestartAfterSafeDeviceRemoval,
     }
 }

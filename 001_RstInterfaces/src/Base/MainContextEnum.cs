@@ -10,6 +10,8 @@ namespace RstInterfaces.Base
         CreateVolume,
         About,
         Performance,
-        Settings
+        Settings,
+        None = 6,
+        RAID = CreateVolume,
     }
 }

@@ -7,6 +7,12 @@ namespace RstInterfaces.Base
     {
         Selection,
         Configuration,
-        Confirmation
+        Confirmation,
+        SelectType = Selection,
+        SelectRAIDType = Selection,
+        Configure = Configuration,
+        ManageAvailableDisks = Configuration,
+        ChooseVolumeProperties = Configuration,
+        Summary = Confirmation,
     }
 }

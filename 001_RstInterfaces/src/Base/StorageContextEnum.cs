@@ -5,7 +5,9 @@ namespace RstInterfaces.Base
     /// </summary>
     public enum StorageContextEnum
     {
-        Storage
+        Storage,
+        ManageStorage = Storage,
+        DeleteStorage = Storage,
     }
     
 }

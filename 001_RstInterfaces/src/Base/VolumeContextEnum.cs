@@ -13,6 +13,9 @@ namespace RstInterfaces.Base
         ChangeCacheMode,
         ChangeRaidType,
         MarkAsNormal,
-        Rebuild
+        Rebuild,
+        DeleteVolume = Delete,
+        IncreaseSize = IncreaseVolumeSize,
+        WriteCache = ChangeCacheMode,
     }
 }

@@ -24,6 +24,8 @@ namespace RstInterfaces.Components
         WriteCachePolicyEnum WriteCachePolicy { get;  }
         bool HasPartition { get; }
         PartitionTypeEnum DiskPartitionType { get; }
+        uint? HDRaidSubClassCodeSwitchCounter { get; }
+        bool? HDRaidSubClassCodeInRaid { get; }
         /// <summary>
         /// Is Optane Memory Module? Can be nullable due to OS admin privileges
         /// </summary>

@@ -9,5 +9,6 @@ namespace RST.Types
         ControlerInAhci = 0x00000004,
         Unknown = 0,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
+        AHCI_Mode_Enabled = ControlerInAhci,
     }
 }

@@ -9,8 +9,13 @@ namespace RST.Types
         ControllerTypeAHCI = 1,
         ControllerTypeNVMe = 2,
         ControllerTypeVmd = 3,
+        RaidFamily = 0x100,
+        Vroc = 0x200,
+        HybridSoftware = 0x400,
+        IrrtHybrid = 0x800,
+        SATA = ControllerTypeAHCI,
         CTRL_TYPE_RST_VMD = ControllerTypeVmd,
-        CTRL_TYPE_RST_RAID = 0x100,
+        CTRL_TYPE_RST_RAID = RaidFamily,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

@@ -10,5 +10,8 @@ namespace RST.Types
         NonDiskStorage,
         NonStorage,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
+        VROC = 0x100,
+        HardDrive = Disk,
+        OpticalDrive = NonDiskStorage,
     }
 }

@@ -10,5 +10,14 @@ namespace RST.Types
         [Localization("PCIE")] PCIe,
         SAS,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
+        HDD = 0x100,
+        SSD = 0x200,
+        [Localization("PCIE")] DiskTypeNVMe = PCIe,
+        [Localization("SATA")] DiskTypeSATA = SATA,
+        Hdd = HDD,
+        Ssd = SSD,
+        [Localization("PCIE")] NVMe = PCIe,
+        [Localization("PCIE")] Pcie = PCIe,
+        [Localization("SATA")] Sata = SATA,
     }
 }

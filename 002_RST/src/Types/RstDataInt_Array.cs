@@ -44,7 +44,9 @@ namespace RST.Types
         [Localization("StripSize64MB")]
         StripSize64MB = 0x8000,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        [Localization("UNKNOWN")] NONE = StripSizeUnknown,
+        [Localization("UNKNOWN")] None = StripSizeUnknown,
     };
 
     public enum PartitionTypeEnum : UInt64
@@ -152,7 +154,25 @@ namespace RST.Types
         [Localization("DEGRADED")]
         RecoveryInUseMasterNotPresentNoBackup = 42,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        MarkingAsNormalInProgress = 0x100,
+        RebuildingNormal = 0x200,
+        RebuildingRvol = 0x400,
+        Locking = 0x800,
+        Unlocking = 0x1000,
+        OFFLINE = 0x2000,
+        [Localization("DEGRADED")] DEGRADED = Degraded,
+        [Localization("FAILED")] FAILED = Failed,
+        [Localization("NORMAL")] NORMAL = Normal,
+        [Localization("INITIALIZING")] VST_INITIALIZING = Initializing,
+        [Localization("NORMAL")] VST_NORMAL = Normal,
+        [Localization("VERIFYING")] VST_VERIFYING = Verifying,
+        [Localization("VERIFY_AND_FIX")] VST_VERIFYING_AND_FIXING = VerifyingAndFix,
+        [Localization("VERIFYING")] Verify = Verifying,
+        [Localization("VERIFY_AND_FIX")] VerifyAndFix = VerifyingAndFix,
+        [Localization("VERIFYING")] VerificationInProgress = Verifying,
+        [Localization("VERIFY_AND_FIX")] VerificationInProgressNeedsRepair = VerifyingAndFix,
+        [Localization("MIGRATING")] IncreaseSizeInProgress = GeneralMigration,
     };
 
     /// <summary>
@@ -171,7 +191,12 @@ namespace RST.Types
         [Localization("READ_ONLY")]
         ReadCache = 4,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Balanced = 0x100,
+        OptimizedWriteThrough = 0x200,
+        [Localization("OFF")] Off = Disabled,
+        [Localization("WRITE_BACK_CACHE")] WriteBack = WriteBackCache,
+        [Localization("WRITE_THROUGH_CACHE")] WriteThrough = WriteThroughCache,
     };
 
     public enum WriteCachePolicyEnum : UInt64
@@ -197,7 +222,11 @@ namespace RST.Types
         [Localization("STORAGE_STATUS_TEXT_ERROR")]
         Error = 0x2,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        UNDEFINED = 0x100,
+        [Localization("STORAGE_STATUS_TEXT_NORMAL")] OK = Normal,
+        [Localization("STORAGE_STATUS_TEXT_WARNING")] OTHER = Warning,
+        [Localization("STORAGE_STATUS_TEXT_ERROR")] ALERT = Error,
     };
 
 }

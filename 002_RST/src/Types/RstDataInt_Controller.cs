@@ -14,7 +14,10 @@ namespace RST.Types
         PCIE_X2 = 3,
         PCIE_X4 = 4,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        One_Lane = PCIE_X1,
+        Two_Lane = PCIE_X2,
+        Four_Lane = PCIE_X4,
     };
     /// <summary>
     /// Generation codes are offset by one: PCIE_Gen1 is 2, PCIE_Gen4 is 5.
@@ -28,7 +31,11 @@ namespace RST.Types
         PCIE_Gen3 = 4,
         PCIE_Gen4 = 5,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        PCIe_Bus_V1 = PCIE_Gen1,
+        PCIe_Bus_V2 = PCIE_Gen2,
+        PCIe_Bus_V3 = PCIE_Gen3,
+        PCIe_Bus_V4 = PCIE_Gen4,
     };
     public enum PhyProtocolEnum : UInt64
     {

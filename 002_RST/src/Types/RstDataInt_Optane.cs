@@ -17,7 +17,13 @@ namespace RST.Types
         Available = 5,
         DataDriveUnsupported = 6,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        PINNING_ERROR_DRIVER_FATAL = 0x100,
+        PINNING_ERROR_SERVICE_FATAL = 0x200,
+        PINNING_AVAILABLE = Available,
+        PINNING_CACHE_TOO_SMALL = FileCacheTooSmall,
+        PINNING_DISABLED_IN_BIOS = OptaneDisabled,
+        PINNING_HW_NOT_SUPPORTED = ControllerUnsupported,
     };
     /// <summary>
     /// Zero means no fast disk is present.
@@ -29,7 +35,8 @@ namespace RST.Types
         DataOnSlow = 2,
         NoDataDrive = 3,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Unknown = 0x100,
     };
     public enum OptaneVolumeConcatStateEnum : UInt64
     {
@@ -46,7 +53,12 @@ namespace RST.Types
         [Localization("SMART_EVENT_ON_FAST")]
         SmartEventOccuredOnFast = 5,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        AllDisksUnbound = 0x100,
+        DegradedArray = 0x200,
+        SlowDiskUnbound = 0x400,
+        [Localization("SMART_EVENT_ON_FAST")] OpTypeVolFastDiskHasSmartData = SmartEventOccuredOnFast,
+        [Localization("SMART_EVENT_ON_SLOW")] OpTypeVolSlowDiskHasSmartData = SmartEventOccuredOnSlow,
     };
     /// <summary>
     /// Ordered codes for a multi-step operation; each started state is followed by its Complete or
@@ -66,7 +78,16 @@ namespace RST.Types
         SRTAccelerationWTSwitchComplete = 9,
         NgsaClearBlockCache = 10,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Null = 0x100,
+        Optimization = 0x200,
+        PassThrough = 0x400,
+        PreShutDown = 0x800,
+        Suspended = 0x1000,
+        Hibernate = 0x2000,
+        Decoupling = NgsaSeperation,
+        Migration = NgsaConcatenation,
+        None = NotInProgress,
     };
     /// <summary>
     /// Zero is Valid, so any nonzero code blocks pairing; ActionRequired is detailed by
@@ -86,13 +107,19 @@ namespace RST.Types
         Concatenated = 9,
         ActionRequired = 10,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Corrupt = 0x100,
+        DISABLED_DUE_TO_LINES_CONFIG = 0x200,
+        Unknown = 0x400,
+        Connected = Concatenated,
+        Enabled = Concatenated,
     };
     public enum OptaneDiskPairActionRequiredEnum : UInt64
     {
         VMDRemap = 1,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        AccelerateMode = 0x100,
     };
 
     /// <summary>
@@ -105,7 +132,9 @@ namespace RST.Types
         Separation = 2,
         None = 3,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        MigrateToOptane = Creation,
+        MigrateFromOptane = Separation,
     };
 
     public enum OptaneSeparationModeEnum : UInt64

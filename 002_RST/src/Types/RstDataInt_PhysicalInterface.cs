@@ -17,7 +17,14 @@ namespace RST.Types
         [Localization("SPEED_6GB")]
         Gen3_6_0 = 3,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        PhySpeedNotConnected = 0x100,
+        [Localization("SPEED_1_5GB")] GenerationI = Gen1_1_5,
+        [Localization("SPEED_3GB")] GenerationII = Gen2_3_0,
+        [Localization("SPEED_6GB")] GenerationIII = Gen3_6_0,
+        [Localization("SPEED_1_5GB")] PhySpeedOneAndAHalfGbs = Gen1_1_5,
+        [Localization("SPEED_3GB")] PhySpeedThreeGbs = Gen2_3_0,
+        [Localization("SPEED_6GB")] PhySpeedSixGbs = Gen3_6_0,
     };
 
     public enum PhyDeviceTypeEnum : UInt64
@@ -27,7 +34,8 @@ namespace RST.Types
         EndDevice = 2,
         RoutingDevice = 3,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        POT = 0x100,
     };
 
 }

@@ -42,7 +42,20 @@ namespace RST.Types
         RaidUnknown = 0x80000000,
         NGSA = 0x20,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Disk = 0x100,
+        ROOT = 0x200,
+        Raid1Elastic = 0x400,
+        SINGLE_DISK = 0x800,
+        [Localization("UNKNOWN")] UNKNOWN = RaidUnknown,
+        [Localization("RAID1")] RAID1 = Raid1,
+        [Localization("RAID10")] RAID10 = Raid10,
+        [Localization("RAID5")] RAID5 = Raid5,
+        [Localization("RAID1")] RST_RAID1 = Raid1,
+        [Localization("RAID10")] RST_RAID10 = Raid10,
+        [Localization("RAID5")] RST_RAID5 = Raid5,
+        [Localization("RECOVERY")] RECOVERY = RaidIrrt,
+        [Localization("RECOVERY")] Recovery = RaidIrrt,
     };
     public enum SystemFeaturesEnum : UInt64
     {
@@ -53,7 +66,8 @@ namespace RST.Types
         VmdRemapSupport = 0x10,
         PinningSupport = 0x20,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        SystemVMDRemap = VmdRemapSupport,
     };
 
     public enum PersistentEventsEnum : UInt64
@@ -95,7 +109,15 @@ namespace RST.Types
         High = 2,
         Max = 3,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        IgnoreDiskLocking = 0x100,
+        MaximumSecurityWoPowerCycleEnabled = 0x200,
+        LockSecuritySettingsPasswordProtectionEnabledfrozen = 0x400,
+        LockSecuritySettingsPasswordProtectionEnabledlocked = 0x800,
+        HighSecurityEnabled = High,
+        MaximumSecurityEnabled = Max,
+        LockSecuritySettingsNoPasswordProtection = None,
+        LockSecuritySettingsPasswordProtectionEnabled = High,
     };
 
     public enum NgsaFileCacheModeEnum : UInt64
@@ -104,7 +126,10 @@ namespace RST.Types
         Performance = 1,
         Responsive = 2,
         [Localization("UNSUPPORTED_VALUE")]
-        UnsupportedValue = UInt64.MaxValue
+        UnsupportedValue = UInt64.MaxValue,
+        Cache = 0x100,
+        In_Development_DoNotUseInProduction = 0x200,
+        Ngsa_FileCache_Mode_Mixed_Rw = 0x400,
     };
     /// <summary>
     /// Sequential codes, not bits; the names do not match the values, so Rsa5 is 2 and Rsa6 is 3.

@@ -3,6 +3,8 @@ using RST.Data.SessionData;
 using RST.Types;
 using RstInterfaces.ActivityManagement;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.HybridDisk;
 using RstInterfaces.Components.Port;

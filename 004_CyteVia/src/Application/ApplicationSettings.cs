@@ -1,4 +1,3 @@
-using RST.Data.Application;
 using RstInterfaces.Application;
 using RstInterfaces.Exceptions;
 using RstUtils;

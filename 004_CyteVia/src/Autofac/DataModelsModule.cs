@@ -12,6 +12,8 @@ using NLog;
 using RstInterfaces.ActivityManagement;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.HybridDisk;
 using RstInterfaces.Components.Port;

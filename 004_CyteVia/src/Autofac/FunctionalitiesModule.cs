@@ -1,4 +1,5 @@
 using Autofac;
+using Autofac.Features.AttributeFilters;
 using RstInterfaces.ActivityManagement;
 using CyteVia.ActivityManagement.Polling;
 using CyteVia.About;

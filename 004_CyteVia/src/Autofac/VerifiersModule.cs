@@ -1,11 +1,11 @@
 using Autofac;
+using Autofac.Features.AttributeFilters;
 using RST.Types;
 using RstInterfaces.Components;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstInterfaces.Verifiers;
 using CyteVia.Verifiers;
 using System.Collections.Generic;
-using RstInterfaces.Components.RAID;
-using RstInterfaces.Components.HealthStatus;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.HybridDisk;
 

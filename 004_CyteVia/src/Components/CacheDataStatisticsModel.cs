@@ -1,7 +1,6 @@
 namespace CyteVia.Components
 {
     using System;
-    using System.ComponentModel.DataAnnotations;
     using Intel.Optane.Pinning;
     using RstInterfaces.Components;
 

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.HybridDisk;
 using RstInterfaces.Components.Port;

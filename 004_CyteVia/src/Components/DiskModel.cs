@@ -1,16 +1,16 @@
 namespace CyteVia.Components
 {
     using System;
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
     using RST.Types;
     using RstInterfaces.Base;
     using RstInterfaces.Components;
+    using IPortModel = RstInterfaces.Components.Port.IPortModel;
     using RstInterfaces.Components.Port;
     using RstUtils;
     using RstInterfaces.Exceptions;
     using RstInterfaces.Utils;
     using NLog;
-    using CyteVia.Base;
 
     /// <summary>
     /// Model of one disk built from driver data plus the port it sits on; Update refills it in
@@ -124,6 +124,8 @@ namespace CyteVia.Components
         [Map]
         public bool? IsShadowMbrEnabled { get; private set; }
 
+        public PartitionTypeEnum DiskPartitionType { get; private set; }
+
         #endregion
 
         #region Methods
@@ -148,6 +150,7 @@ namespace CyteVia.Components
             // Set after the mapping so the value taken from WindowsFlushingEnabled_real is the one
             // kept.
             this.WindowsFlushingEnabled = data.WindowsFlushingEnabled_real;
+            this.DiskPartitionType = data.PartitionType ?? PartitionTypeEnum.Unknown;
             // Trimmed after mapping, since mapping overwrites Model; a null Model would throw
             // here.
             Model = Model.Trim();

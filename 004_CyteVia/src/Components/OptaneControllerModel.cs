@@ -6,7 +6,7 @@ namespace CyteVia.Components
     using RST.Types;
     using RstInterfaces.Components;
     using RstInterfaces.Verifiers;
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
 
     /// <summary>
     /// Controller-level acceleration model; Update may be called again with fresh driver data.

@@ -3,7 +3,6 @@ namespace CyteVia.Components
     using NLog;
     using RST.Types;
     using RstInterfaces.Components.Port;
-    using CyteVia.Base;
     using RstUtils;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace CyteVia.Components
     using RST.Types;
     using RstInterfaces.Components;
     using RstUtils;
-    using CyteVia.Base;
 
     /// <summary>
     /// Third-party controller model; Update refills fields and raises Updated.

@@ -1,5 +1,6 @@
 using NLog;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
 using RstInterfaces.Components.Port;
 using RstInterfaces.Utils;
 using RstUtils;

@@ -192,6 +192,14 @@ namespace CyteVia.Components
             return await _volumeActions.DeleteVolumeAction.InvokeAsyc(this);
         }
 
+        public bool CanInitialize()
+        {
+            return !_volumeActions.IsBusy &&
+                !IsInitialized &&
+                State == VolumeStateEnum.Normal &&
+                _volumeActions.InitializeVolumeAction.IsSupported;
+        }
+
         public async Task<bool> Initialize()
         {
             return await _volumeActions.InitializeVolumeAction.InvokeAsyc(this);

@@ -29,7 +29,7 @@ namespace CyteVia.Exceptions
             _toast = toast;
         }
 
-        public event EventHandler<(string caption, string message)> DisplayMessage;
+        public event EventHandler<(string, string)> DisplayMessage;
 
         /// <summary>
         /// Toasts are optional: without a toast service, non-critical errors are only logged.

@@ -71,7 +71,7 @@ namespace CyteVia.Manage
             return name;
         }
 
-        public (bool isValid, string message) CheckVolumeName(string name)
+        public (bool IsValid, string ErrorMessage) CheckVolumeName(string name)
         {
             var isvalid = _nameVerifier.Validate(name);
             // Normalises a null error message to an empty string, so callers always get a non-null

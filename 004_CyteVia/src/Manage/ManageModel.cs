@@ -1,6 +1,8 @@
 using RstInterfaces;
 using RstInterfaces.Base;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
+using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
 using RstInterfaces.Components.AtapiDevice;
 using RstInterfaces.Components.Port;
 using RstInterfaces.ActivityManagement;

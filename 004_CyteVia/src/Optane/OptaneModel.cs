@@ -345,10 +345,10 @@ namespace CyteVia.Optane
             WriteOptaneStatusInfo(OptaneStatus);
             WriteDiskPairsInfo();
 
-            // A hang only counts while an operation is running. It is raised with showError false.
+            // A hang only counts while an operation is running. It is raised as not critical.
             if ((OptaneStatus.CurrentOperationStatus != OptaneOperationStatusEnum.None) && (OptaneStatus.MigrationHanged))
             {
-                throw _exceptionRaiser.ThrowException(ErrorCode.MigrationHang, "Migration Hang occured", showError: false);
+                throw _exceptionRaiser.ThrowException(ErrorCode.MigrationHang, "Migration Hang occured", isCritical: false);
             }
 
             try

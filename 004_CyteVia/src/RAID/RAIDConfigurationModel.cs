@@ -1,6 +1,6 @@
 namespace CyteVia.RAID
 {
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
     using RstInterfaces.Components;
     using RstInterfaces.Exceptions;
     using RstInterfaces.RAID;
@@ -11,7 +11,7 @@ namespace CyteVia.RAID
     using System.Collections.Generic;
     using System.Linq;
     using static RST.Defines;
-    using static RST.Types;
+    using RST.Types;
 
     /// <summary>
     /// Holds the in-progress array choices and keeps the derived flags (disk count limits, size

@@ -1,6 +1,6 @@
 namespace CyteVia.Settings
 {
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
     using RstInterfaces.ActivityManagement;
     using RstInterfaces.Application;
     using RstInterfaces.Components;
@@ -14,7 +14,7 @@ namespace CyteVia.Settings
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
-    using static RST.Types;
+    using RST.Types;
 
     /// <summary>
     /// Exposes user settings and polls the notification state once a second so listeners can be

@@ -6,7 +6,6 @@ using RST.Types;
 using RstInterfaces.Components;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;
-using CyteVia.Parameters;
 using static RstUtils.Verifiers.VeriferExtension;
 using RstUtils;
 

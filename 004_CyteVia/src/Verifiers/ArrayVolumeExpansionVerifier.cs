@@ -2,7 +2,6 @@ using Autofac.Features.AttributeFilters;
 using RstInterfaces.Components;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;
-using CyteVia.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,12 +1,8 @@
 using Autofac.Features.AttributeFilters;
 using RST.Types;
-using RST.Types.Extensions;
-using RstData.Interfaces.Mappers;
 using RstInterfaces.Components;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;
-using CyteVia.Factories;
-using CyteVia.Parameters;
 using RstUtils;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using RstInterfaces.Base;
 using RstInterfaces.Components;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;

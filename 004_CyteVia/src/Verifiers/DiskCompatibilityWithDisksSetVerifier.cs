@@ -3,7 +3,6 @@ using RST.Types;
 using RstInterfaces.Components;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;
-using CyteVia.Parameters;
 using RstUtils;
 using System;
 using System.Collections.Generic;

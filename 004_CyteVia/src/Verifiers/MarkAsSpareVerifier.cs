@@ -1,6 +1,7 @@
 using Autofac.Features.AttributeFilters;
 using RST.Types;
 using RstInterfaces.Components;
+using IPortModel = RstInterfaces.Components.Port.IPortModel;
 using RstInterfaces.Components.Port;
 using RstInterfaces.Exceptions;
 using RstInterfaces.Verifiers;

@@ -7,7 +7,7 @@ using RstInterfaces.Base;
 using RstInterfaces.Components;
 using RstInterfaces.Utils;
 using RstUtils;
-using static RST.Types;
+using RST.Types;
 
 namespace RstViewModels.Components
 {

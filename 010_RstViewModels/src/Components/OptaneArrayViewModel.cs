@@ -5,7 +5,7 @@ using RstInterfaces.Utils;
 using RstUtils;
 using System;
 using System.Collections.ObjectModel;
-using static RST.Types;
+using RST.Types;
 
 namespace RstViewModels.Components
 {

@@ -14,7 +14,6 @@ using RstInterfaces.Exceptions;
 using RstInterfaces.Utils;
 using RstInterfaces.Verifiers;
 using RstUtils;
-using RstUtils.Exceptions;
 using RstUtils.Verifiers;
 using RstViewModels.Components;
 using RstViewModels.Components.Disk;

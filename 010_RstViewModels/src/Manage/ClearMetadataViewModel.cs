@@ -1,7 +1,7 @@
 namespace RstViewModels.Manage
 {
     using System.Windows.Input;
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
     using RstInterfaces.ActivityManagement;
     using RstInterfaces.Base;
     using RstInterfaces.Components;

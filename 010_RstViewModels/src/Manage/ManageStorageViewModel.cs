@@ -7,6 +7,8 @@ namespace RstViewModels.Manage
     using System.Windows.Input;
     using RstInterfaces.Base;
     using RstInterfaces.Components;
+    using IPortModel = RstInterfaces.Components.Port.IPortModel;
+    using IATAPIDeviceModel = RstInterfaces.Components.AtapiDevice.IATAPIDeviceModel;
     using RstInterfaces.Components.Port;
     using RstInterfaces.Components.Disk;
     using RstInterfaces.Components.AtapiDevice;

@@ -1,8 +1,8 @@
 namespace RstViewModels.Manage
 {
     using System;
-    using Autofac.Features.AttributeFilters;
-    using Autofac.Features.Indexed;
+    using global::Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.Indexed;
     using RstInterfaces.Base;
     using RstInterfaces.Components;
     using RstInterfaces.Components.Array;

@@ -1,6 +1,6 @@
 namespace RstViewModels.Manage
 {
-    using Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.AttributeFilters;
     using RstInterfaces.ActivityManagement;
     using RstInterfaces.Base;
     using RstInterfaces.Components;

@@ -1,7 +1,7 @@
 namespace RstViewModels.Optane {
-    using Autofac;
-    using Autofac.Features.AttributeFilters;
-    using Autofac.Features.Indexed;
+    using global::Autofac;
+    using global::Autofac.Features.AttributeFilters;
+    using global::Autofac.Features.Indexed;
     using NLog;
     using RST.Event;
     using RstInterfaces;

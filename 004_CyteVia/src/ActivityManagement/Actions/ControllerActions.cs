@@ -35,7 +35,7 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// Rebuild on hot action.
         /// </summary>
-        public IAction<(IControllerModel controller, bool status)> RebuildOnHotAction { get; }
+        public IAction<(IControllerModel controller, bool isROHIEnabled)> RebuildOnHotAction { get; }
 
         /// <summary>
         /// Remapping VMD action action.

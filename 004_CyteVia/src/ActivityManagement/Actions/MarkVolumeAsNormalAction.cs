@@ -36,7 +36,7 @@ namespace CyteVia.ActivityManagement.Actions
             {
                 // Armed before the call with a five-second limit so the action cannot block
                 // forever if the event never arrives.
-                var awaitedEvent = _eventAwaiter.WaitOnEvent(RstEvents.DegradedMode, timeoutSeconds: 5);
+                var awaitedEvent = _eventAwaiter.WaitOnEvent(RstEvents.DegradedMode, waitingTime: 5);
                 if (await _invoker.TryInvokeAction(() => _action.Invoke(args.Id)))
                 {
                     await awaitedEvent;

@@ -52,12 +52,12 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// Enable optane action.
         /// </summary>
-        public IAction<(IDiskModel diskAccelerator, IDiskModel diskToAccelerate)> EnableOptaneAction { get; }
+        public IAction<(IDiskModel slowDisk, IDiskModel fastDisk)> EnableOptaneAction { get; }
 
         /// <summary>
         /// Enable optane action with cache mode.
         /// </summary>
-        public IAction<(IDiskModel diskAccelerator, IDiskModel diskToAccelerate, NgsaFileCacheModeEnum cacheMode)> EnableOptaneActionWithMode { get; }
+        public IAction<(IDiskModel slowDisk, IDiskModel fastDisk, NgsaFileCacheModeEnum mode)> EnableOptaneActionWithMode { get; }
 
         /// <summary>
         /// Reboot action.

@@ -2,7 +2,6 @@ using Autofac;
 using Autofac.Core;
 using RstInterfaces.ActivityManagement;
 using RstInterfaces.Components;
-using RstInterfaces.IocProvider;
 using RstUtils;
 using System;
 using System.Linq.Expressions;

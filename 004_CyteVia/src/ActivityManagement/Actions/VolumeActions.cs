@@ -71,12 +71,12 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// Rename volume action.
         /// </summary>
-        public IAction<(IVolumeModel volume, string name)> RenameVolumeAction { get; }
+        public IAction<(IVolumeModel volume, string newName)> RenameVolumeAction { get; }
 
         /// <summary>
         /// Set volume cache policy action.
         /// </summary>
-        public IAction<(IVolumeModel volume, VolumeCachePolicyEnum policy)> SetVolumeCachePolicyAction { get; }
+        public IAction<(IVolumeModel volume, VolumeCachePolicyEnum cachePolicy)> SetVolumeCachePolicyAction { get; }
 
         /// <summary>
         /// Verify volume action.
@@ -91,7 +91,7 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// The volume window write flushing action.
         /// </summary>
-        public IAction<(IVolumeModel volume, bool isOn)> SetVolumeWindowFlushingAction { get; }
+        public IAction<(IVolumeModel volume, bool isEnabled)> SetVolumeWindowFlushingAction { get; }
 
         /// <summary>
         /// Mark as normal action
@@ -106,7 +106,7 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// Volume raid level change action
         /// </summary>
-        public IAction<(IVolumeModel volumed, StripSizeEnum stripSize, RaidLevelEnum raidLevel, IEnumerable<IDiskModel> disksIds)> VolumeRaidChangeAction { get; }
+        public IAction<(IVolumeModel volume, StripSizeEnum newStripSize, RaidLevelEnum newRaidLevel, IEnumerable<IDiskModel> disksIts)> VolumeRaidChangeAction { get; }
 
         /// <summary>
         /// Volume Rebuild Action

@@ -1,11 +1,9 @@
-using RstInterfaces.Active;
 using RstInterfaces.ActivityManagement;
 using RstInterfaces.Base;
 using RstInterfaces.Components;
 using RstInterfaces.Components.Array;
 using RstInterfaces.Components.Disk;
 using RstInterfaces.Components.Volume;
-using RstInterfaces.Notifications;
 using RstInterfaces.Utils;
 using RstUtils;
 using System;

@@ -7,11 +7,11 @@ using System.Threading.Tasks;
 
 namespace CyteVia.ActivityManagement.Actions
 {
-    public class DiskAction : BaseAction<IDiskModel>
+    public class ClearDiskMetadataAction : BaseAction<IDiskModel>
     {
         Func<uint, uint> _action;
 
-        public DiskAction(IActionInvoker invoker, Expression<Func<uint, uint>> actionExpression)
+        public ClearDiskMetadataAction(IActionInvoker invoker, Expression<Func<uint, uint>> actionExpression)
             : base(invoker, actionExpression.Body)
         {
             // The expression is compiled once here and reused, while its body goes to the base for
