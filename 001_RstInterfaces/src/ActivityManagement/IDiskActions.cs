@@ -12,6 +12,7 @@ namespace RstInterfaces.ActivityManagement
         IAction<IDiskModel> ClearMetadata { get; }
         IAction<IDiskModel> SuppressSmart { get; }
         IAction<IDiskModel> MarkAsNormal { get; }
+        IAction<IDiskModel> SafeDeviceRemoval { get; }
         IAction Reboot { get; }
     }
 }

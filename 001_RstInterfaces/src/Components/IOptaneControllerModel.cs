@@ -22,6 +22,8 @@ namespace RstInterfaces.Components
         OptaneInitialDataLocationEnum InitialDataLocation { get; }
         OptaneMigrationTypeEnum? MigrationType { get; }
         ulong? FileCacheSize { get; }
+        bool IsSafeDeviceRemovalSupported { get; }
+        bool IsSafeDeviceRemovalOff { get; }
         /// <summary>
         /// The verifier is passed in so that feature checks can be run per controller.
         /// </summary>

@@ -19,7 +19,7 @@ namespace RstInterfaces.Main
         IRAIDViewModel RAIDViewModel { get; }
         IAboutViewModel AboutViewModel { get; }
         IPerformanceViewModel PerformanceViewModel { get; }
-        ISettingsMainViewModel SettingsMainViewModel { get; }
+        ISettingsViewModel SettingsViewModel { get; }
 
         IInformationViewModel InformationViewModel { get; }
 

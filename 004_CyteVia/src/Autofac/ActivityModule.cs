@@ -92,6 +92,7 @@ namespace CyteVia.Autofac
                 Expression<System.Func<uint, uint>> clearMetadataExpression = id => rstActions.ClearMetadata(id);
                 Expression<System.Func<uint, uint>> resetSmartEventExpression = id => rstActions.DiskResetSmartEvent(id);
                 Expression<System.Func<uint, uint>> markDiskAsNormalExpression = id => rstActions.DiskMarkAsNormal(id);
+                Expression<System.Func<uint, uint>> safeDeviceRemovalExpression = id => rstActions.DiskIntelHdSubClassCodeSwitch(id);
                 Expression<System.Func<uint>> initiateReboot = () => rstActions.InitiateReboot();
 
                 return new DiskActions(
@@ -106,6 +107,7 @@ namespace CyteVia.Autofac
                     new ClearDiskMetadataAction(actionInvoker, clearMetadataExpression),
                     new ResetDiskSmartEventAction(actionInvoker, resetSmartEventExpression, args.Resolve<System.Func<IEnumerable<IDiskModel>>>(), args.Resolve<IEventAsyncAwaiter>(), refreshAction),
                     new MarkDiskAsNormalAction(actionInvoker, markDiskAsNormalExpression, args.Resolve<System.Func<IEnumerable<IDiskModel>>>(), args.Resolve<IEventAsyncAwaiter>(), refreshAction),
+                    new SafeDeviceRemovalAction(actionInvoker, safeDeviceRemovalExpression, args.Resolve<System.Func<IEnumerable<IDiskModel>>>(), args.Resolve<IEventAsyncAwaiter>(), refreshAction),
                     new BaseAction(actionInvoker, initiateReboot), actionInvoker);
             })
                 .AsImplementedInterfaces();

@@ -57,6 +57,11 @@ namespace CyteVia.Components
         public OptaneInitialDataLocationEnum InitialDataLocation { get; private set; }
         public OptaneMigrationTypeEnum? MigrationType { get; private set; }
         public ulong? FileCacheSize { get; private set; }
+        public bool IsSafeDeviceRemovalSupported => _controllerFeatureVerifier?.Validate((ControllerFeaturesEnum.HsciSafeDeviceRemoval, ControllerId)) == true;
+        /// <summary>
+        /// Removal is off while the slow disk still reports the RAID subclass code.
+        /// </summary>
+        public bool IsSafeDeviceRemovalOff => IsSafeDeviceRemovalSupported && SlowDisk?.HDRaidSubClassCodeInRaid == true;
 
         #endregion
 

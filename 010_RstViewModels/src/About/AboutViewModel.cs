@@ -13,6 +13,10 @@ namespace RstViewModels.About
     /// </summary>
     public class AboutViewModel : NotifyPropertyChanged, IAboutViewModel, IContextSwitcher<AboutContextEnum, ICopyrightNotice>
     {
+        private const string _dataTemplateResourceName = "AboutTemplate";
+
+        public string DataTemplateResourceName => _dataTemplateResourceName;
+
         private IContext _selectedContext;
         private Func<IContextSwitcher, ICopyrightNotice, IContext> _licenceDetailsContext;
         private Func<IContextSwitcher<AboutContextEnum, ICopyrightNotice>, IContext> _defaultContext;

@@ -10,6 +10,9 @@ using RstInterfaces.Components.Disk;
 using RstInterfaces.Utils;
 using RstViewModels.Manage;
 using System;
+using ArrayViewModel = RstViewModels.Components.Array.ArrayViewModel;
+using DiskViewModel = RstViewModels.Components.Disk.DiskViewModel;
+using VolumeViewModel = RstViewModels.Components.Volume.VolumeViewModel;
 
 namespace RstViewModels.Autofac
 {
@@ -57,7 +60,7 @@ namespace RstViewModels.Autofac
                 return model => new DiskViewModel(model, propertiesFunc, resourceFetcher);
             });
 
-            builder.RegisterType<DiskPropertiesViewModel>().AsImplementedInterfaces();
+            builder.RegisterType<DiskPropertiesViewModel>().AsImplementedInterfaces().WithAttributeFiltering();
             builder.RegisterType<DiskActionsViewModel>().AsImplementedInterfaces().WithAttributeFiltering();
 
             builder.RegisterType<VolumeViewModel>().AsImplementedInterfaces();

@@ -76,7 +76,7 @@ namespace RstViewModels.Components
         /// Example: an internal port at address 3 shows as "&lt;internal text&gt; &lt;port text&gt;
         /// 3", using the fetched resource strings.
         /// </summary>
-        public string Name => $"{PortLocation} {_resourceFetcher.Fetch(ResourceKeys.Port)} {PortNumber}";
+        public string Name => $"{PortLocation} {_resourceFetcher.Fetch(ResourceKeys.PORT)} {PortNumber}";
 
         public string AutomationId => Name;
 

@@ -18,6 +18,7 @@ using RstUtils.Verifiers;
 using RstViewModels.Components;
 using RstViewModels.Components.Disk;
 using RstViewModels.RAID;
+using DiskViewModel = RstViewModels.Components.Disk.DiskViewModel;
 
 namespace RstViewModels.Manage
 {
@@ -43,7 +44,7 @@ namespace RstViewModels.Manage
         private RAIDInfoViewModel _selectedRaidInfo;
         private StripSizeEnum _selectedStripSize;
         private List<RAIDDiskViewModel> _availableDisks;
-        private Components.ArrayViewModel _proposedArrayViewModel;
+        private Components.Array.ArrayViewModel _proposedArrayViewModel;
         private IExceptionRaiser<HsaExceptionBase> _exceptionRaiser;
         private IResourceFetcher _resourceFetcher;
         private bool _isChangeRaidEnabled;
@@ -82,7 +83,7 @@ namespace RstViewModels.Manage
             // this call sets.
             SetControllerModelAndDisks(_model, diskAddToArrayVerifier);
             _volumeName = _model.Name;
-            _proposedArrayViewModel = new Components.ArrayViewModel();
+            _proposedArrayViewModel = new Components.Array.ArrayViewModel();
             // The initial level is the first migration target left after verification, so the
             // possible raids have to be built before SetInitialRaidLevel.
             SetPossibleRaids();
@@ -168,7 +169,7 @@ namespace RstViewModels.Manage
 
         public IVerifier<string> NameVerifier { get; }
 
-        public Components.ArrayViewModel ProposedArrayViewModel
+        public Components.Array.ArrayViewModel ProposedArrayViewModel
         {
             get => _proposedArrayViewModel;
             set

@@ -26,6 +26,10 @@ namespace RstViewModels.Optane {
     /// <seealso cref="RstViewModels.AbstractTabViewModel" />
     /// <seealso cref="RstInterfaces.Optane.IOptaneMainViewModel" />
     public class OptaneMainViewModel : AbstractTabViewModel, IOptaneMainViewModel, IContextSwitcher<OptaneStatusEnum, IOptaneModel>, IContextSwitcher {        
+        private const string _dataTemplateResourceName = "OptaneMainTemplate";
+
+        public string DataTemplateResourceName => _dataTemplateResourceName;
+
         #region Fields
 
         private readonly ICommand _closeErrorForEnablingCommand;
@@ -82,7 +86,7 @@ namespace RstViewModels.Optane {
                                    IExceptionHandler exceptionHandler) {
             this.Model = model;
             this._logger = logger;
-            this._closeAppCommand = new RstUtils.RelayCommand(this.CloseAppHandler, null);
+            this._closeAppCommand = new RstUtils.RelayCommand(CloseAppHandler, null);
             this._closeErrorForEnablingCommand = new RstUtils.RelayCommand(this.CloseErrorForEnablingCommandHandler, null);
             this._closeErrorForDisablingCommand = new RstUtils.RelayCommand(this.CloseErrorForDisablingCommandHandler, null);
             this._rebootCommand = new RstUtils.RelayCommand(this.RebootCommandHandler, null);

@@ -6,6 +6,10 @@ namespace RstViewModels.Performance
 
     public class PerformanceViewModel : NotifyPropertyChanged, IPerformanceViewModel
     {
+        private const string _dataTemplateResourceName = "PerformanceTemplate";
+
+        public string DataTemplateResourceName => _dataTemplateResourceName;
+
         private IPerformanceModel _performanceModel;
         private bool _isLPMStatusSuccessfullyChanged;
         private bool _isLPMSwitchEnabled;

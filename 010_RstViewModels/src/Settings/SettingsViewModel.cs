@@ -11,6 +11,10 @@ namespace RstViewModels.Settings
     /// </summary>
     public class SettingsViewModel : NotifyPropertyChanged, ISettingsViewModel
     {
+        private const string _dataTemplateResourceName = "SettingsTemplate";
+
+        public string DataTemplateResourceName => _dataTemplateResourceName;
+
         private ISettingsModel _settingsModel;
         private IResourceFetcher _resourceFetcher;
         private bool _isAutomaticRebuildOnHotPlugSwitchEnabled;

@@ -24,6 +24,7 @@ namespace CyteVia.ActivityManagement.Actions
                            IAction<IDiskModel> clearMetadata,
                            IAction<IDiskModel> suppressSmart,
                            IAction<IDiskModel> markAsNormal,
+                           IAction<IDiskModel> safeDeviceRemoval,
                            IAction rebootAction,
                            IActionInvoker actionInvoker) : base(actionInvoker)
         {
@@ -34,6 +35,7 @@ namespace CyteVia.ActivityManagement.Actions
             ClearMetadata = clearMetadata;
             SuppressSmart = suppressSmart;
             MarkAsNormal = markAsNormal;
+            SafeDeviceRemoval = safeDeviceRemoval;
             // The reboot action is stored under the property name Reboot, not RebootAction as in
             // the other action sets.
             Reboot = rebootAction;
@@ -63,6 +65,8 @@ namespace CyteVia.ActivityManagement.Actions
         /// Mark as normal action
         /// </summary>
         public IAction<IDiskModel> MarkAsNormal { get; }
+
+        public IAction<IDiskModel> SafeDeviceRemoval { get; }
 
         /// <summary>
         /// Reboot action

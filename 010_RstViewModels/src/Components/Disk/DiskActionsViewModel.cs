@@ -32,8 +32,10 @@ namespace RstViewModels.Components.Disk
             , IToast toast
         , [KeyFilter(VerifiersEnum.AvailableDiskVerifier)] IVerifier<IDiskModel> availableDiskVerifier
             , [KeyFilter(VerifiersEnum.ClearMetadataVerifier)] IVerifier<IDiskModel> clearMetdataVerifier
-            , [KeyFilter(VerifiersEnum.SpareDiskVerifier)] IVerifier<IDiskModel> spareDiskVerifier)
+            , [KeyFilter(VerifiersEnum.SpareDiskVerifier)] IVerifier<IDiskModel> spareDiskVerifier
+            , [KeyFilter(VerifiersEnum.MarkDiskAsNormal)] IVerifier<IDiskModel> markDiskAsNormalVerifier)
         {
+            _markDiskAsNormalVerifier = markDiskAsNormalVerifier;
             _diskModel = model;
             _diskActions = diskActions;
             _spareDiskVerifier = spareDiskVerifier;
@@ -98,6 +100,11 @@ namespace RstViewModels.Components.Disk
         /// <summary>
         /// A null flag is treated as false.
         /// </summary>
+        public bool IsMarkDiskAsNormalVisible
+        {
+            get { return _diskActions.MarkAsNormal.IsSupported && _markDiskAsNormalVerifier.Validate(_diskModel); }
+        }
+
         public bool IsSafeDeviceRemovalVisible
         {
             get
@@ -260,6 +267,7 @@ namespace RstViewModels.Components.Disk
 
 
         private readonly IVerifier<IDiskModel> _spareDiskVerifier;
+        private readonly IVerifier<IDiskModel> _markDiskAsNormalVerifier;
         private readonly IVerifier<IDiskModel> _availableDiskVerifier;
         private readonly IVerifier<IDiskModel> _clearMetdataVerifier;
 

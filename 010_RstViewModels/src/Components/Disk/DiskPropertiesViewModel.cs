@@ -185,6 +185,12 @@ namespace RstViewModels.Components.Disk
             private set;
         }
 
+        public string ControllerType
+        {
+            get;
+            private set;
+        }
+
         public string SerialNumber
         {
             get; 

@@ -76,9 +76,9 @@ namespace RstViewModels.Components.Disk
 
         public bool IsSystem => _model.IsSystemDisk;
 
-        public object Icon { get; private set; }
+        public object Icon { get; set; }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
 
         public string AutomationId { get; private set; }
 

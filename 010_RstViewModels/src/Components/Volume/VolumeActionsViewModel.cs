@@ -226,6 +226,11 @@ namespace RstViewModels.Components.Volume
             return !_model.IsSystemVolume;
         }
 
+        private bool CanInitialize()
+        {
+            return !_model.IsInitialized && _model.State == RST.Types.VolumeStateEnum.Normal;
+        }
+
         private bool CanVerify()
         {
             return _model.IsInitialized && _model.State == RST.Types.VolumeStateEnum.Normal;
