@@ -1,6 +1,6 @@
 using Microsoft.Win32;
 using NLog;
-using SolretorInterfaces.Utils;
+using RstInterfaces.Utils;
 using System;
 using System.IO;
 using System.Windows;

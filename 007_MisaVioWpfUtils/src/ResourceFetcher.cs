@@ -46,7 +46,7 @@ namespace MisaVio.Wpf.Utils
             }
         }
 
-        public (bool success, string value) TryGetEnumString(Enum value)
+        public (bool Success, string Value) TryGetEnumString(Enum value)
         {
             try
             {
@@ -60,11 +60,17 @@ namespace MisaVio.Wpf.Utils
             }
         }
 
-        public (object obj, bool found) GetAppResourceObject(string key)
+        /// <summary>
+        /// Finds an application resource by key; the WPF application sets it to its TryFindResource
+        /// at start, so that this class touches no WPF type.
+        /// </summary>
+        public static Func<string, object> FindAppResource { get; set; } = key => null;
+
+        public (object, bool) GetAppResourceObject(string key)
         {
             // TryFindResource returns null when nothing is found, which is why found is derived
             // from null.
-            var resource = Application.Current.TryFindResource(key);
+            var resource = FindAppResource(key);
             var found = resource != null;
             return (obj: resource, found: found);
         }

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using Windows.Data.Xml.Dom;
 using Windows.UI.Notifications;
+using ToastArgLaunch = RstInfrastructure.Toast.ToastArgLaunch;
 
 namespace MisaVio.Wpf.Utils
 {

@@ -9,6 +9,9 @@ using CyteVia.Optane;
 using CyteVia.Performance;
 using CyteVia.RAID;
 using CyteVia.Settings;
+using CyteVia.ActivityManagement;
+using CyteVia.Components;
+using CyteVia.Pinning;
 
 namespace CyteVia.Autofac
 {
@@ -39,6 +42,13 @@ namespace CyteVia.Autofac
             builder.RegisterType<SettingsModel>().AsImplementedInterfaces().WithAttributeFiltering();
 
             builder.RegisterType<PerformanceModel>().AsImplementedInterfaces();
+
+            // Pinning: one manager for the pinning service, the cache statistics and the pinned
+            // items it lists.
+            builder.RegisterType<PinningManager>().AsImplementedInterfaces().SingleInstance();
+            builder.RegisterType<PinningModel>().AsImplementedInterfaces();
+            builder.RegisterType<PinnedItem>().AsImplementedInterfaces();
+            builder.RegisterType<CacheDataStatisticsModel>().AsImplementedInterfaces();
 
             // Any constructor parameter of type IPolling gets an OptanePolling instance resolved
             // from the container; parameters of other types resolve as usual.

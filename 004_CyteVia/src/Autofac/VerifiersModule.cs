@@ -113,6 +113,12 @@ namespace CyteVia.Autofac
 
             builder.RegisterType<OptaneReEnableVerifier>()
                 .Keyed<IVerifier<IOptaneControllerModel>>(VerifiersEnum.OptaneReEnable);
+
+            builder.RegisterType<PinningAvaliableVerifier>()
+                .Keyed<IVerifier>(VerifiersEnum.OptaneAvailable);
+
+            builder.RegisterType<PerformanceModeRecomendedVerifier>()
+                .Keyed<IVerifier>(VerifiersEnum.ChangeModeOnHybridDevice);
         }
     }
 }

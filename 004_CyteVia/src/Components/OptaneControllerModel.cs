@@ -57,7 +57,7 @@ namespace CyteVia.Components
         public OptaneInitialDataLocationEnum InitialDataLocation { get; private set; }
         public OptaneMigrationTypeEnum? MigrationType { get; private set; }
         public ulong? FileCacheSize { get; private set; }
-        public bool IsSafeDeviceRemovalSupported => _controllerFeatureVerifier?.Validate((ControllerFeaturesEnum.HsciSafeDeviceRemoval, ControllerId)) == true;
+        public bool IsSafeDeviceRemovalSupported => _controllerFeatureVerifier?.Validate((ControllerFeaturesEnum.HsciSafeDeviceRemoval, ControllerId), out _) == true;
         /// <summary>
         /// Removal is off while the slow disk still reports the RAID subclass code.
         /// </summary>

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Localization.Languages;
-using CyteVia.Components;
+using RstInterfaces.Components;
 using RstUtils;
 
 namespace MisaVio.Wpf.Utils.CustomControls
@@ -15,7 +15,7 @@ namespace MisaVio.Wpf.Utils.CustomControls
             nameof(BarWidth), typeof(int), typeof(CacheDataStatistics), new PropertyMetadata(0));
 
         public static readonly DependencyProperty StatisticsModelProperty = DependencyProperty.Register(
-            nameof(StatisticsModel), typeof(CacheDataStatisticsModel), typeof(CacheDataStatistics),
+            nameof(StatisticsModel), typeof(ICacheDataStatisticsModel), typeof(CacheDataStatistics),
             new PropertyMetadata(null, CalculateRegionsWidth));
 
         public static readonly DependencyProperty OptaneModuleSizeProperty = DependencyProperty.Register(
@@ -33,9 +33,9 @@ namespace MisaVio.Wpf.Utils.CustomControls
             set => SetValue(BarWidthProperty, value);
         }
 
-        public CacheDataStatisticsModel StatisticsModel
+        public ICacheDataStatisticsModel StatisticsModel
         {
-            get => (CacheDataStatisticsModel)GetValue(StatisticsModelProperty);
+            get => (ICacheDataStatisticsModel)GetValue(StatisticsModelProperty);
             set => SetValue(StatisticsModelProperty, value);
         }
 
@@ -59,7 +59,7 @@ namespace MisaVio.Wpf.Utils.CustomControls
 
             try
             {
-                CacheDataStatisticsModel statistics = instance.StatisticsModel;
+                ICacheDataStatisticsModel statistics = instance.StatisticsModel;
                 // Hidden statistics leave the previous items in place.
                 if (!statistics.IsStatisticsVisible)
                 {

@@ -4,8 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using SolretorInterfaces.Pinning;
-using SolretorInterfaces.Utils;
+using Intel.Optane.Pinning;
+using RstInterfaces.Pinning;
+using RstInterfaces.Utils;
 
 namespace MisaVio.Wpf.Utils.CustomControls
 {

@@ -7,7 +7,7 @@ using System.Text;
 using System.Windows;
 using Autofac;
 using MisaVio.Wpf.Autofac;
-using SolretorInterfaces.Exceptions;
+using RstInterfaces.Exceptions;
 
 namespace MisaVio.Wpf.Utils.CustomControls
 {

@@ -1,4 +1,3 @@
-using SolretorViewModels.ViewModels.Settings;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
