@@ -308,7 +308,7 @@ namespace RstHsaMwRpcClient
             {
                 ["Id"] = NextId("Volume"), ["ArrayId"] = array["Id"], ["ControllerId"] = array["ControllerId"], ["Name"] = name,
                 ["State"] = "Normal", ["RaidLevel"] = raidLevel, ["StripSize"] = stripSize, ["CachePolicy"] = "Disabled",
-                ["IsInitialized"] = false, ["NoOfDisks"] = Count(array), ["MigrationProgress"] = 0, ["WindowsFlushingEnabled"] = true,
+                ["IsInitialized"] = false, ["IsRaidLevelSupported"] = true, ["NoOfDisks"] = Count(array), ["MigrationProgress"] = 0, ["WindowsFlushingEnabled"] = true,
             };
             var free = (ulong)array["FreeSize"] * DataDisks(array, volume) / Count(array);
             if (size > free || free == 0)

@@ -3,6 +3,7 @@ using MisaVio.Wpf.Autofac;
 using Newtonsoft.Json.Linq;
 using RstInterfaces.Components.Array;
 using RstInterfaces.Components.Disk;
+using RstInterfaces.Components.Volume;
 using RstInterfaces.Main;
 using RstViewModels.Manage;
 using System;
@@ -14,17 +15,49 @@ using Xunit;
 namespace RstTests
 {
     /// <summary>
-    /// The desktop app's jobs through the view models of its own container, over the stand-in.
+    /// The desktop app as App builds it, over a state file of the stand-in; the toasts it shows are
+    /// collected from standard output.
     /// </summary>
-    public class DesktopAppTests
+    public sealed class DesktopApp : IDisposable
     {
-        internal static ManageStorageViewModel Storage(IMainViewModel main) =>
-            (ManageStorageViewModel)((ManageViewModel)main.ManageViewModel).SelectedContent;
+        private readonly TextWriter _standardOutput = Console.Out;
 
-        internal static T Eventually<T>(Func<T> read, Func<T, bool> done)
+        public DesktopApp(Action<JObject> edit = null)
+        {
+            State = new StubState(edit);
+            Console.SetOut(Toasts);
+            Container = AutofacConfiguration.Configure();
+            Main = Container.Resolve<IMainViewModel>();
+        }
+
+        public StubState State { get; }
+        public IContainer Container { get; }
+        public IMainViewModel Main { get; }
+        public StringWriter Toasts { get; } = new StringWriter();
+
+        public ManageViewModel Manage => (ManageViewModel)Main.ManageViewModel;
+
+        /// <summary>The storage overview, once the Manage page shows it again.</summary>
+        public ManageStorageViewModel Storage => Eventually(() => Manage.SelectedContent as ManageStorageViewModel, x => x != null);
+
+        public IVolumeViewModel Volume(string name) => Storage.Items.OfType<IArrayViewModel>().SelectMany(x => x.Volumes).SingleOrDefault(x => x.Properties.Name == name);
+
+        public IDiskViewModel Disk(uint id) => Storage.Items.OfType<IArrayViewModel>().SelectMany(x => x.Disks)
+            .Concat(Storage.Items.OfType<IDiskViewModel>()).Single(x => x.GetModel().Id == id);
+
+        /// <summary>Runs a row's switch command and returns the screen it opens.</summary>
+        public T Open<T>(System.Windows.Input.ICommand switchToView, object context)
+        {
+            switchToView.Execute(context);
+            return (T)Manage.SelectedContent;
+        }
+
+        public JObject Record(string list, uint id) => (JObject)State.Read()["lists"][list].Single(x => (uint)x["Id"] == id);
+
+        public static T Eventually<T>(Func<T> read, Func<T, bool> done)
         {
             var value = read();
-            for (var wait = 0; wait < 100 && !done(value); wait++)
+            for (var wait = 0; wait < 150 && !done(value); wait++)
             {
                 Thread.Sleep(100);
                 value = read();
@@ -32,28 +65,35 @@ namespace RstTests
             return value;
         }
 
+        public void Dispose()
+        {
+            Container.Dispose();
+            Console.SetOut(_standardOutput);
+            State.Dispose();
+        }
+    }
+
+    public class DesktopAppTests
+    {
         [Fact]
         public void ManagePageShowsTheStorageAndRescanFindsANewDisk()
         {
-            using (var state = new StubState())
-            using (var container = AutofacConfiguration.Configure())
+            using (var app = new DesktopApp())
             {
-                var main = container.Resolve<IMainViewModel>();
-
-                var array = Storage(main).Items.OfType<IArrayViewModel>().Single();
+                var array = app.Storage.Items.OfType<IArrayViewModel>().Single();
                 Assert.Equal("Volume_0000", array.VolumeName);
                 Assert.Equal(2, array.Disks.Count);
-                Assert.Equal(2, Storage(main).Items.OfType<IDiskViewModel>().Count());
+                Assert.Equal(2, app.Storage.Items.OfType<IDiskViewModel>().Count());
 
-                var changed = state.Read();
+                var changed = app.State.Read();
                 var disk = (JObject)changed["lists"]["Disk"].Last.DeepClone();
                 disk["Id"] = 5;
                 disk["Model"] = "Simulated SSD 5";
                 ((JArray)changed["lists"]["Disk"]).Add(disk);
-                File.WriteAllText(state.Path, changed.ToString());
-                Storage(main).RescanCommand.Execute(null);
+                File.WriteAllText(app.State.Path, changed.ToString());
+                app.Storage.RescanCommand.Execute(null);
 
-                var disks = Eventually(() => Storage(main).Items.OfType<IDiskViewModel>().ToList(), x => x.Count == 3);
+                var disks = DesktopApp.Eventually(() => app.Storage.Items.OfType<IDiskViewModel>().ToList(), x => x.Count == 3);
                 Assert.Contains(disks, x => x.Properties.ModelName == "Simulated SSD 5");
             }
         }
