@@ -164,7 +164,8 @@ namespace RstHsaMwRpcClient
                     }
                 case "VolumeRename": return SetVolume(a[0], "Name", a[1]);
                 case "VolumeSetCachePolicy": return SetVolume(a[0], "CachePolicy", a[1]);
-                case "VolumeSetCacheBufferFlushSetting": return SetVolume(a[0], "WindowsFlushingEnabled", a[1]);
+                // The setting turns buffer flushing off: the volume then reports flushing as disabled.
+                case "VolumeSetCacheBufferFlushSetting": return SetVolume(a[0], "WindowsFlushingEnabled", !(bool)a[1]);
                 case "VolumeMarkAsNormal":
                 case "VolumeCancelVerify": return SetVolume(a[0], "State", "Normal");
                 case "VolumeInitialize":
@@ -472,8 +473,7 @@ namespace RstHsaMwRpcClient
             }
             var temp = _path + ".tmp";
             File.WriteAllText(temp, _state.ToString());
-            File.Copy(temp, _path, true);
-            File.Delete(temp);
+            File.Replace(temp, _path, null);
             _loaded = File.GetLastWriteTimeUtc(_path);
         }
 

@@ -56,7 +56,7 @@ namespace RstViewModels.Manage
             IContextSwitcher contextSwitcher,
             Func<IEnumerable<IControllerModel>> controllersCreationFunc,
             Func<IEnumerable<IArrayModel>> arraysCreationFunc,
-            [KeyFilter(VerifiersEnum.ChangeRaidType)] IVerifier<(IVolumeModel, RaidLevelEnum)> raidLevelMigrationVerifier,
+            [KeyFilter(VerifiersEnum.RaidLevelMigration)] IVerifier<(IVolumeModel, RaidLevelEnum)> raidLevelMigrationVerifier,
             [KeyFilter(VerifiersEnum.Name)] IVerifier<string> nameVerifier,
             [KeyFilter(VerifiersEnum.DiskAddToArray)] IVerifier<(IArrayModel, IDiskModel)> diskAddToArrayVerifier,
             [KeyFilter(VerifiersEnum.DiskForRaid)] IVerifier<IDiskModel> diskForRaidVerifier,
