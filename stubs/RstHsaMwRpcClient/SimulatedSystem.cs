@@ -232,7 +232,7 @@ namespace RstHsaMwRpcClient
                 case "ClearMetadata":
                     {
                         var disk = Disk((uint)a[0]);
-                        if (disk == null || Usage(disk) == "ARRAYMEMBER")
+                        if (disk == null || Find("RaidArray", (uint?)disk["ArrayId"] ?? 0) != null)
                         {
                             return null;
                         }
@@ -309,7 +309,7 @@ namespace RstHsaMwRpcClient
             {
                 ["Id"] = NextId("Volume"), ["ArrayId"] = array["Id"], ["ControllerId"] = array["ControllerId"], ["Name"] = name,
                 ["State"] = "Normal", ["RaidLevel"] = raidLevel, ["StripSize"] = stripSize, ["CachePolicy"] = "Disabled",
-                ["IsInitialized"] = false, ["IsRaidLevelSupported"] = true, ["NoOfDisks"] = Count(array), ["MigrationProgress"] = 0, ["WindowsFlushingEnabled"] = true,
+                ["IsInitialized"] = false, ["IsRaidLevelSupported"] = true, ["IsAccelerated"] = false, ["NoOfDisks"] = Count(array), ["MigrationProgress"] = 0, ["WindowsFlushingEnabled"] = true,
             };
             var free = (ulong)array["FreeSize"] * DataDisks(array, volume) / Count(array);
             if (size > free || free == 0)

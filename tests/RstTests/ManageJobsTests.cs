@@ -3,6 +3,7 @@ using RstInterfaces.Base;
 using RstViewModels.Common;
 using RST.Types;
 using RstViewModels.RAID;
+using RstInterfaces.Components.Array;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
@@ -153,6 +154,122 @@ namespace RstTests
 
                 Assert.Equal("Normal", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["State"], x => (string)x == "Normal"));
                 DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was marked as normal"));
+            }
+        }
+        [Fact]
+        public void MarkDiskAsSpareThenAvailable()
+        {
+            using (var app = new DesktopApp())
+            {
+                var spare = app.Open<MarkAsSpareDiskViewModel>(app.Disk(3).Actions.SwitchToViewCommand, DiskContextEnum.MarkAsSpare);
+                spare.MarkAsSpareCommand.Execute(null);
+                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was marked as a spare"));
+                Assert.Equal("Spare", (string)app.Record("Disk", 3)["Usage"]);
+
+                var actions = DesktopApp.Eventually(() => app.Disk(3).Actions, x => x.IsMarkAsAvailableVisible);
+                actions.MarkAsAvailableCommand.Execute(null);
+                Assert.Equal("PassThru", (string)DesktopApp.Eventually(() => app.Record("Disk", 3)["Usage"], x => (string)x == "PassThru"));
+                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("is now available"));
+            }
+        }
+
+        [Fact]
+        public void ClearMetadataOfADiskLeftFromAnArray()
+        {
+            using (var app = new DesktopApp(state => state["lists"]["Disk"][3]["Usage"] = "ArrayMember"))
+            {
+                var clear = app.Open<ClearMetadataViewModel>(app.Disk(4).Actions.SwitchToViewCommand, DiskContextEnum.ClearMetadata);
+                clear.ClearMetadataCommand.Execute(null);
+
+                Assert.Equal("PassThru", (string)DesktopApp.Eventually(() => app.Record("Disk", 4)["Usage"], x => (string)x == "PassThru"));
+                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("metadata of Simulated SSD 4 was cleared"));
+            }
+        }
+
+        [Fact]
+        public void ResetSmartAlert()
+        {
+            using (var app = new DesktopApp(state =>
+            {
+                state["lists"]["Disk"][2]["Smart"] = true;
+                state["lists"]["Disk"][2]["State"] = "SmartEventTriggered";
+            }))
+            {
+                var actions = app.Disk(3).Actions;
+                Assert.True(actions.IsSupressSmartVisible);
+                actions.SuppressSmartCommand.Execute(null);
+
+                Assert.False((bool)DesktopApp.Eventually(() => app.Record("Disk", 3)["Smart"], x => !(bool)x));
+                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("SMART alert of"));
+            }
+        }
+
+        [Fact]
+        public void SafeDeviceRemovalThenRestart()
+        {
+            using (var app = new DesktopApp(state =>
+            {
+                state["lists"]["Disk"][2]["IsOptaneModule"] = true;
+                state["lists"]["Disk"][2]["Usage"] = "RST_DISK_USAGE_BOOT";
+            }))
+            {
+                var removal = app.Open<SafeDeviceRemovalViewModel>(app.Disk(3).Actions.SwitchToViewCommand, DiskContextEnum.SafeDeviceRemoval);
+                removal.SafeDeviceRemovalCommand.Execute(null);
+
+                var restart = DesktopApp.Eventually(() => app.Manage.SelectedContent as RestartAfterSafeDeviceRemovalViewModel, x => x != null);
+                Assert.False((bool)app.Record("Disk", 3)["HDRaidSubClassCodeInRaid"]);
+                restart.RebootCommand.Execute(null);
+                Assert.True((bool?)DesktopApp.Eventually(() => app.State.Read()["rebootRequested"], x => x != null));
+            }
+        }
+        [Fact]
+        public void AddDiskToArray()
+        {
+            using (var app = new DesktopApp(state => state["lists"]["Volume"][0]["RaidLevel"] = "Raid0"))
+            {
+                var array = app.Storage.Items.OfType<IArrayViewModel>().Single();
+                var add = app.Open<AddDiskToArrayViewModel>(array.Actions.SwitchToViewCommand, ArrayContextEnum.AddDiskToArray);
+                add.AvailableDisks.Single(x => x.Content.GetModel().Id == 3).IsChecked = true;
+                add.SelectionCommand.Execute(null);
+                add.AddDiskToArrayCommand.Execute(null);
+
+                Assert.Equal(1u, (uint)DesktopApp.Eventually(() => app.Record("Disk", 3)["ArrayId"], x => (uint)x == 1));
+                Assert.Equal(3, DesktopApp.Eventually(() => app.Storage.Items.OfType<IArrayViewModel>().Single().Disks.Count, x => x == 3));
+            }
+        }
+
+        [Fact]
+        public void AddVolumeToArray()
+        {
+            using (var app = new DesktopApp(state =>
+            {
+                state["lists"]["Volume"][0]["TotalSize"] = 400000000000;
+                state["lists"]["RaidArray"][0]["FreeSize"] = 200000000000;
+            }))
+            {
+                var array = app.Storage.Items.OfType<IArrayViewModel>().Single();
+                var add = app.Open<AddVolumeToArrayViewModel>(array.Actions.SwitchToViewCommand, ArrayContextEnum.AddVolumeToArray);
+                add.RaidSelectedCommand.Execute(add.AvailableRaids.Single(x => x.RaidLevel == RaidLevelEnum.Raid1));
+                add.Name = "Second";
+                add.AddVolumeToArrayCommand.Execute(null);
+
+                var volume = DesktopApp.Eventually(() => app.State.Read()["lists"]["Volume"].SingleOrDefault(x => (string)x["Name"] == "Second"), x => x != null);
+                Assert.Equal(100000000000, (long)volume["TotalSize"]);
+                Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Second"), x => x != null));
+            }
+        }
+
+        [Fact]
+        public void VolumeNameTooLongIsRefusedWithItsMessage()
+        {
+            using (var app = new DesktopApp())
+            {
+                var rename = app.Open<RenameVolumeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.Rename);
+                rename.NewName = new string('x', 40);
+
+                Assert.False(rename.IsRenameEnabled);
+                Assert.Contains("The name is too long.", rename.NameVerifier.ErrorMessage);
+                Assert.Equal("Volume_0000", (string)app.Record("Volume", 1)["Name"]);
             }
         }
     }

@@ -9,13 +9,13 @@ namespace RST.Types
         ControllerTypeAHCI = 1,
         ControllerTypeNVMe = 2,
         ControllerTypeVmd = 3,
-        RaidFamily = 0x100,
-        Vroc = 0x200,
-        HybridSoftware = 0x400,
-        IrrtHybrid = 0x800,
+        [Localization("RAID_FAMILY")] RaidFamily = 0x100,
+        [Localization("VROC")] Vroc = 0x200,
+        [Localization("HYBRID_SOFTWARE")] HybridSoftware = 0x400,
+        [Localization("IRRT_HYBRID")] IrrtHybrid = 0x800,
         SATA = ControllerTypeAHCI,
         CTRL_TYPE_RST_VMD = ControllerTypeVmd,
-        CTRL_TYPE_RST_RAID = RaidFamily,
+        [Localization("RAID_FAMILY")] CTRL_TYPE_RST_RAID = RaidFamily,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
     }
 }

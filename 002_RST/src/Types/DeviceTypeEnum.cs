@@ -10,7 +10,7 @@ namespace RST.Types
         NonDiskStorage,
         NonStorage,
         [Localization("UNSUPPORTED_VALUE")] UnsupportedValue = ulong.MaxValue,
-        VROC = 0x100,
+        [Localization("VROC")] VROC = 0x100,
         HardDrive = Disk,
         OpticalDrive = NonDiskStorage,
     }

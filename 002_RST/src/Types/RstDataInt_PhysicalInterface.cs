@@ -18,7 +18,7 @@ namespace RST.Types
         Gen3_6_0 = 3,
         [Localization("UNSUPPORTED_VALUE")]
         UnsupportedValue = UInt64.MaxValue,
-        PhySpeedNotConnected = 0x100,
+        [Localization("PHY_SPEED_NOT_CONNECTED")] PhySpeedNotConnected = 0x100,
         [Localization("SPEED_1_5GB")] GenerationI = Gen1_1_5,
         [Localization("SPEED_3GB")] GenerationII = Gen2_3_0,
         [Localization("SPEED_6GB")] GenerationIII = Gen3_6_0,

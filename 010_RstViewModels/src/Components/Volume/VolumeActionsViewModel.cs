@@ -238,8 +238,8 @@ namespace RstViewModels.Components.Volume
 
         private bool CanCancel()
         {
-            // Cancel applies only to the two rebuilding states.
-            return _model.State == RST.Types.VolumeStateEnum.RebuildingNormal || _model.State == RST.Types.VolumeStateEnum.RebuildingRvol;
+            // Cancel stops a running verification, so it follows the model's rule.
+            return _model.CanCancel();
         }
 
         private bool CanModifyCachePolicy()
