@@ -67,6 +67,10 @@ namespace RstTests
 
         public void Dispose()
         {
+            // Lets a running action finish before its container goes.
+            var invoker = Container.Resolve<RstInterfaces.ActivityManagement.IActionInvoker>();
+            Eventually(() => invoker.IsBusy, x => !x);
+            Thread.Sleep(300);
             Container.Dispose();
             Console.SetOut(_standardOutput);
             State.Dispose();

@@ -159,7 +159,8 @@ namespace RstTests
         [Fact]
         public void MarkDiskAsSpareThenAvailable()
         {
-            using (var app = new DesktopApp())
+            // Spares are offered for SSDs and HDDs.
+            using (var app = new DesktopApp(state => state["lists"]["Disk"][2]["Type"] = "SSD"))
             {
                 var spare = app.Open<MarkAsSpareDiskViewModel>(app.Disk(3).Actions.SwitchToViewCommand, DiskContextEnum.MarkAsSpare);
                 spare.MarkAsSpareCommand.Execute(null);

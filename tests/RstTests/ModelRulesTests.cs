@@ -71,7 +71,11 @@ namespace RstTests
         [Fact]
         public void VerifiersGateVolumeCreationSparesAndRebuild()
         {
-            using (new StubState(state => state["lists"]["Volume"][0]["State"] = "Degraded"))
+            using (new StubState(state =>
+            {
+                state["lists"]["Volume"][0]["State"] = "Degraded";
+                state["lists"]["Disk"][3]["Type"] = "SSD";
+            }))
             using (var container = AutofacConfiguration.Configure())
             {
                 var diskForRaid = container.ResolveKeyed<IVerifier<IDiskModel>>(VerifiersEnum.DiskForRaid);
@@ -81,7 +85,7 @@ namespace RstTests
 
                 Assert.True(diskForRaid.Validate(Disk(container, 3)));
                 Assert.False(diskForRaid.Validate(Disk(container, 1)));
-                Assert.True(spare.Validate(Disk(container, 3)));
+                Assert.True(spare.Validate(Disk(container, 4)));
                 Assert.False(spare.Validate(Disk(container, 1)));
                 Assert.True(rebuild.Validate(volume));
             }
