@@ -1,4 +1,9 @@
+using MisaVio.Wpf.Utils;
 using RST.Types;
+using RstViewModels.Settings;
+using System;
+using System.Diagnostics;
+using System.IO;
 using RstInterfaces.RAID;
 using RstViewModels.RAID;
 using System.Linq;
@@ -40,6 +45,57 @@ namespace RstTests
                 Assert.Equal("Raid0", (string)volume["RaidLevel"]);
                 DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("Volume Wizard was created."));
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Wizard"), x => x != null));
+            }
+        }
+        [Fact]
+        public void LinkPowerManagementOffAndOn()
+        {
+            using (var app = new DesktopApp())
+            {
+                var performance = app.Main.PerformanceViewModel;
+                Assert.True(performance.IsLPMOn);
+
+                performance.IsLPMOn = false;
+                Assert.False((bool)DesktopApp.Eventually(() => app.State.Read()["lists"]["SystemInfo"][0]["LPMStatus"], x => !(bool)x));
+                DesktopApp.Eventually(() => performance.IsLPMSwitchEnabled, x => x);
+                Assert.False(performance.IsLPMOn);
+
+                performance.IsLPMOn = true;
+                Assert.True((bool)DesktopApp.Eventually(() => app.State.Read()["lists"]["SystemInfo"][0]["LPMStatus"], x => (bool)x));
+            }
+        }
+
+        [Fact]
+        public void SettingsRebuildOnHotPlugAndNotificationSettings()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var path = Environment.GetEnvironmentVariable("PATH");
+            try
+            {
+                // Stands for the system's handler of the notification settings page.
+                var handler = Path.Combine(folder, SettingsOpener.NotificationSettingsUri);
+                File.WriteAllText(handler, "#!/bin/sh\ntouch \"$0.opened\"\n");
+                Process.Start("chmod", "+x " + handler).WaitForExit();
+                Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+
+                using (var app = new DesktopApp())
+                {
+                    var settings = (SettingsViewModel)app.Main.SettingsViewModel;
+                    Assert.False(settings.IsAutomaticRebuildOnHotPlugEnabled);
+
+                    settings.IsAutomaticRebuildOnHotPlugEnabled = true;
+                    Assert.True((bool)DesktopApp.Eventually(() => app.Record("Controller", 0)["RohiEnabled"], x => (bool)x));
+                    Assert.True(DesktopApp.Eventually(() => settings.IsAutomaticRebuildOnHotPlugEnabled, x => x == true));
+
+                    settings.OpenNotificationsSettings.Execute(null);
+                    Assert.True(DesktopApp.Eventually(() => File.Exists(handler + ".opened"), x => x));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+                Directory.Delete(folder, true);
             }
         }
     }
