@@ -1,5 +1,6 @@
 // Stand-in for WinRT's Windows.Data.Xml.Dom and Windows.UI.Notifications: a toast is shown by
-// writing its XML to standard output.
+// writing its XML to standard output; the user's switch for app notifications is read from the
+// registry value HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\PushNotifications\ToastEnabled.
 using System;
 
 namespace Windows.Data.Xml.Dom
@@ -36,7 +37,14 @@ namespace Windows.UI.Notifications
 
     public sealed class ToastNotifier
     {
-        public NotificationSetting Setting => NotificationSetting.Enabled;
+        public NotificationSetting Setting
+        {
+            get
+            {
+                var enabled = Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\PushNotifications", "ToastEnabled", 1);
+                return enabled is int value && value == 0 ? NotificationSetting.DisabledForUser : NotificationSetting.Enabled;
+            }
+        }
 
         public void Show(ToastNotification notification) => Console.Out.WriteLine(notification.Content.GetXml());
     }

@@ -1,4 +1,8 @@
+using Autofac;
 using MisaVio.Wpf.Utils;
+using Newtonsoft.Json.Linq;
+using RstInterfaces.Application;
+using RstViewModels.Informations;
 using RST.Types;
 using RstViewModels.Settings;
 using System;
@@ -96,6 +100,53 @@ namespace RstTests
             {
                 Environment.SetEnvironmentVariable("PATH", path);
                 Directory.Delete(folder, true);
+            }
+        }
+        [Fact]
+        public void InformationNotesNextPreviousAndDontShowAgain()
+        {
+            const string pushNotifications = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\CurrentVersion\PushNotifications";
+            Microsoft.Win32.Registry.SetValue(pushNotifications, "ToastEnabled", 0);
+            try
+            {
+                // Notifications are off, and an accelerated hybrid pair would run faster in
+                // performance mode: both notes are due.
+                using (var app = new DesktopApp(state =>
+                {
+                    state["lists"]["Disk"][2]["HybridNvmeDiskType"] = "NVMe";
+                    state["lists"]["Disk"][2]["IsOptaneModule"] = true;
+                    state["lists"]["Disk"][3]["HybridNvmeDiskType"] = "Sata";
+                    state["lists"]["OptaneDiskPair"] = new JArray(new JObject
+                    {
+                        ["FastDiskHandle"] = 3, ["SlowDiskHandle"] = 4, ["OptaneDiskPairStatus"] = "Connected",
+                        ["FileCacheModeCurrent"] = "Default", ["FileCacheModeRecommended"] = "Performance",
+                        ["FileCacheModeSupported"] = new JArray("Default", "Performance"), ["ActionsRequired"] = new JArray(),
+                    });
+                }))
+                {
+                    var notes = (InformationViewModel)app.Main.InformationViewModel;
+                    Assert.Equal(2, notes.NumberOfNotes);
+                    Assert.False(notes.PreviousCommand.CanExecute(null));
+
+                    notes.NextCommand.Execute(null);
+                    Assert.Equal(2, notes.CurrentNoteDisplayIndex);
+                    Assert.True(notes.IsCloseButtonVisible);
+                    notes.PreviousCommand.Execute(null);
+                    Assert.Equal(1, notes.CurrentNoteDisplayIndex);
+
+                    notes.DontShowWindowCheck = false;
+                    notes.DontShowWindowCheck = true;
+                    Assert.False(app.Container.Resolve<IApplicationSettings>().CheckIsInfoWindowEnabled());
+                }
+                using (var app = new DesktopApp())
+                {
+                    Assert.True(((InformationViewModel)app.Main.InformationViewModel).DontShowWindowCheck);
+                    ((InformationViewModel)app.Main.InformationViewModel).DontShowWindowCheck = false;
+                }
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.SetValue(pushNotifications, "ToastEnabled", 1);
             }
         }
     }
