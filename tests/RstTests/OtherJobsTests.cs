@@ -2,6 +2,7 @@ using Autofac;
 using MisaVio.Wpf.Utils;
 using Newtonsoft.Json.Linq;
 using RstInterfaces.Application;
+using RstViewModels.About;
 using RstViewModels.Informations;
 using RST.Types;
 using RstViewModels.Settings;
@@ -147,6 +148,25 @@ namespace RstTests
             finally
             {
                 Microsoft.Win32.Registry.SetValue(pushNotifications, "ToastEnabled", 1);
+            }
+        }
+        [Fact]
+        public void AboutAndLicenceDetails()
+        {
+            using (var app = new DesktopApp())
+            {
+                var about = (AboutViewModel)app.Main.AboutViewModel;
+                var application = (AboutApplicationViewModel)about.SelectedContent;
+                Assert.Equal("19.5.0.1000", application.DriverVersion);
+                Assert.Matches(@"^\d+\.\d+\.\d+\.\d+$", application.ProductVersion);
+
+                var notice = application.CopyrightNotices.Single(x => x.FullName == "Autofac");
+                Assert.StartsWith("6.5.0", notice.Version);
+                application.ShowLicenceDetailsCommand.Execute(notice);
+                var licence = (LicenceDetailsViewModel)about.SelectedContent;
+                Assert.Equal("Autofac", licence.Name);
+                licence.BackCommand.Execute(null);
+                Assert.IsType<AboutApplicationViewModel>(about.SelectedContent);
             }
         }
     }
