@@ -295,6 +295,44 @@ namespace RstHsaMwRpcClient
                         controller["VmdRemapScheduled"] = action == "VmdRemapControllerAll";
                     }
                     return 0;
+                case "EnableOptane":
+                case "EnableOptaneWithMode":
+                    {
+                        // Accelerates the slow disk of a valid pair with the fast disk.
+                        var info = List("OptaneInfo").FirstOrDefault();
+                        var pair = List("OptaneDiskPair").FirstOrDefault(x => (string)x["OptaneDiskPairStatus"] == "Valid" &&
+                            (a.Length == 0 || ((uint)x["SlowDiskHandle"] == (uint)a[0] && (uint)x["FastDiskHandle"] == (uint)a[1])));
+                        if (info == null || pair == null || (string)info["InitialDataLocation"] != "NoOptane")
+                        {
+                            return null;
+                        }
+                        info["InitialDataLocation"] = "DataOnSlow";
+                        info["FastDiskHandle"] = pair["FastDiskHandle"];
+                        info["AcceleratedDiskHandle"] = pair["SlowDiskHandle"];
+                        pair["OptaneDiskPairStatus"] = "Concatenated";
+                        if (a.Length == 3)
+                        {
+                            pair["FileCacheModeCurrent"] = JToken.FromObject(a[2]);
+                        }
+                        return 0x100000;
+                    }
+                case "DisableOptane":
+                case "DisableOptaneWithForce":
+                    {
+                        var info = List("OptaneInfo").FirstOrDefault();
+                        if (info == null || (string)info["InitialDataLocation"] == "NoOptane")
+                        {
+                            return null;
+                        }
+                        info["InitialDataLocation"] = "NoOptane";
+                        info["FastDiskHandle"] = null;
+                        info["AcceleratedDiskHandle"] = null;
+                        foreach (var pair in List("OptaneDiskPair").Where(x => (string)x["OptaneDiskPairStatus"] == "Concatenated"))
+                        {
+                            pair["OptaneDiskPairStatus"] = "Valid";
+                        }
+                        return 0x200000;
+                    }
                 case "InitiateReboot":
                     _state["rebootRequested"] = true;
                     return 0;

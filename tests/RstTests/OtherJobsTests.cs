@@ -4,11 +4,13 @@ using Newtonsoft.Json.Linq;
 using RstInterfaces.Application;
 using RstViewModels.About;
 using RstViewModels.Informations;
+using RstViewModels.Optane;
 using RST.Types;
 using RstViewModels.Settings;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using RstInterfaces.RAID;
 using RstViewModels.RAID;
 using System.Linq;
@@ -167,6 +169,48 @@ namespace RstTests
                 Assert.Equal("Autofac", licence.Name);
                 licence.BackCommand.Execute(null);
                 Assert.IsType<AboutApplicationViewModel>(about.SelectedContent);
+            }
+        }
+        /// <summary>An acceleration-capable system: disk 3 is a memory module that can accelerate disk 4.</summary>
+        internal static void AddAcceleration(JObject state, string dataLocation = "NoOptane")
+        {
+            state["lists"]["Disk"][2]["IsOptaneModule"] = true;
+            ((JArray)state["lists"]["Controller"][0]["SupportedFeatures"]).Add("IsOptaneAccelerationAvailable");
+            state["lists"]["OptaneInfo"] = new JArray(new JObject
+            {
+                ["ControllerID"] = 0, ["InitialDataLocation"] = dataLocation, ["OperationStatus"] = "NotInProgress",
+                ["VolumeConcatState"] = "Normal", ["PinningStatus"] = "Available", ["IsSupported"] = true, ["IsSupported_CPU"] = true,
+                ["IsSupported_PCH"] = true, ["IsSupported_OS"] = true, ["IsSupported_Feature"] = true,
+                ["FastDiskHandle"] = 3, ["AcceleratedDiskHandle"] = 4,
+            });
+            state["lists"]["OptaneDiskPair"] = new JArray(new JObject
+            {
+                ["FastDiskHandle"] = 3, ["SlowDiskHandle"] = 4, ["OptaneDiskPairStatus"] = dataLocation == "NoOptane" ? "Valid" : "Concatenated",
+                ["FileCacheModeSupported"] = new JArray(), ["ActionsRequired"] = new JArray(),
+            });
+        }
+
+        [Fact]
+        public void AccelerationEnableDisableAndRestart()
+        {
+            using (var app = new DesktopApp(state => AddAcceleration(state)))
+            {
+                var acceleration = (OptaneMainViewModel)((RstViewModels.Main.MainViewModel)app.Main).OptaneMainViewModel;
+                var enable = (OptaneEnableViewModel)acceleration.CurrentChildViewModel;
+                Assert.Equal(3u, enable.DiskPairs.Single().FastDisk.Id);
+
+                enable.EnableCommand.Execute(null);
+                Assert.Equal("DataOnSlow", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "DataOnSlow"));
+                var disable = DesktopApp.Eventually(() => acceleration.CurrentChildViewModel as OptaneDisableConfirmationViewModel, x => x != null);
+                // The enabling action checks the new pair after its event wait, which polls twice a second.
+                Thread.Sleep(1500);
+
+                disable.DisableCommand.Execute(null);
+                Assert.Equal("NoOptane", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "NoOptane"));
+                Assert.NotNull(DesktopApp.Eventually(() => acceleration.CurrentChildViewModel as OptaneEnableViewModel, x => x != null));
+
+                acceleration.RebootCommand.Execute(null);
+                Assert.True((bool?)DesktopApp.Eventually(() => app.State.Read()["rebootRequested"], x => x != null));
             }
         }
     }

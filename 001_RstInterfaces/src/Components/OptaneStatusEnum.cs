@@ -53,7 +53,7 @@ namespace RstInterfaces.Components
         Failed = 48,
         GettingStatus = 49,
         Migrating = 50,
-        ReadyToEnable = 53,
+
         ReadyToUpdateFirmware = 54,
         Reboot = 55,
         Uninitialized = 58,
@@ -69,5 +69,6 @@ namespace RstInterfaces.Components
         OperationNotSupported = NotSupported,
         RestartRequiredToDisable = RestartRequiredAfterDisable,
         RestartRequiredToEnable = RestartRequiredAfterEnable,
+        ReadyToEnable = Disabled,
     }
 }

@@ -36,7 +36,7 @@ namespace RST.Types
         NoDataDrive = 3,
         [Localization("UNSUPPORTED_VALUE")]
         UnsupportedValue = UInt64.MaxValue,
-        Unknown = 0x100,
+        Unknown = NoOptane,
     };
     public enum OptaneVolumeConcatStateEnum : UInt64
     {
@@ -79,7 +79,7 @@ namespace RST.Types
         NgsaClearBlockCache = 10,
         [Localization("UNSUPPORTED_VALUE")]
         UnsupportedValue = UInt64.MaxValue,
-        Null = 0x100,
+        Null = NotInProgress,
         Optimization = 0x200,
         PassThrough = 0x400,
         PreShutDown = 0x800,

@@ -11,8 +11,9 @@ using System.Linq;
 namespace RstViewModels.Autofac
 {
     /// <summary>
-    /// Registers the acceleration page and its child pages, one per status: an enabled
-    /// acceleration offers to disable it, every other status shows its progress.
+    /// Registers the acceleration page and its child pages, one per status: a disabled
+    /// acceleration offers to enable it, an enabled one to disable it, every other status shows its
+    /// progress.
     /// </summary>
     public class OptaneViewModelsModule : Module
     {
@@ -32,7 +33,12 @@ namespace RstViewModels.Autofac
 
             foreach (var status in Enum.GetValues(typeof(OptaneStatusEnum)).Cast<OptaneStatusEnum>().Distinct())
             {
-                if (_enabledStatuses.Contains(status))
+                if (status == OptaneStatusEnum.Disabled)
+                {
+                    builder.Register((c, p) => new OptaneEnableViewModel(p.TypedAs<IOptaneModel>(), p.TypedAs<IContextSwitcher<OptaneStatusEnum, IOptaneModel>>()))
+                        .Keyed<IContext>(status);
+                }
+                else if (_enabledStatuses.Contains(status))
                 {
                     builder.Register((c, p) => new OptaneDisableConfirmationViewModel(p.TypedAs<IOptaneModel>(),
                             ResourceKeys.DISABLE_OPTANE_CONFIRMATION_HEADER, ResourceKeys.DISABLE_OPTANE_CONFIRMATION_MESSAGE,

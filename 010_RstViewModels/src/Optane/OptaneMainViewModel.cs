@@ -180,6 +180,8 @@ namespace RstViewModels.Optane {
             }
         }
         
+        public ICommand RebootCommand => this._rebootCommand;
+
         /// <summary>
         /// Gets the close error handling command
         /// </summary>
