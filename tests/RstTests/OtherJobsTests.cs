@@ -5,6 +5,7 @@ using RstInterfaces.Application;
 using RstViewModels.About;
 using RstViewModels.Informations;
 using RstViewModels.Optane;
+using RstViewModels.Pinning;
 using RST.Types;
 using RstViewModels.Settings;
 using System;
@@ -211,6 +212,42 @@ namespace RstTests
 
                 acceleration.RebootCommand.Execute(null);
                 Assert.True((bool?)DesktopApp.Eventually(() => app.State.Read()["rebootRequested"], x => x != null));
+            }
+        }
+        [Fact]
+        public void PinAndUnpinApplicationsFilesAndFolders()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pinning-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var application = Path.Combine(folder, "tool.exe");
+            var file = Path.Combine(folder, "data.txt");
+            File.WriteAllText(application, "application");
+            File.WriteAllText(file, "data");
+            try
+            {
+                using (var app = new DesktopApp(state => AddAcceleration(state, "DataOnSlow")))
+                {
+                    var main = (RstViewModels.Main.MainViewModel)app.Main;
+                    var applications = (PinningAppViewModel)main.PinningAppViewModel;
+                    applications.PinApplicationCommand.Execute(application);
+                    var pinned = DesktopApp.Eventually(() => applications.PinnedApplications.SingleOrDefault(), x => x != null);
+                    Assert.Equal(application, pinned.FilePath);
+                    applications.UnPinApplicationCommand.Execute(pinned);
+                    Assert.Empty(DesktopApp.Eventually(() => applications.PinnedApplications.ToList(), x => x.Count == 0));
+
+                    var files = (PinningFilesAndFoldersViewModel)main.PinningFilesAndFoldersViewModel;
+                    files.PinFileCommand.Execute(new[] { file });
+                    files.PinFolderCommand.Execute(folder);
+                    var items = DesktopApp.Eventually(() => files.PinnedItems.ToList(), x => x.Count == 2);
+                    Assert.Contains(items, x => x.FilePath == file);
+                    files.UnPinCommand.Execute(items.Single(x => x.FilePath == file));
+                    var left = DesktopApp.Eventually(() => files.PinnedItems.ToList(), x => x.Count == 1);
+                    Assert.Equal(folder, Assert.Single(left).FilePath, StringComparer.Ordinal);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
             }
         }
     }

@@ -1,6 +1,7 @@
 using Intel.Optane.Pinning;
 using RstInterfaces.Pinning;
 using RstUtils;
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
@@ -8,32 +9,36 @@ using System.Windows.Input;
 namespace RstViewModels.Pinning
 {
     /// <summary>
-    /// Lists the pinned applications; pinning asks the picker for an application file.
+    /// Lists the pinned applications; pinning takes a dropped application path, else asks the
+    /// picker for one.
     /// </summary>
     public class PinningAppViewModel : NotifyPropertyChanged, IPinningAppViewModel
     {
         private readonly IPinningModel _model;
         private readonly IPickerModel _picker;
+        private readonly Func<string, IPinnedItem> _pinnedItemFunc;
 
-        public PinningAppViewModel(IPinningModel model, IPickerModel picker)
+        public PinningAppViewModel(IPinningModel model, IPickerModel picker, Func<string, IPinnedItem> pinnedItemFunc)
         {
             model.ThrowOnNull(nameof(model));
             picker.ThrowOnNull(nameof(picker));
             _model = model;
             _picker = picker;
+            _pinnedItemFunc = pinnedItemFunc;
             Refresh();
         }
 
         public ObservableCollection<IPinnedItem> PinnedApplications { get; } = new ObservableCollection<IPinnedItem>();
 
-        public ICommand PinApplicationCommand => new RelayCommand(PinApplication);
+        /// <summary>The parameter is a dropped application path, or null to pick one.</summary>
+        public ICommand PinApplicationCommand => new RelayCommand(x => PinApplication(x as string));
 
         /// <summary>The parameter is the pinned application to unpin.</summary>
         public ICommand UnPinApplicationCommand => new RelayCommand(x => UnPinApplication(x as IPinnedItem), x => x is IPinnedItem);
 
-        private async void PinApplication()
+        private async void PinApplication(string path)
         {
-            var application = await _picker.PickAppFileAsync();
+            var application = path == null ? await _picker.PickAppFileAsync() : _pinnedItemFunc(path);
             if (application.IsNotNull() && await _model.TryPinItems(application.ForSingle()))
             {
                 Refresh();
