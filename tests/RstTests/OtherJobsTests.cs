@@ -34,6 +34,8 @@ namespace RstTests
                 raid.IsSelected = true;
                 var select = (RAIDSelectTypeViewModel)raid.SelectedContent;
                 select.RaidSelectedCommand.Execute(select.AvailableRaids.Single(x => x.RaidLevel == RaidLevelEnum.Raid0));
+                select.VolumeName = "";
+                Assert.False(select.NextCommand.CanExecute(null));
                 select.VolumeName = "Wizard";
                 Assert.True(select.NextCommand.CanExecute(null));
                 select.NextCommand.Execute(null);
