@@ -25,7 +25,7 @@ namespace RstHsaMwRpcClient
         private readonly string _path;
         private readonly List<RstEventResult> _memoryEvents = new List<RstEventResult>();
         private JObject _state;
-        private DateTime _loaded;
+        private (DateTime, long) _loaded;
 
         private SimulatedSystem(string path)
         {
@@ -495,11 +495,12 @@ namespace RstHsaMwRpcClient
             {
                 return;
             }
-            var time = File.GetLastWriteTimeUtc(_path);
-            if (time != _loaded)
+            // The length tells apart two writes within the file system's time resolution.
+            var version = (File.GetLastWriteTimeUtc(_path), new FileInfo(_path).Length);
+            if (version != _loaded)
             {
                 _state = JObject.Parse(File.ReadAllText(_path));
-                _loaded = time;
+                _loaded = version;
             }
         }
 
@@ -512,7 +513,7 @@ namespace RstHsaMwRpcClient
             var temp = _path + ".tmp";
             File.WriteAllText(temp, _state.ToString());
             File.Replace(temp, _path, null);
-            _loaded = File.GetLastWriteTimeUtc(_path);
+            _loaded = (File.GetLastWriteTimeUtc(_path), new FileInfo(_path).Length);
         }
 
         /// <summary>The records of a list, which Add appends to.</summary>

@@ -346,14 +346,11 @@ namespace CyteVia.ActivityManagement
         }
 
         /// <summary>
-        /// Refresh is an async method, so its task normally reports WaitingForActivation while
-        /// suspended. That status is not listed here, so a refresh suspended in its await may count
-        /// as not running.
+        /// A refresh counts as running until its task completes, also while suspended in its await.
         /// </summary>
         private bool IsTaskRunning()
         {
-            return _refreshTask.Status == TaskStatus.Running || _refreshTask.Status == TaskStatus.WaitingToRun ||
-                   _refreshTask.Status == TaskStatus.WaitingForChildrenToComplete;
+            return !_refreshTask.IsCompleted;
         }
 
         private async Task Refresh()
