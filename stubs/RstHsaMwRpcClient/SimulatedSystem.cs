@@ -185,17 +185,22 @@ namespace RstHsaMwRpcClient
                     }
                 case "VolumeExpand":
                     {
+                        // The volume takes its new size at once and migrates its data afterwards.
+                        var volume = Find("Volume", (uint)a[0]);
                         var array = ArrayOf(a[0]);
-                        return array == null ? null : Operation(a[0], "GeneralMigration", 0x80, v =>
+                        if (array == null)
                         {
-                            var array2 = Find("RaidArray", (uint)v["ArrayId"]);
-                            var growth = (ulong)a[1] == 0 ? (ulong)array2["FreeSize"] * DataDisks(array2, v) / Count(array2) : (ulong)a[1] * 1024 * 1024 - (ulong)v["TotalSize"];
-                            v["TotalSize"] = (ulong)v["TotalSize"] + growth;
-                            array2["FreeSize"] = (ulong)array2["FreeSize"] - growth * Count(array2) / DataDisks(array2, v);
-                        });
+                            return null;
+                        }
+                        var growth = (ulong)a[1] == 0 ? (ulong)array["FreeSize"] * DataDisks(array, volume) / Count(array) : (ulong)a[1] * 1024 * 1024 - (ulong)volume["TotalSize"];
+                        volume["TotalSize"] = (ulong)volume["TotalSize"] + growth;
+                        array["FreeSize"] = (ulong)array["FreeSize"] - growth * Count(array) / DataDisks(array, volume);
+                        return Operation(a[0], "GeneralMigration", 0x80, v => { });
                     }
                 case "VolumeRaidLevelModify":
                     {
+                        // The volume takes its new level at once and migrates its data afterwards.
+                        var volume = Find("Volume", (uint)a[0]);
                         var array = ArrayOf(a[0]);
                         var disks = ((IEnumerable<uint>)a[4] ?? new uint[0]).Select(Disk).ToList();
                         if (array == null || disks.Any(x => x == null || Usage(x) != "PASSTHRU"))
@@ -203,15 +208,13 @@ namespace RstHsaMwRpcClient
                             return null;
                         }
                         Join(array, disks);
-                        return Operation(a[0], "GeneralMigration", 0x80, v =>
+                        volume["RaidLevel"] = JToken.FromObject(a[2]);
+                        volume["StripSize"] = JToken.FromObject(a[1]);
+                        if ((ulong)a[3] != 0)
                         {
-                            v["RaidLevel"] = JToken.FromObject(a[2]);
-                            v["StripSize"] = JToken.FromObject(a[1]);
-                            if ((ulong)a[3] != 0)
-                            {
-                                v["TotalSize"] = JToken.FromObject(a[3]);
-                            }
-                        });
+                            volume["TotalSize"] = JToken.FromObject(a[3]);
+                        }
+                        return Operation(a[0], "GeneralMigration", 0x80, v => { });
                     }
                 case "ArrayAddDisksToArray":
                     {

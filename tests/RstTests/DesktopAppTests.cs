@@ -52,6 +52,12 @@ namespace RstTests
             return (T)Manage.SelectedContent;
         }
 
+        /// <summary>Waits for a toast whose text holds the words.</summary>
+        public void AssertToast(string words)
+        {
+            Assert.Contains(words, Eventually(() => Toasts.ToString(), x => x.Contains(words)));
+        }
+
         public JObject Record(string list, uint id) => (JObject)State.Read()["lists"][list].Single(x => (uint)x["Id"] == id);
 
         public static T Eventually<T>(Func<T> read, Func<T, bool> done)

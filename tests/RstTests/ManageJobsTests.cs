@@ -25,7 +25,7 @@ namespace RstTests
                 var delete = app.Open<DeleteVolumeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.Delete);
                 delete.DeleteCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was deleted"));
+                app.AssertToast("was deleted");
                 Assert.Empty(app.State.Read()["lists"]["Volume"]);
                 Assert.Equal(4, DesktopApp.Eventually(() => app.Storage.Items.Count, x => x == 4));
             }
@@ -40,7 +40,7 @@ namespace RstTests
                 rename.NewName = "Data";
                 rename.RenameCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was renamed to Data"));
+                app.AssertToast("was renamed to Data");
                 Assert.Equal("Data", (string)app.Record("Volume", 1)["Name"]);
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Data"), x => x != null));
             }
@@ -53,7 +53,7 @@ namespace RstTests
                 var initialize = app.Open<InitializeVolumeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.Initialize);
                 initialize.InitializeCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("The volume is initializing."));
+                app.AssertToast("The volume is initializing.");
                 var volume = DesktopApp.Eventually(() => app.Record("Volume", 1), x => (bool)x["IsInitialized"]);
                 Assert.Equal("Normal", (string)volume["State"]);
             }
@@ -67,7 +67,7 @@ namespace RstTests
                 var verify = app.Open<VerifyVolumeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.Verify);
                 verify.VerifyCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("is being verified"));
+                app.AssertToast("is being verified");
                 Assert.Equal("VerifyingAndFix", (string)app.Record("Volume", 1)["State"]);
 
                 var actions = DesktopApp.Eventually(() => app.Volume("Volume_0000").Actions, x => x.CancelCommand.CanExecute(null) && x.IsCancelVisible);
@@ -84,7 +84,7 @@ namespace RstTests
                 Assert.Equal(3u, rebuild.SelectedDiskForRebuild.GetDiskModel().Id);
                 rebuild.RebuildVolumeCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("The rebuild started."));
+                app.AssertToast("The rebuild started.");
                 Assert.Equal(1u, (uint)app.Record("Disk", 3)["ArrayId"]);
                 Assert.Equal("Normal", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["State"], x => (string)x == "Normal"));
             }
@@ -103,7 +103,7 @@ namespace RstTests
                 var increase = app.Open<IncreaseVolumeSizeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.IncreaseVolumeSize);
                 increase.IncreaseVolumeSizeCommand.Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("is growing"));
+                app.AssertToast("is growing");
                 Assert.Equal(500000000000, (long)DesktopApp.Eventually(() => app.Record("Volume", 1)["TotalSize"], x => (long)x == 500000000000));
             }
         }
@@ -120,7 +120,7 @@ namespace RstTests
                 Member<ICommand>("RaidSelectedCommand").Execute(raid0);
                 Member<ICommand>("ChangeRaidTypeCommand").Execute(null);
 
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("is changing to"));
+                app.AssertToast("is changing to");
                 Assert.Equal("Raid0", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["RaidLevel"], x => (string)x == "Raid0"));
             }
         }
@@ -139,7 +139,7 @@ namespace RstTests
                 actions.WindowFlushingBufferCheck.IsChecked = false;
                 actions.ChangeWindowFlushingStateCommand.Execute(null);
                 Assert.False((bool)DesktopApp.Eventually(() => app.Record("Volume", 1)["WindowsFlushingEnabled"], x => !(bool)x));
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("Buffer flushing is disabled."));
+                app.AssertToast("Buffer flushing is disabled.");
             }
         }
 
@@ -153,7 +153,7 @@ namespace RstTests
                 actions.MarkAsNormalCommand.Execute(null);
 
                 Assert.Equal("Normal", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["State"], x => (string)x == "Normal"));
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was marked as normal"));
+                app.AssertToast("was marked as normal");
             }
         }
         [Fact]
@@ -164,13 +164,13 @@ namespace RstTests
             {
                 var spare = app.Open<MarkAsSpareDiskViewModel>(app.Disk(3).Actions.SwitchToViewCommand, DiskContextEnum.MarkAsSpare);
                 spare.MarkAsSpareCommand.Execute(null);
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("was marked as a spare"));
+                app.AssertToast("was marked as a spare");
                 Assert.Equal("Spare", (string)app.Record("Disk", 3)["Usage"]);
 
                 var actions = DesktopApp.Eventually(() => app.Disk(3).Actions, x => x.IsMarkAsAvailableVisible);
                 actions.MarkAsAvailableCommand.Execute(null);
                 Assert.Equal("PassThru", (string)DesktopApp.Eventually(() => app.Record("Disk", 3)["Usage"], x => (string)x == "PassThru"));
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("is now available"));
+                app.AssertToast("is now available");
             }
         }
 
@@ -183,7 +183,7 @@ namespace RstTests
                 clear.ClearMetadataCommand.Execute(null);
 
                 Assert.Equal("PassThru", (string)DesktopApp.Eventually(() => app.Record("Disk", 4)["Usage"], x => (string)x == "PassThru"));
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("metadata of Simulated SSD 4 was cleared"));
+                app.AssertToast("metadata of Simulated SSD 4 was cleared");
             }
         }
 
@@ -201,7 +201,7 @@ namespace RstTests
                 actions.SuppressSmartCommand.Execute(null);
 
                 Assert.False((bool)DesktopApp.Eventually(() => app.Record("Disk", 3)["Smart"], x => !(bool)x));
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("SMART alert of"));
+                app.AssertToast("SMART alert of");
             }
         }
 

@@ -53,7 +53,7 @@ namespace RstTests
 
                 var volume = DesktopApp.Eventually(() => app.State.Read()["lists"]["Volume"].SingleOrDefault(x => (string)x["Name"] == "Wizard"), x => x != null);
                 Assert.Equal("Raid0", (string)volume["RaidLevel"]);
-                DesktopApp.Eventually(() => app.Toasts.ToString(), x => x.Contains("Volume Wizard was created."));
+                app.AssertToast("Volume Wizard was created.");
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Wizard"), x => x != null));
             }
         }
