@@ -21,11 +21,15 @@ namespace RstTests
     public sealed class DesktopApp : IDisposable
     {
         private readonly TextWriter _standardOutput = Console.Out;
+        private readonly StringWriter _toasts = new StringWriter();
+        private readonly TextWriter _toastsWriter;
 
         public DesktopApp(Action<JObject> edit = null)
         {
             State = new StubState(edit);
-            Console.SetOut(Toasts);
+            // Toasts come from several threads: the synchronized writer locks itself while writing.
+            _toastsWriter = TextWriter.Synchronized(_toasts);
+            Console.SetOut(_toastsWriter);
             Container = AutofacConfiguration.Configure();
             Main = Container.Resolve<IMainViewModel>();
         }
@@ -33,7 +37,16 @@ namespace RstTests
         public StubState State { get; }
         public IContainer Container { get; }
         public IMainViewModel Main { get; }
-        public StringWriter Toasts { get; } = new StringWriter();
+        public string Toasts
+        {
+            get
+            {
+                lock (_toastsWriter)
+                {
+                    return _toasts.ToString();
+                }
+            }
+        }
 
         public ManageViewModel Manage => (ManageViewModel)Main.ManageViewModel;
 
@@ -55,7 +68,7 @@ namespace RstTests
         /// <summary>Waits for a toast whose text holds the words.</summary>
         public void AssertToast(string words)
         {
-            Assert.Contains(words, Eventually(() => Toasts.ToString(), x => x.Contains(words)));
+            Assert.Contains(words, Eventually(() => Toasts, x => x.Contains(words)));
         }
 
         public JObject Record(string list, uint id) => (JObject)State.Read()["lists"][list].Single(x => (uint)x["Id"] == id);

@@ -24,6 +24,7 @@ namespace RstViewModels.Components.Disk
         private readonly IDiskModel _model;
         private readonly IResourceFetcher _resourceFetcher;
         private readonly IVerifier<ValueTuple<ControllerFeaturesEnum, uint>> _controllerFeatureVerifier;
+        private static readonly object _queryFileLock = new object();
 
         /// <summary>
         /// The controller feature verifier is optional; when it is absent the safe device removal
@@ -326,12 +327,17 @@ namespace RstViewModels.Components.Disk
 
             string xmlFilepath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "query.xml");
 
-            if (System.IO.File.Exists(xmlFilepath))
+            // Storage views may be built on two threads at once (a rescan and the reload after it),
+            // and both write this file.
+            lock (_queryFileLock)
             {
-                System.IO.File.Delete(xmlFilepath);
-            }
+                if (System.IO.File.Exists(xmlFilepath))
+                {
+                    System.IO.File.Delete(xmlFilepath);
+                }
 
-            System.IO.File.WriteAllText(xmlFilepath, xmlQuery);
+                System.IO.File.WriteAllText(xmlFilepath, xmlQuery);
+            }
 
             string path = $"/v:\"{xmlFilepath}\"";
 
