@@ -11,6 +11,8 @@ using RstViewModels.Settings;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Collections.Generic;
+using RstInterfaces.Pinning;
 using System.Threading;
 using RstInterfaces.RAID;
 using RstViewModels.RAID;
@@ -232,18 +234,20 @@ namespace RstTests
                     var main = (RstViewModels.Main.MainViewModel)app.Main;
                     var applications = (PinningAppViewModel)main.PinningAppViewModel;
                     applications.PinApplicationCommand.Execute(application);
-                    var pinned = DesktopApp.Eventually(() => applications.PinnedApplications.SingleOrDefault(), x => x != null);
+                    // The screens swap their lists under a lock on the list.
+                    List<IPinnedItem> Read(ICollection<IPinnedItem> list) { lock (list) return list.ToList(); }
+                    var pinned = DesktopApp.Eventually(() => Read(applications.PinnedApplications).SingleOrDefault(), x => x != null);
                     Assert.Equal(application, pinned.FilePath);
                     applications.UnPinApplicationCommand.Execute(pinned);
-                    Assert.Empty(DesktopApp.Eventually(() => applications.PinnedApplications.ToList(), x => x.Count == 0));
+                    Assert.Empty(DesktopApp.Eventually(() => Read(applications.PinnedApplications), x => x.Count == 0));
 
                     var files = (PinningFilesAndFoldersViewModel)main.PinningFilesAndFoldersViewModel;
                     files.PinFileCommand.Execute(new[] { file });
                     files.PinFolderCommand.Execute(folder);
-                    var items = DesktopApp.Eventually(() => files.PinnedItems.ToList(), x => x.Count == 2);
+                    var items = DesktopApp.Eventually(() => Read(files.PinnedItems), x => x.Count == 2);
                     Assert.Contains(items, x => x.FilePath == file);
                     files.UnPinCommand.Execute(items.Single(x => x.FilePath == file));
-                    var left = DesktopApp.Eventually(() => files.PinnedItems.ToList(), x => x.Count == 1);
+                    var left = DesktopApp.Eventually(() => Read(files.PinnedItems), x => x.Count == 1);
                     Assert.Equal(folder, Assert.Single(left).FilePath, StringComparer.Ordinal);
                 }
             }

@@ -58,10 +58,12 @@ namespace RstViewModels.Pinning
             var (success, items) = await _model.TryGetPinnedItems();
             if (success)
             {
-                PinnedApplications.Clear();
-                foreach (var item in items.Where(x => x.ItemType == PinnedItemType.App))
+                var pinned = items.Where(x => x.ItemType == PinnedItemType.App).ToList();
+                // Refreshes may end on two threads at once: each swaps the whole list.
+                lock (PinnedApplications)
                 {
-                    PinnedApplications.Add(item);
+                    PinnedApplications.Clear();
+                    pinned.ForEach(PinnedApplications.Add);
                 }
             }
         }

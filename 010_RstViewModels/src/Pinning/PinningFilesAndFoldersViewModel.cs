@@ -81,10 +81,12 @@ namespace RstViewModels.Pinning
             var (success, items) = await _model.TryGetPinnedItems();
             if (success)
             {
-                PinnedItems.Clear();
-                foreach (var item in items.Where(x => x.ItemType != PinnedItemType.App))
+                var pinned = items.Where(x => x.ItemType != PinnedItemType.App).ToList();
+                // Refreshes may end on two threads at once: each swaps the whole list.
+                lock (PinnedItems)
                 {
-                    PinnedItems.Add(item);
+                    PinnedItems.Clear();
+                    pinned.ForEach(PinnedItems.Add);
                 }
             }
         }
