@@ -13,23 +13,14 @@ namespace RstViewModels.Pinning
     /// Lists the pinned files and folders; pinning takes dropped paths, else asks the picker for
     /// files or a folder.
     /// </summary>
-    public class PinningFilesAndFoldersViewModel : NotifyPropertyChanged, IPinningFilesAndFoldersViewModel
+    public class PinningFilesAndFoldersViewModel : PinnedItemsViewModel, IPinningFilesAndFoldersViewModel
     {
-        private readonly IPinningModel _model;
-        private readonly IPickerModel _picker;
-        private readonly Func<string, IPinnedItem> _pinnedItemFunc;
-
         public PinningFilesAndFoldersViewModel(IPinningModel model, IPickerModel picker, Func<string, IPinnedItem> pinnedItemFunc)
+            : base(model, picker, pinnedItemFunc, x => x.ItemType != PinnedItemType.App)
         {
-            model.ThrowOnNull(nameof(model));
-            picker.ThrowOnNull(nameof(picker));
-            _model = model;
-            _picker = picker;
-            _pinnedItemFunc = pinnedItemFunc;
-            Refresh();
         }
 
-        public ObservableCollection<IPinnedItem> PinnedItems { get; } = new ObservableCollection<IPinnedItem>();
+        public ObservableCollection<IPinnedItem> PinnedItems => Shown;
 
         /// <summary>The parameter is a list of dropped file paths, or null to pick files.</summary>
         public ICommand PinFileCommand => new RelayCommand(x => PinFiles(x as IEnumerable<string>));
@@ -57,37 +48,6 @@ namespace RstViewModels.Pinning
             if (folder.IsNotNull())
             {
                 await Pin(folder.ForSingle());
-            }
-        }
-
-        private async System.Threading.Tasks.Task Pin(IEnumerable<IPinnedItem> items)
-        {
-            if (await _model.TryPinItems(items))
-            {
-                Refresh();
-            }
-        }
-
-        private async void UnPin(IPinnedItem item)
-        {
-            if (await _model.TryUnPinItems(item.ForSingle()))
-            {
-                Refresh();
-            }
-        }
-
-        private async void Refresh()
-        {
-            var (success, items) = await _model.TryGetPinnedItems();
-            if (success)
-            {
-                var pinned = items.Where(x => x.ItemType != PinnedItemType.App).ToList();
-                // Refreshes may end on two threads at once: each swaps the whole list.
-                lock (PinnedItems)
-                {
-                    PinnedItems.Clear();
-                    pinned.ForEach(PinnedItems.Add);
-                }
             }
         }
     }
