@@ -64,7 +64,14 @@ namespace RstHsaMwRpcClient
             lock (this)
             {
                 Reload();
-                return List(listName == "VolumeVolatile" ? "Volume" : listName).Select(x => (JObject)x.DeepClone()).ToList();
+                var list = List(listName == "VolumeVolatile" ? "Volume" : listName).Select(x => (JObject)x.DeepClone()).ToList();
+                if (listName == "OptaneInfo")
+                {
+                    // The middleware reports one acceleration record per controller: not supported where the state gives none.
+                    list.AddRange(List("Controller").Where(c => !list.Any(x => (uint)x["ControllerID"] == (uint)c["Id"]))
+                        .Select(c => new JObject { ["ControllerID"] = c["Id"] }));
+                }
+                return list;
             }
         }
 
@@ -180,7 +187,8 @@ namespace RstHsaMwRpcClient
                         {
                             return null;
                         }
-                        Join(Find("RaidArray", (uint)volume["ArrayId"]), new[] { disk });
+                        // The disk takes the place of a missing member: the array's sizes stay.
+                        Join(Find("RaidArray", (uint)volume["ArrayId"]), new[] { disk }, false);
                         return Operation(a[0], "Rebuilding", 0x800, v => { });
                     }
                 case "VolumeExpand":
@@ -194,7 +202,7 @@ namespace RstHsaMwRpcClient
                         }
                         var growth = (ulong)a[1] == 0 ? (ulong)array["FreeSize"] * DataDisks(array, volume) / Count(array) : (ulong)a[1] * 1024 * 1024 - (ulong)volume["TotalSize"];
                         volume["TotalSize"] = (ulong)volume["TotalSize"] + growth;
-                        array["FreeSize"] = (ulong)array["FreeSize"] - growth * Count(array) / DataDisks(array, volume);
+                        array["FreeSize"] = (ulong)a[1] == 0 ? 0 : (ulong)array["FreeSize"] - growth * Count(array) / DataDisks(array, volume);
                         return Operation(a[0], "GeneralMigration", 0x80, v => { });
                     }
                 case "VolumeRaidLevelModify":
@@ -267,7 +275,8 @@ namespace RstHsaMwRpcClient
                         }
                         disk["HDRaidSubClassCodeInRaid"] = !((bool?)disk["HDRaidSubClassCodeInRaid"] ?? false);
                         disk["HDRaidSubClassCodeSwitchCounter"] = ((uint?)disk["HDRaidSubClassCodeSwitchCounter"] ?? 0) + 1;
-                        return 0x800;
+                        // The switch takes effect at the next restart: no event until then.
+                        return 0;
                     }
                 case "SetLpmStatus":
                     foreach (var info in List("SystemInfo"))
@@ -427,16 +436,22 @@ namespace RstHsaMwRpcClient
             return 0x800;
         }
 
-        private void Join(JObject array, IEnumerable<JObject> disks)
+        private void Join(JObject array, IEnumerable<JObject> disks, bool grow = true)
         {
             foreach (var disk in disks)
             {
-                array["FreeSize"] = (ulong)array["FreeSize"] + (ulong)array["MinDiskSize"];
+                if (grow)
+                {
+                    array["FreeSize"] = (ulong)array["FreeSize"] + (ulong)array["MinDiskSize"];
+                }
                 disk["Usage"] = "ArrayMember";
                 disk["ArrayId"] = array["Id"];
             }
-            array["TotalSize"] = (ulong)array["MinDiskSize"] * Count(array);
-            array["NumberOfDisks"] = Count(array);
+            if (grow)
+            {
+                array["TotalSize"] = (ulong)array["MinDiskSize"] * Count(array);
+                array["NumberOfDisks"] = Count(array);
+            }
         }
 
         private ulong RawSize(JObject array, JObject volume) => (ulong)volume["TotalSize"] * Count(array) / DataDisks(array, volume);

@@ -9,20 +9,73 @@ using RstViewModels.Manage;
 using System;
 using System.IO;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Threading;
 using Xunit;
 
 namespace RstTests
 {
     /// <summary>
-    /// The desktop app as App builds it, over a state file of the stand-in; the toasts it shows are
-    /// collected from standard output.
+    /// The UI thread as WPF's dispatcher runs it: what the app awaits on the test's thread continues
+    /// there, in order, while the test waits; an exception that would end the app fails the test.
+    /// </summary>
+    public sealed class Dispatcher : SynchronizationContext
+    {
+        private readonly BlockingCollection<(SendOrPostCallback, object)> _queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        private readonly SynchronizationContext _previous = Current;
+
+        public Dispatcher()
+        {
+            SetSynchronizationContext(this);
+            AppDomain.CurrentDomain.UnhandledException += Unhandled;
+        }
+
+        public Exception Error { get; private set; }
+
+        public override void Post(SendOrPostCallback callback, object state) => _queue.Add((callback, state));
+
+        public override SynchronizationContext CreateCopy() => this;
+
+        /// <summary>Runs what was posted for the given time.</summary>
+        public void Run(int milliseconds)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds && Error == null)
+            {
+                if (_queue.TryTake(out var item, milliseconds - (int)Math.Min(milliseconds, watch.ElapsedMilliseconds)))
+                {
+                    try
+                    {
+                        item.Item1(item.Item2);
+                    }
+                    catch (Exception e)
+                    {
+                        Error = e;
+                    }
+                }
+            }
+            Assert.Null(Error);
+        }
+
+        public void Close()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= Unhandled;
+            SetSynchronizationContext(_previous);
+        }
+
+        private void Unhandled(object sender, UnhandledExceptionEventArgs e) => Error = Error ?? (Exception)e.ExceptionObject;
+    }
+
+    /// <summary>
+    /// The desktop app as App builds it, over a state file of the stand-in, on the test's thread as
+    /// its UI thread; the toasts it shows are collected from standard output.
     /// </summary>
     public sealed class DesktopApp : IDisposable
     {
         private readonly TextWriter _standardOutput = Console.Out;
         private readonly StringWriter _toasts = new StringWriter();
         private readonly TextWriter _toastsWriter;
+        private readonly Dispatcher _dispatcher = new Dispatcher();
 
         public DesktopApp(Action<JObject> edit = null)
         {
@@ -30,8 +83,18 @@ namespace RstTests
             // Toasts come from several threads: the synchronized writer locks itself while writing.
             _toastsWriter = TextWriter.Synchronized(_toasts);
             Console.SetOut(_toastsWriter);
-            Container = AutofacConfiguration.Configure();
-            Main = Container.Resolve<IMainViewModel>();
+            try
+            {
+                Container = AutofacConfiguration.Configure();
+                Main = Container.Resolve<IMainViewModel>();
+            }
+            catch
+            {
+                _dispatcher.Close();
+                Console.SetOut(_standardOutput);
+                State.Dispose();
+                throw;
+            }
         }
 
         public StubState State { get; }
@@ -73,26 +136,46 @@ namespace RstTests
 
         public JObject Record(string list, uint id) => (JObject)State.Read()["lists"][list].Single(x => (uint)x["Id"] == id);
 
+        /// <summary>Reads until done, for 15 s at most; the UI thread runs while it waits.</summary>
         public static T Eventually<T>(Func<T> read, Func<T, bool> done)
         {
             var value = read();
             for (var wait = 0; wait < 150 && !done(value); wait++)
             {
-                Thread.Sleep(100);
+                Wait(100);
                 value = read();
             }
             return value;
         }
 
+        public static void Wait(int milliseconds)
+        {
+            if (SynchronizationContext.Current is Dispatcher dispatcher)
+            {
+                dispatcher.Run(milliseconds);
+            }
+            else
+            {
+                Thread.Sleep(milliseconds);
+            }
+        }
+
         public void Dispose()
         {
-            // Lets a running action finish before its container goes.
-            var invoker = Container.Resolve<RstInterfaces.ActivityManagement.IActionInvoker>();
-            Eventually(() => invoker.IsBusy, x => !x);
-            Thread.Sleep(300);
-            Container.Dispose();
-            Console.SetOut(_standardOutput);
-            State.Dispose();
+            try
+            {
+                // Lets a running action finish before its container goes.
+                var invoker = Container.Resolve<RstInterfaces.ActivityManagement.IActionInvoker>();
+                Eventually(() => invoker.IsBusy, x => !x);
+                Wait(300);
+            }
+            finally
+            {
+                _dispatcher.Close();
+                Container.Dispose();
+                Console.SetOut(_standardOutput);
+                State.Dispose();
+            }
         }
     }
 
@@ -118,6 +201,8 @@ namespace RstTests
 
                 var disks = DesktopApp.Eventually(() => app.Storage.Items.OfType<IDiskViewModel>().ToList(), x => x.Count == 3);
                 Assert.Contains(disks, x => x.Properties.ModelName == "Simulated SSD 5");
+                // Pinning is asked for on its page only: a system without acceleration starts with no error.
+                Assert.DoesNotContain("Error code", app.Toasts);
             }
         }
     }

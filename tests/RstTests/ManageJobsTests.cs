@@ -6,6 +6,9 @@ using RstViewModels.RAID;
 using RstInterfaces.Components.Array;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using RstInterfaces.Components;
+using RstInterfaces.Optane.Models;
 using System.Windows.Input;
 using RstViewModels.Manage;
 using Xunit;
@@ -82,10 +85,12 @@ namespace RstTests
             {
                 var rebuild = app.Open<RebuildVolumeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.Rebuild);
                 Assert.Equal(3u, rebuild.SelectedDiskForRebuild.GetDiskModel().Id);
+                Assert.True(rebuild.IsRebuildEnabled);
                 rebuild.RebuildVolumeCommand.Execute(null);
 
                 app.AssertToast("The rebuild started.");
                 Assert.Equal(1u, (uint)app.Record("Disk", 3)["ArrayId"]);
+                Assert.Equal(0UL, (ulong)app.Record("RaidArray", 1)["FreeSize"]);
                 Assert.Equal("Normal", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["State"], x => (string)x == "Normal"));
             }
         }
@@ -105,6 +110,7 @@ namespace RstTests
 
                 app.AssertToast("is growing");
                 Assert.Equal(500000000000, (long)DesktopApp.Eventually(() => app.Record("Volume", 1)["TotalSize"], x => (long)x == 500000000000));
+                Assert.Equal(0UL, (ulong)app.Record("RaidArray", 1)["FreeSize"]);
             }
         }
 
@@ -188,12 +194,13 @@ namespace RstTests
         }
 
         [Fact]
-        public void ResetSmartAlert()
+        public void ResetSmartAlertAndMarkDiskAsNormal()
         {
             using (var app = new DesktopApp(state =>
             {
                 state["lists"]["Disk"][2]["Smart"] = true;
                 state["lists"]["Disk"][2]["State"] = "SmartEventTriggered";
+                state["lists"]["Disk"][3]["State"] = "SmartEventTriggered";
             }))
             {
                 var actions = app.Disk(3).Actions;
@@ -202,6 +209,17 @@ namespace RstTests
 
                 Assert.False((bool)DesktopApp.Eventually(() => app.Record("Disk", 3)["Smart"], x => !(bool)x));
                 app.AssertToast("SMART alert of");
+                // The SMART event reaches the acceleration page of a system without acceleration.
+                var acceleration = (RstViewModels.Optane.OptaneMainViewModel)((RstViewModels.Main.MainViewModel)app.Main).OptaneMainViewModel;
+                var model = (IOptaneModel)acceleration.GetType().GetProperty("Model", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(acceleration);
+                Assert.Equal(OptaneStatusEnum.OperationNotSupported, model.Status);
+                Assert.Null(model.FastDisk);
+
+                var normal = app.Disk(4).Actions;
+                Assert.True(normal.IsMarkDiskAsNormalVisible);
+                normal.MarkDiskAsNormalCommand.Execute(null);
+                Assert.Equal("Normal", (string)DesktopApp.Eventually(() => app.Record("Disk", 4)["State"], x => (string)x == "Normal"));
+                app.AssertToast("Simulated SSD 4 was marked as normal.");
             }
         }
 
@@ -219,6 +237,8 @@ namespace RstTests
 
                 var restart = DesktopApp.Eventually(() => app.Manage.SelectedContent as RestartAfterSafeDeviceRemovalViewModel, x => x != null);
                 Assert.False((bool)app.Record("Disk", 3)["HDRaidSubClassCodeInRaid"]);
+                DesktopApp.Wait(1000);
+                Assert.Same(restart, app.Manage.SelectedContent);
                 restart.RebootCommand.Execute(null);
                 Assert.True((bool?)DesktopApp.Eventually(() => app.State.Read()["rebootRequested"], x => x != null));
             }

@@ -35,7 +35,7 @@ namespace RstTests
                 var raid = app.Main.RAIDViewModel;
                 raid.IsSelected = true;
                 var select = (RAIDSelectTypeViewModel)raid.SelectedContent;
-                select.RaidSelectedCommand.Execute(select.AvailableRaids.Single(x => x.RaidLevel == RaidLevelEnum.Raid0));
+                select.RaidSelectedCommand.Execute(select.AvailableRaids.Single(x => x.RaidLevel == RaidLevelEnum.Raid1));
                 select.VolumeName = "";
                 Assert.False(select.NextCommand.CanExecute(null));
                 select.VolumeName = "Wizard";
@@ -50,11 +50,15 @@ namespace RstTests
                 Assert.True(configure.NextCommand.CanExecute(null));
                 configure.NextCommand.Execute(null);
 
+                // Back returns to the configuration, which keeps the disks.
+                ((RAIDConfirmationViewModel)raid.SelectedContent).BackCommand.Execute(null);
+                configure = (RAIDConfigurationViewModel)raid.SelectedContent;
+                configure.NextCommand.Execute(null);
                 var confirm = (RAIDConfirmationViewModel)raid.SelectedContent;
                 confirm.CreateVolumeCommand.Execute(null);
 
                 var volume = DesktopApp.Eventually(() => app.State.Read()["lists"]["Volume"].SingleOrDefault(x => (string)x["Name"] == "Wizard"), x => x != null);
-                Assert.Equal("Raid0", (string)volume["RaidLevel"]);
+                Assert.Equal("Raid1", (string)volume["RaidLevel"]);
                 app.AssertToast("Volume Wizard was created.");
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Wizard"), x => x != null));
             }
@@ -180,7 +184,6 @@ namespace RstTests
         internal static void AddAcceleration(JObject state, string dataLocation = "NoOptane")
         {
             state["lists"]["Disk"][2]["IsOptaneModule"] = true;
-            ((JArray)state["lists"]["Controller"][0]["SupportedFeatures"]).Add("IsOptaneAccelerationAvailable");
             state["lists"]["OptaneInfo"] = new JArray(new JObject
             {
                 ["ControllerID"] = 0, ["InitialDataLocation"] = dataLocation, ["OperationStatus"] = "NotInProgress",
@@ -208,7 +211,7 @@ namespace RstTests
                 Assert.Equal("DataOnSlow", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "DataOnSlow"));
                 var disable = DesktopApp.Eventually(() => acceleration.CurrentChildViewModel as OptaneDisableConfirmationViewModel, x => x != null);
                 // The enabling action checks the new pair after its event wait, which polls twice a second.
-                Thread.Sleep(1500);
+                DesktopApp.Wait(1500);
 
                 disable.DisableCommand.Execute(null);
                 Assert.Equal("NoOptane", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "NoOptane"));

@@ -55,6 +55,7 @@ namespace RstViewModels.Manage
             // throws when no disk passes the verifier, so construction fails in that case.
             SetupRebuildDisks();
             SelectedDiskForRebuild = DiskToRebuildTo.First();
+            IsRebuildEnabled = true;
         }
 
         public bool IsCancelEnabled

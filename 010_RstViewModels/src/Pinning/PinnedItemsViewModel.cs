@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 
 namespace RstViewModels.Pinning
 {
@@ -27,8 +28,10 @@ namespace RstViewModels.Pinning
             _picker = picker;
             _pinnedItemFunc = pinnedItemFunc;
             _isShown = isShown;
-            Refresh();
         }
+
+        /// <summary>The pinned items are asked for when the page is used, so an unavailable service shows its error there.</summary>
+        public ICommand RefreshPinnedCommand => new RelayCommand(Refresh);
 
         protected ObservableCollection<IPinnedItem> Shown { get; } = new ObservableCollection<IPinnedItem>();
 

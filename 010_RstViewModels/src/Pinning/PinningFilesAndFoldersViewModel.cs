@@ -28,8 +28,6 @@ namespace RstViewModels.Pinning
         /// <summary>The parameter is a dropped folder path, or null to pick one.</summary>
         public ICommand PinFolderCommand => new RelayCommand(x => PinFolder(x as string));
 
-        public ICommand RefreshPinnedCommand => new RelayCommand(Refresh);
-
         /// <summary>The parameter is the pinned item to unpin.</summary>
         public ICommand UnPinCommand => new RelayCommand(x => UnPin(x as IPinnedItem), x => x is IPinnedItem);
 

@@ -31,5 +31,7 @@ namespace RstInterfaces.Components.Disk
 		ICommand MarkAsAvailableCommand { get; }
 
 		ICommand SuppressSmartCommand { get; }
+
+		ICommand MarkDiskAsNormalCommand { get; }
 	}
 }

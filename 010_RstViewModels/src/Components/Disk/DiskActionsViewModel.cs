@@ -146,6 +146,15 @@ namespace RstViewModels.Components.Disk
 
         #endregion
 
+        #region MarkDiskAsNormalCommand
+
+        public ICommand MarkDiskAsNormalCommand
+        {
+            get { return new RelayCommand(MarkDiskAsNormal); }
+        }
+
+        #endregion
+
         #region helpers
 
         public void Dispose()
@@ -179,6 +188,18 @@ namespace RstViewModels.Components.Disk
 
             var isSuccessfull = await _diskActions.SuppressSmart.InvokeAsyc(_diskModel);
             SendSupressSmartToast(isSuccessfull);
+
+            _isActionPending = false;
+            OnPropertyChanged(string.Empty);
+        }
+
+        private async void MarkDiskAsNormal()
+        {
+            _isActionPending = true;
+            OnPropertyChanged(string.Empty);
+
+            var isSuccessfull = await _diskActions.MarkAsNormal.InvokeAsyc(_diskModel);
+            SendActionToast(ResourceKeys.MARK_AS_NORMAL, isSuccessfull ? ResourceKeys.MARK_AS_NORMAL_SUCCESS : ResourceKeys.MARK_AS_NORMAL_FAIL);
 
             _isActionPending = false;
             OnPropertyChanged(string.Empty);
