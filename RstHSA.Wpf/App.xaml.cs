@@ -23,9 +23,24 @@ namespace RstHSA.Wpf
             var style = SystemParameters.HighContrast ? StyleEnum.HighContrast : StyleEnum.Default;
             Resources.MergedDictionaries.Add(new ResourceDictionary { Source = new AppModel().GetStyleDictionaryUri(style) });
 
-            var container = AutofacConfiguration.Configure();
+            var container = AutofacConfiguration.Configure(ShowFatalMessage);
+            if (container == null)
+            {
+                Shutdown();
+                return;
+            }
             MainWindow = new MainWindow { DataContext = container.Resolve<IMainViewModel>() };
             MainWindow.Show();
+        }
+
+        /// <summary>A critical error: its message, then the app closes.</summary>
+        private void ShowFatalMessage(object sender, (string Caption, string Text) message)
+        {
+            Dispatcher.Invoke(() =>
+            {
+                MessageBox.Show(message.Text, message.Caption, MessageBoxButton.OK, MessageBoxImage.Error);
+                Shutdown();
+            });
         }
 
         protected override void OnExit(ExitEventArgs e)

@@ -10,6 +10,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using Xunit;
 
@@ -181,6 +182,21 @@ namespace RstTests
 
     public class DesktopAppTests
     {
+        [Fact]
+        public void AFailedStartUpCheckShowsItsErrorAndBuildsNoApp()
+        {
+            using (new StubState(state => state["connectionError"] = 1))
+            {
+                var messages = new List<(string Caption, string Text)>();
+                Assert.Null(AutofacConfiguration.Configure((sender, message) => messages.Add(message)));
+                AutofacConfiguration.Container.Dispose();
+
+                Assert.Equal("Error", messages.Single().Caption);
+                Assert.Contains("The storage service rejected the request.", messages.Single().Text);
+                Assert.Contains("The application will close", messages.Single().Text);
+            }
+        }
+
         [Fact]
         public void ManagePageShowsTheStorageAndRescanFindsANewDisk()
         {

@@ -35,9 +35,11 @@ namespace MisaVio.Wpf.Autofac
         public static IContainer Container { get; private set; }
 
         /// <summary>
-        /// Builds the container, runs the start-up checks and starts the storage events.
+        /// Builds the container, runs the start-up checks and starts the storage events. The
+        /// exception handler raises displayMessage for each critical error, from the start on; a
+        /// failed check goes to that handler and gives no container.
         /// </summary>
-        public static IContainer Configure()
+        public static IContainer Configure(System.EventHandler<(string, string)> displayMessage = null)
         {
             var builder = new ContainerBuilder();
             builder.RegisterModule<DataModelsModule>();
@@ -72,9 +74,19 @@ namespace MisaVio.Wpf.Autofac
 
             Container = builder.Build();
 
+            var exceptionHandler = Container.Resolve<IExceptionHandler>();
+            exceptionHandler.DisplayMessage += displayMessage;
             var startupCheckers = Container.Resolve<IStartupCheckers>();
-            startupCheckers.ConnectionChecks(false, false);
-            startupCheckers.CheckVersionCompatibility();
+            try
+            {
+                startupCheckers.ConnectionChecks(false, false);
+                startupCheckers.CheckVersionCompatibility();
+            }
+            catch (HsaExceptionBase e)
+            {
+                exceptionHandler.Handle(e).GetAwaiter().GetResult();
+                return null;
+            }
             startupCheckers.NotificationsSettingsChecks();
             Container.Resolve<IRstAnyEventProvider>();
             return Container;
