@@ -204,6 +204,7 @@ namespace RstTests
             {
                 var array = app.Storage.Items.OfType<IArrayViewModel>().Single();
                 Assert.Equal("Volume_0000", array.VolumeName);
+                Assert.Equal("The storage system is working normally.", app.Storage.StatusViewModel.StatusMessage);
                 Assert.Equal(2, array.Disks.Count);
                 Assert.Equal(2, app.Storage.Items.OfType<IDiskViewModel>().Count());
 

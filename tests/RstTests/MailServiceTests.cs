@@ -58,7 +58,7 @@ namespace RstTests
         {
             var body = Assert.Single(MailAfterSpareDisk("Information, Warning, Error"));
 
-            Assert.Contains("Disk state change", body);
+            Assert.Contains("Disk state change (Pass-through disk).", body);
             Assert.Contains("Simulated SSD 3", body);
             Assert.Contains("Disks supported: 8", body);
             Assert.Contains("Usage: Spare", body);

@@ -108,7 +108,7 @@ namespace RstTests
                 var increase = app.Open<IncreaseVolumeSizeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.IncreaseVolumeSize);
                 increase.IncreaseVolumeSizeCommand.Execute(null);
 
-                app.AssertToast("is growing");
+                app.AssertToast("is growing from 466 GB.");
                 Assert.Equal(500000000000, (long)DesktopApp.Eventually(() => app.Record("Volume", 1)["TotalSize"], x => (long)x == 500000000000));
                 Assert.Equal(0UL, (ulong)app.Record("RaidArray", 1)["FreeSize"]);
             }
@@ -126,7 +126,7 @@ namespace RstTests
                 Member<ICommand>("RaidSelectedCommand").Execute(raid0);
                 Member<ICommand>("ChangeRaidTypeCommand").Execute(null);
 
-                app.AssertToast("is changing to");
+                app.AssertToast("is changing to RAID 0.");
                 Assert.Equal("Raid0", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["RaidLevel"], x => (string)x == "Raid0"));
             }
         }

@@ -176,6 +176,7 @@ namespace RstTests
                 application.ShowLicenceDetailsCommand.Execute(notice);
                 var licence = (LicenceDetailsViewModel)about.SelectedContent;
                 Assert.Equal("Autofac", licence.Name);
+                Assert.StartsWith("Permission is hereby granted", licence.LicenceText);
                 licence.BackCommand.Execute(null);
                 Assert.IsType<AboutApplicationViewModel>(about.SelectedContent);
             }

@@ -1,5 +1,6 @@
 using RstInterfaces.About;
 using RstInterfaces.Base;
+using RstInterfaces.Utils;
 using RstUtils;
 using System;
 using System.Windows.Input;
@@ -15,11 +16,13 @@ namespace RstViewModels.About
         private const string _dataTemplateResourceName = "LicenceDetailsTemplate";
         private ICopyrightNotice _copyrightNotice;
         private IContextSwitcher _contextSwitcher;
+        private IResourceFetcher _resourceFetcher;
 
-        public LicenceDetailsViewModel(ICopyrightNotice copyrightNotice, IContextSwitcher contextSwitcher)
+        public LicenceDetailsViewModel(ICopyrightNotice copyrightNotice, IContextSwitcher contextSwitcher, IResourceFetcher resourceFetcher)
         {
             _copyrightNotice = copyrightNotice;
             _contextSwitcher = contextSwitcher;
+            _resourceFetcher = resourceFetcher;
         }
 
         public string DataTemplateResourceName
@@ -36,6 +39,14 @@ namespace RstViewModels.About
         {
             // Throws if the page was built with a null notice.
             get { return _copyrightNotice.ComponentName; }
+        }
+
+        /// <summary>
+        /// The licence's text, kept under the notice's resource key.
+        /// </summary>
+        public string LicenceText
+        {
+            get { return _resourceFetcher.Fetch(_copyrightNotice.ResourceKey); }
         }
 
         public ICommand BackCommand
