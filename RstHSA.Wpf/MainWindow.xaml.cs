@@ -1,3 +1,4 @@
+using RstInterfaces.Main;
 using System.Windows;
 
 namespace RstHSA.Wpf
@@ -7,6 +8,12 @@ namespace RstHSA.Wpf
         public MainWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>Puts the information notes away.</summary>
+        private void CloseInformation(object sender, RoutedEventArgs e)
+        {
+            ((IMainViewModel)DataContext).IsInformationViewOpened = false;
         }
     }
 }

@@ -183,6 +183,24 @@ namespace RstTests
     public class DesktopAppTests
     {
         [Fact]
+        public void EveryStorageRowHasTheTemplatesItNames()
+        {
+            using (var app = new DesktopApp())
+            {
+                var keys = System.Xml.Linq.XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Screens.xaml")).Descendants()
+                    .Select(x => (string)x.Attribute(System.Xml.Linq.XName.Get("Key", "http://schemas.microsoft.com/winfx/2006/xaml"))).ToList();
+                var rows = app.Storage.Items.Concat(app.Storage.Items.OfType<IArrayViewModel>().SelectMany(x => x.Volumes.Cast<object>().Concat(x.Disks))).ToList();
+                Assert.Equal(6, rows.Count);
+
+                foreach (var row in rows)
+                {
+                    Assert.Contains((string)row.GetType().GetProperty("DataTemplateResourcesName").GetValue(row), keys);
+                    Assert.Contains((string)row.GetType().GetProperty("PropertiesTemplateResourcesName").GetValue(row), keys);
+                }
+            }
+        }
+
+        [Fact]
         public void AFailedStartUpCheckShowsItsErrorAndBuildsNoApp()
         {
             using (new StubState(state => state["connectionError"] = 1))
