@@ -276,6 +276,7 @@ namespace RstTests
 
                 var volume = DesktopApp.Eventually(() => app.State.Read()["lists"]["Volume"].SingleOrDefault(x => (string)x["Name"] == "Second"), x => x != null);
                 Assert.Equal(100000000000, (long)volume["TotalSize"]);
+                Assert.Equal("StripSize64kB", (string)volume["StripSize"]);
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Second"), x => x != null));
             }
         }
