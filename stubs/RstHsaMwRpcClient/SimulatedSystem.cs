@@ -188,7 +188,8 @@ namespace RstHsaMwRpcClient
                             return null;
                         }
                         // The disk takes the place of a missing member: the array's sizes stay.
-                        Join(Find("RaidArray", (uint)volume["ArrayId"]), new[] { disk }, false);
+                        disk["Usage"] = "ArrayMember";
+                        disk["ArrayId"] = volume["ArrayId"];
                         return Operation(a[0], "Rebuilding", 0x800, v => { });
                     }
                 case "VolumeExpand":
@@ -436,22 +437,16 @@ namespace RstHsaMwRpcClient
             return 0x800;
         }
 
-        private void Join(JObject array, IEnumerable<JObject> disks, bool grow = true)
+        private void Join(JObject array, IEnumerable<JObject> disks)
         {
             foreach (var disk in disks)
             {
-                if (grow)
-                {
-                    array["FreeSize"] = (ulong)array["FreeSize"] + (ulong)array["MinDiskSize"];
-                }
+                array["FreeSize"] = (ulong)array["FreeSize"] + (ulong)array["MinDiskSize"];
                 disk["Usage"] = "ArrayMember";
                 disk["ArrayId"] = array["Id"];
             }
-            if (grow)
-            {
-                array["TotalSize"] = (ulong)array["MinDiskSize"] * Count(array);
-                array["NumberOfDisks"] = Count(array);
-            }
+            array["TotalSize"] = (ulong)array["MinDiskSize"] * Count(array);
+            array["NumberOfDisks"] = Count(array);
         }
 
         private ulong RawSize(JObject array, JObject volume) => (ulong)volume["TotalSize"] * Count(array) / DataDisks(array, volume);
