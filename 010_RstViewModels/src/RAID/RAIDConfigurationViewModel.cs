@@ -3,8 +3,10 @@ using RstInterfaces.Base;
 using RstInterfaces.Components;
 using RstInterfaces.RAID;
 using RstUtils;
+using RstViewModels.Common;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 
 namespace RstViewModels.RAID
@@ -37,7 +39,16 @@ namespace RstViewModels.RAID
 
         public IEnumerable<IDiskModel> AvailableDisks => _model.AvailableDisks;
 
-        public IEnumerable<IDiskModel> SelectedDisks => _model.SelectedDisks;
+        /// <summary>A new list on each read, so the view shows each change of the selection.</summary>
+        public IEnumerable<IDiskModel> SelectedDisks => _model.SelectedDisks.ToList();
+
+        /// <summary>
+        /// One choice list: null keeps no data, then each disk whose data can be kept; the checked
+        /// one is the model's preserved disk.
+        /// </summary>
+        public IEnumerable<CheckableViewModel<IDiskModel>> PreservationChoices =>
+            new IDiskModel[] { null }.Concat(_model.PreservableDisks ?? Enumerable.Empty<IDiskModel>())
+                .Select(x => new CheckableViewModel<IDiskModel>(x) { IsChecked = x == _model.PreservedDisk }).ToList();
 
         public IEnumerable<StripSizeEnum> AvailableStripSizes => _model.AvailableStripSizes;
 
