@@ -368,7 +368,8 @@ namespace RstHsaMwRpcClient
                 return false;
             }
             volume["TotalSize"] = size == 0 ? free : size;
-            array["FreeSize"] = (ulong)array["FreeSize"] - RawSize(array, volume);
+            // The whole free space taken leaves none.
+            array["FreeSize"] = (ulong)volume["TotalSize"] == free ? 0 : (ulong)array["FreeSize"] - RawSize(array, volume);
             array["NumberOfVolumes"] = ((int?)array["NumberOfVolumes"] ?? 0) + 1;
             List("Volume").Add(volume);
             return true;

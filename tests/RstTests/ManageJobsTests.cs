@@ -108,7 +108,7 @@ namespace RstTests
                 var increase = app.Open<IncreaseVolumeSizeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.IncreaseVolumeSize);
                 increase.IncreaseVolumeSizeCommand.Execute(null);
 
-                app.AssertToast("is growing from 466 GB.");
+                app.AssertToast("is growing from 373 GB.");
                 Assert.Equal(500000000000, (long)DesktopApp.Eventually(() => app.Record("Volume", 1)["TotalSize"], x => (long)x == 500000000000));
                 Assert.Equal(0UL, (ulong)app.Record("RaidArray", 1)["FreeSize"]);
             }
@@ -137,6 +137,8 @@ namespace RstTests
             using (var app = new DesktopApp())
             {
                 var cache = app.Open<ChangeCacheModeViewModel>(app.Volume("Volume_0000").Actions.SwitchToViewCommand, VolumeContextEnum.ChangeCacheMode);
+                cache.RadioButtonChangedCommand.Execute(cache.CacheModeTypes.Single(x => x.Content == VolumeCachePolicyEnum.WriteThrough));
+                Assert.StartsWith("Write-through:", cache.CacheModeDescription);
                 cache.RadioButtonChangedCommand.Execute(cache.CacheModeTypes.Single(x => x.Content == VolumeCachePolicyEnum.WriteBackCache));
                 cache.ChangeCacheModeCommand.Execute(null);
                 Assert.Equal("WriteBackCache", (string)DesktopApp.Eventually(() => app.Record("Volume", 1)["CachePolicy"], x => (string)x == "WriteBackCache"));
@@ -265,7 +267,8 @@ namespace RstTests
             using (var app = new DesktopApp(state =>
             {
                 state["lists"]["Volume"][0]["TotalSize"] = 400000000000;
-                state["lists"]["RaidArray"][0]["FreeSize"] = 200000000000;
+                // Half of an odd free size is no whole byte: the mirror still takes all of it.
+                state["lists"]["RaidArray"][0]["FreeSize"] = 200000000001;
             }))
             {
                 var array = app.Storage.Items.OfType<IArrayViewModel>().Single();
@@ -277,6 +280,7 @@ namespace RstTests
                 var volume = DesktopApp.Eventually(() => app.State.Read()["lists"]["Volume"].SingleOrDefault(x => (string)x["Name"] == "Second"), x => x != null);
                 Assert.Equal(100000000000, (long)volume["TotalSize"]);
                 Assert.Equal("StripSize64kB", (string)volume["StripSize"]);
+                Assert.Equal(0UL, (ulong)app.Record("RaidArray", 1)["FreeSize"]);
                 Assert.NotNull(DesktopApp.Eventually(() => app.Volume("Second"), x => x != null));
             }
         }

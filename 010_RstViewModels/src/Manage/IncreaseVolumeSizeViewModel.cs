@@ -180,7 +180,10 @@ namespace RstViewModels.Manage
             // An empty property name makes the bindings re-read every property, because the auto
             // setters raise no notification of their own.
             this.OnPropertyChanged(string.Empty);
-            this.SendActionToast(await this._model.IncreaseVolumeSize());
+            // The original size is read before the action, as the volume may report its new size
+            // once the action has run.
+            var originalVolume = this._volumeModelsFunc().TrySingleOrDefault(x => x.Id == this._model.Id);
+            this.SendActionToast(await this._model.IncreaseVolumeSize(), originalVolume);
             this.Cancel();
         }
 
@@ -188,12 +191,9 @@ namespace RstViewModels.Manage
         /// Sends the action toast.
         /// </summary>
         /// <param name="isSuccessfull">if set to <c>true</c> [is successfull].</param>
-        private void SendActionToast(bool isSuccessfull)
+        /// <param name="originalVolume">The volume before the resize: Item2 tells whether a single match was found, and Item1 holds that match.</param>
+        private void SendActionToast(bool isSuccessfull, (IVolumeModel, bool) originalVolume)
         {
-            // The volume list is fetched fresh after the resize, and the entry with the same Id is
-            // looked up there. Item2 tells whether a single match was found, and Item1 holds that
-            // match.
-            var originalVolume = this._volumeModelsFunc().TrySingleOrDefault(x => x.Id == this._model.Id);
             // If no single volume matches, the size is left as an empty string, and the success
             // message is still sent. The size is shown in whole gigabytes; for example, 512.4
             // becomes "512".
