@@ -47,11 +47,30 @@ namespace RstTests
                 var first = invoker.InvokeAction(() => { release.Wait(); return 0; });
 
                 var error = await Assert.ThrowsAnyAsync<HsaExceptionBase>(() => invoker.InvokeAction(() => 0));
+                Assert.False(await invoker.TryInvokeAction(() => 0));
+                Assert.True(invoker.IsBusy);
                 release.Set();
                 await first;
 
                 Assert.Equal(ErrorCode.Unknown_Error, error.ErrorCode);
                 Assert.False(invoker.IsBusy);
+            }
+        }
+
+        [Fact]
+        public async Task AnAwaiterReceivesItsEventOnEachWait()
+        {
+            using (new StubState())
+            using (var container = AutofacConfiguration.Configure())
+            {
+                var awaiter = container.Resolve<IEventAsyncAwaiter>();
+                var actions = container.Resolve<IActionInvoker>().Actions;
+                foreach (var disk in new uint[] { 3, 4 })
+                {
+                    var wait = awaiter.WaitOnEvent(RST.Event.RstEvents.UpdateDisk, false);
+                    actions.MarkAsSpare(disk);
+                    Assert.True(await wait);
+                }
             }
         }
 

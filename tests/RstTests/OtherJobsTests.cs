@@ -30,7 +30,8 @@ namespace RstTests
         [Fact]
         public void CreateVolumeWithTheWizard()
         {
-            using (var app = new DesktopApp())
+            // A level without a default strip size keeps the wizard's strip choice.
+            using (var app = new DesktopApp(state => state["lists"]["RaidType"][1]["DefaultStripSizeSSD"] = state["lists"]["RaidType"][1]["DefaultStripSizeMix"] = new JArray()))
             {
                 var raid = app.Main.RAIDViewModel;
                 raid.IsSelected = true;
@@ -206,13 +207,17 @@ namespace RstTests
             {
                 var acceleration = (OptaneMainViewModel)((RstViewModels.Main.MainViewModel)app.Main).OptaneMainViewModel;
                 var enable = (OptaneEnableViewModel)acceleration.CurrentChildViewModel;
-                Assert.Equal(3u, enable.DiskPairs.Single().FastDisk.Id);
+                var pair = enable.DiskPairs.Single();
+                Assert.Equal(3u, pair.FastDisk.Id);
 
                 enable.EnableCommand.Execute(null);
                 Assert.Equal("DataOnSlow", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "DataOnSlow"));
                 var disable = DesktopApp.Eventually(() => acceleration.CurrentChildViewModel as OptaneDisableConfirmationViewModel, x => x != null);
                 // The enabling action checks the new pair after its event wait, which polls twice a second.
                 DesktopApp.Wait(1500);
+                // Enabling again from the earlier screen fails and shows the screen of the status.
+                enable.EnableCommand.Execute(pair);
+                disable = DesktopApp.Eventually(() => acceleration.CurrentChildViewModel as OptaneDisableConfirmationViewModel, x => x != null);
 
                 disable.DisableCommand.Execute(null);
                 Assert.Equal("NoOptane", (string)DesktopApp.Eventually(() => app.State.Read()["lists"]["OptaneInfo"][0]["InitialDataLocation"], x => (string)x == "NoOptane"));

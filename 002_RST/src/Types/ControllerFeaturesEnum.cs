@@ -52,12 +52,11 @@ namespace RST.Types
         SsdOneTouch = 0x8000000000,
         IsOptaneAccelerationAvailable = 0x10000000000,
         LAKEMORE_SAS = 0x20000000000,
+        NVMeRAIDSupport = 0x40000000000,
+        SATARAIDSupport = 0x80000000000,
         PORT_ATTACHED_SUPPORTED = 0x100000000000,
         PortLocationForHddOneTouch = 0x200000000000,
         Raid = RaidSupport,
-        // The selection model treats these as the RAID-disabled flags: a bus is supported while its flag is absent.
-        NVMeRAIDSupport = RaidPcieDisabled,
-        SATARAIDSupport = RaidSataDisabled,
         SetRebuildOnHot = RohiSupport,
         HsciSafeDeviceRemoval = HDRaidSubClassCodeSwitch,
     }

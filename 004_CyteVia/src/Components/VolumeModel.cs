@@ -267,6 +267,7 @@ namespace CyteVia.Components
                 return;
             }
             IsDisposed = true;
+            _volumeActions.StatusChange -= OnActionsStatusChanged;
             _polling?.Dispose();
         }
 

@@ -16,11 +16,11 @@ namespace CyteVia.Optane
         {
             // should be only one
             ConcatenatedDiskPair = optaneDiskPairModels.SingleOrDefault(pair => pair.OptaneDiskPairStatus == OptaneDiskPairStatusEnum.Concatenated);
-            // SingleOrDefault throws when more than one item matches. The hybrid-disk lookup below
-            // reads ConcatenatedDiskPair, which is null when no pair is concatenated.
+            // SingleOrDefault throws when more than one item matches. Without a concatenated pair
+            // no hybrid disk matches.
             _systemInfoModel = systemInfoModels.SingleOrDefault();
             // should be only one
-            HybridDiskModel = hybridDisks.SingleOrDefault(x => x.IsOptaneEnabled && ConcatenatedDiskPair.FastDisk.Id == x.CachingDisk.Id && ConcatenatedDiskPair.SlowDisk.Id == x.StorageDisk.Id);
+            HybridDiskModel = hybridDisks.SingleOrDefault(x => x.IsOptaneEnabled && ConcatenatedDiskPair != null && ConcatenatedDiskPair.FastDisk.Id == x.CachingDisk.Id && ConcatenatedDiskPair.SlowDisk.Id == x.StorageDisk.Id);
         }
 
         public IOptaneDiskPairModel ConcatenatedDiskPair { get; }

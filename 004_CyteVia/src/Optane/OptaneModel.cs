@@ -165,10 +165,9 @@ namespace CyteVia.Optane
         }
 
         /// <summary>
-        /// Being async void, it cannot be awaited by the caller; progress is followed through
-        /// StatusChanged.
+        /// The caller awaits it to receive a failure; progress is followed through StatusChanged.
         /// </summary>
-        public async void EnableOptane()
+        public async Task EnableOptane()
         {
             _logger.Info($"Enabling started");
             try
@@ -413,6 +412,7 @@ namespace CyteVia.Optane
         {
             _optanePolling.ProgressEvent -= ProgressEventHandler;
             _refreshAction.DataRefreshed -= GetData;
+            _rstAnyEventProvider.RstAnyEvent -= RstAnyEventHandler;
         }
 
         public bool CanChangeMode()

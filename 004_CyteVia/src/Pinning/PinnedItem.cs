@@ -23,7 +23,7 @@ namespace CyteVia.Pinning
         }
 
         /// <summary>
-        /// Classifies by file-system attributes: directory means Folder, a name ending in .EXE in
+        /// Classifies by the file system: an existing directory means Folder, a name ending in .EXE in
         /// any case means App, anything else means File.
         /// </summary>
         public PinnedItem(string path, IResourceFetcher resourceFetcher, PinDataLocation dataLocation = PinDataLocation.None)
@@ -33,9 +33,8 @@ namespace CyteVia.Pinning
             var info = new FileInfo(path);
 
             ItemType = PinnedItemType.File;
-            // For a path that does not exist, FileInfo reports attributes of -1, which has every
-            // flag set, so it is classified as a Folder.
-            if (info.Attributes.HasFlag(FileAttributes.Directory))
+            // A path that does not exist is classified as a File.
+            if (Directory.Exists(info.FullName))
             {
                 ItemType = PinnedItemType.Folder;
             }
@@ -55,8 +54,8 @@ namespace CyteVia.Pinning
             else
             {
                 // Size is in kilobytes, rounded up, so a 1 byte file counts as 1 KB and a 1025
-                // byte file counts as 2 KB.
-                Size = (long)Math.Ceiling(info.Length / 1024d);
+                // byte file counts as 2 KB; a file that does not exist counts as 0.
+                Size = info.Exists ? (long)Math.Ceiling(info.Length / 1024d) : 0;
             }
         }
 

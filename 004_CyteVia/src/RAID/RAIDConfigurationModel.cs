@@ -575,9 +575,9 @@ namespace CyteVia.RAID
                 return;
             }
 
-            // Available sizes are set only for levels with strip support; AvailableStripSizes may
-            // be null otherwise.
-            if (!AvailableStripSizes.ContainsAny(x => x == SelectedStripSize))
+            // Available sizes are set only for levels with strip support; otherwise the choice is
+            // left as it is.
+            if (AvailableStripSizes != null && !AvailableStripSizes.ContainsAny(x => x == SelectedStripSize))
             {
                 SelectedStripSize = AvailableStripSizes.FirstOrDefault();
             }

@@ -141,7 +141,7 @@ namespace CyteVia.RAID
 
         private void DataRefreshed(object sender, EventArgs e)
         {
-            RefreshRaised.Invoke(this, new EventArgs());
+            RefreshRaised?.Invoke(this, new EventArgs());
         }
     }
 }

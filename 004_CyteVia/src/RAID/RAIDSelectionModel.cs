@@ -164,13 +164,12 @@ namespace CyteVia.RAID
         {
             if (_config.RaidLevel != null)
             {
-                // The sequence is non-nullable, so when nothing matches this assigns
-                // default(RaidLevelEnum) rather than null, and HasValue is then true.
-                SelectedRaidLevel = SupportedRaidLevels.FirstOrDefault(x => x == _config.RaidLevel.Value && IsRaidEnable(x));
+                // When nothing matches, no level is selected.
+                SelectedRaidLevel = SupportedRaidLevels.Where(x => x == _config.RaidLevel.Value && IsRaidEnable(x)).Cast<RaidLevelEnum?>().FirstOrDefault();
                 return;
             }
 
-            SelectedRaidLevel = SupportedRaidLevels.FirstOrDefault(x => IsRaidEnable(x));
+            SelectedRaidLevel = SupportedRaidLevels.Where(x => IsRaidEnable(x)).Cast<RaidLevelEnum?>().FirstOrDefault();
         }
 
         private bool IsBusTypeSupported(DiskTypeEnum busType)
@@ -178,11 +177,10 @@ namespace CyteVia.RAID
             switch (busType)
             {
                 case DiskTypeEnum.SATA:
-                    // The verifier result is negated: the bus counts as supported when Validate
-                    // returns false for its feature.
-                    return !_controllerFeatureVerifier.Validate((ControllerFeaturesEnum.SATARAIDSupport, _controllerModel.Id));
+                    // The bus counts as supported when the controller reports its RAID feature.
+                    return _controllerFeatureVerifier.Validate((ControllerFeaturesEnum.SATARAIDSupport, _controllerModel.Id));
                 case DiskTypeEnum.NVMe:
-                    return !_controllerFeatureVerifier.Validate((ControllerFeaturesEnum.NVMeRAIDSupport, _controllerModel.Id));
+                    return _controllerFeatureVerifier.Validate((ControllerFeaturesEnum.NVMeRAIDSupport, _controllerModel.Id));
             }
 
             // Buses other than SATA and NVMe are never supported.

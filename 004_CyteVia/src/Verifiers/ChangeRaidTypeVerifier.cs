@@ -38,6 +38,7 @@ namespace CyteVia.Verifiers
             // Starts as failure so that every early exit, including an empty migration list,
             // reports an error.
             errors = ErrorCode.Undefined.ForSingle();
+            HasError = true;
 
             var array = GetArrayModel(param);
             // This runs before the state check, so a missing array or controller throws from First
@@ -50,6 +51,7 @@ namespace CyteVia.Verifiers
                     if (_raidLevelMigrationVerifier.Validate((param, raidLevel)))
                     {
                         errors = Enumerable.Empty<ErrorCode>();
+                        HasError = false;
                         return true;
                     }
                 }

@@ -44,9 +44,8 @@ namespace CyteVia.Verifiers
 
         public bool Validate(IDiskModel param, out IEnumerable<ErrorCode> errors) 
         {
-            // Errors start as a single unknown-error code and are replaced by an empty sequence
-            // only when the check fails, so callers should rely on the return value.
-            errors = ErrorCode.DPR_UnknownError.ForSingle();
+            // Errors start empty and hold the unknown-error code when the check fails.
+            errors = Enumerable.Empty<ErrorCode>();
             HasError = false;
 
             if (param.ArrayId != 0 ||
@@ -55,7 +54,7 @@ namespace CyteVia.Verifiers
                 !CheckTwoTBDiskSupport(param) ||
                 param.IsPartOfHybrid == true || param.IsShadowMbrEnabled == true)
             {
-                errors = Enumerable.Empty<ErrorCode>();
+                errors = ErrorCode.DPR_UnknownError.ForSingle();
                 HasError = true;
             }
 

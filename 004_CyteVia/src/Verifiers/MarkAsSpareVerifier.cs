@@ -55,11 +55,11 @@ namespace CyteVia.Verifiers
             if (!param.IsSystemDisk)
             {
                 // Within each pair, the && binds before ||, so the rest runs only when the
-                // controller lacks spare support for the disk's own type.
-                if (param.Type == DiskTypeEnum.HDD && !_featuresVerifier.Validate((ControllerFeaturesEnum.CAN_CREATE_SPARE_ON_HDD, param.ControllerId)) ||
-                    param.Type == DiskTypeEnum.SSD && !_featuresVerifier.Validate((ControllerFeaturesEnum.CAN_CREATE_SPARE_ON_SSD, param.ControllerId)))
+                // controller supports spares for the disk's own type.
+                if (param.Type == DiskTypeEnum.HDD && _featuresVerifier.Validate((ControllerFeaturesEnum.CAN_CREATE_SPARE_ON_HDD, param.ControllerId)) ||
+                    param.Type == DiskTypeEnum.SSD && _featuresVerifier.Validate((ControllerFeaturesEnum.CAN_CREATE_SPARE_ON_SSD, param.ControllerId)))
                 {
-                    if (_featuresVerifier.Validate((ControllerFeaturesEnum.CANT_CREATE_TO_SPARE_MING, param.ControllerId)) &&
+                    if (!_featuresVerifier.Validate((ControllerFeaturesEnum.CANT_CREATE_TO_SPARE_MING, param.ControllerId)) &&
                         _featuresVerifier.Validate((ControllerFeaturesEnum.LAKEMORE_SAS, param.ControllerId)))
                     {
                         // Requires some controller to support more than two disks and fewer than

@@ -35,12 +35,13 @@ namespace CyteVia.Verifiers
             try
             {
                 _pinningManager.CheckPinningStatus();
+                _hasError = false;
+                _errorMessage = null;
                 return true;
             }
             catch (HsaExceptionBase e)
             {
-                // The error state stays set after a later successful Validate, because nothing
-                // here clears it.
+                // A later successful Validate clears the error state.
                 _hasError = true;
                 _errorMessage = _exceptionHandler.GetErrorMessage(e.ErrorCode);
                 errors = e.ErrorCode.ForSingle();

@@ -31,12 +31,12 @@ namespace RstViewModels.Optane
         /// <summary>The parameter is the disk pair to accelerate; without one, the first pair.</summary>
         public ICommand EnableCommand => new RelayCommand(x => Enable(x as IOptaneDiskPairModel ?? DiskPairs.FirstOrDefault()), x => DiskPairs.Any());
 
-        private void Enable(IOptaneDiskPairModel pair)
+        private async void Enable(IOptaneDiskPairModel pair)
         {
             try
             {
                 Model.PrepareEnabling(pair.FastDisk.Id, pair.SlowDisk.Id);
-                Model.EnableOptane();
+                await Model.EnableOptane();
             }
             catch (HsaExceptionBase)
             {

@@ -47,7 +47,7 @@ namespace RstInterfaces.Optane.Models
         /// </summary>
         void PrepareEnabling(uint fastDiskId, uint dataDriveId);
 
-        void EnableOptane();
+        Task EnableOptane();
 
         /// <summary>
         /// By default only disables; passing true also switches to NVMe mode.

@@ -152,7 +152,8 @@ namespace CyteVia.ActivityManagement.Actions
             }
             catch (Exception e)
             {
-                ChangeBusyState(false);
+                // InvokeAction frees the invoker itself; a call refused as busy leaves the running
+                // action's busy state alone.
                 await _exceptionHandler.Handle(e);
             }
             return false;

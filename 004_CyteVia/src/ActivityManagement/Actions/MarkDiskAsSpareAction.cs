@@ -33,11 +33,11 @@ namespace CyteVia.ActivityManagement.Actions
         {
             if (args.IsNotNull())
             {
+                // The wait starts before the driver call so the update cannot arrive unobserved.
+                var eventWaitTask = AwaitOnEvent(RstEvents.UpdateDisk);
                 if (await _invoker.TryInvokeAction(() => _action.Invoke(args.Id)))
                 {
-                    // Unlike the other disk actions, the wait starts after the call returns, so an
-                    // event raised during the call is not seen here.
-                    await AwaitOnEvent(RstEvents.UpdateDisk);
+                    await eventWaitTask;
                     (var disk, var result) = _diskModelsFunc.Invoke().TrySingleOrDefault(x => x.Id == args.Id);
                     if (result)
                     {

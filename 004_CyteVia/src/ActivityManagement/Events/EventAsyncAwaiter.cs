@@ -28,19 +28,20 @@ namespace CyteVia.ActivityManagement.Events
 
         public EventAsyncAwaiter(IRstAnyEventProvider eventProvider, ILogger logger, IToast toast, IResourceFetcher resourceFetcher)
         {
-            _cancelationTokenSource = new CancellationTokenSource();
             _eventProvider = eventProvider;
             _resourceFetcher = resourceFetcher;
             _toast = toast;
-            _eventProvider.RstAnyEvent += OnAnyEvent;
             _logger = logger;
             _currentEvents = new List<RstEvents>();
         }
 
         public async Task<bool> WaitOnEvent(RstEvents expectedEvent, bool launchToast = true, uint waitingTime = 5)
         {
-            // Each wait starts with an empty set, so events from an earlier wait do not count.
+            // Each wait starts with an empty set, a new token source and its own subscription, so
+            // events from an earlier wait do not count and an earlier wait's end does not end it.
             _currentEvents = new List<RstEvents>();
+            _cancelationTokenSource = new CancellationTokenSource();
+            _eventProvider.RstAnyEvent += OnAnyEvent;
             _expectedEvent = expectedEvent;
             _lanuchToast = launchToast;
             return await StartWaitingForEvent(TimeSpan.FromSeconds(waitingTime));

@@ -32,8 +32,7 @@ namespace CyteVia.ActivityManagement.Polling
         public event EventHandler<uint> ProgressEvent;
 
         /// <summary>
-        /// Reading this property also marks polling as running: the first read returns false and
-        /// sets the flag, later reads return true, and nothing here resets it.
+        /// Set by Start and cleared by Stop.
         /// </summary>
         public bool IsRunning 
         { 
@@ -41,21 +40,17 @@ namespace CyteVia.ActivityManagement.Polling
             {
                 lock (_pollingLock)
                 {
-                    if (!_isRunning)
-                    {
-                        _isRunning = true;
-                        return false;
-                    }
-                    return true;
+                    return _isRunning;
                 }
             }
         }
         
         public void Start(uint id)
         {
-            // Because of the check-and-set above, only the first Start call ever starts a loop.
+            // A running loop is kept; Stop lets a later Start begin a new one.
             if (!IsRunning)
             {
+                _isRunning = true;
                 _volumeId = id;
                 _pollingTask = StartPolling(TimeSpan.FromMilliseconds(500));
             }
@@ -66,6 +61,7 @@ namespace CyteVia.ActivityManagement.Polling
             if (IsRunning)
             {
                 CancelPolling();
+                _isRunning = false;
             }
         }
         #endregion IPolling
