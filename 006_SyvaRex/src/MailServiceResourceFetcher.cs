@@ -92,8 +92,9 @@ namespace SyvaRex
         {
             try
             {
+                // GetEnumString gives empty text for a value without a localization.
                 string localized = GetEnumString(value);
-                return (true, localized);
+                return localized == string.Empty ? (false, value.ToString()) : (true, localized);
             }
             catch
             {

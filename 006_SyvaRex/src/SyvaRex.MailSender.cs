@@ -224,7 +224,7 @@ namespace SyvaRex
                 RST.Event.RstEvents.NgsaEnabled => (SeverityEnum.Information, DeviceTypeEnum.VirtualVolume, "NGSA enabled"),
                 RST.Event.RstEvents.NgsaDisabled => (SeverityEnum.Information, DeviceTypeEnum.VirtualVolume, "NGSA disabled"),
                 RST.Event.RstEvents.NgsaRebuilding => (SeverityEnum.Information, DeviceTypeEnum.VirtualVolume, "NGSA rebuilding"),
-                RST.Event.RstEvents.NgsaRebuildDone => (SeverityEnum.Information, DeviceTypeEnum.VirtualVolume, "NGSA rebuilding"),
+                RST.Event.RstEvents.NgsaRebuildDone => (SeverityEnum.Information, DeviceTypeEnum.VirtualVolume, "NGSA rebuild done"),
                 RST.Event.RstEvents.MigrationStoppedPerformRollback => (SeverityEnum.Warning, DeviceTypeEnum.VirtualVolume, "Migration stopped, perform rollback"),
                 RST.Event.RstEvents.SmartTimerEvent => (SeverityEnum.Error, DeviceTypeEnum.VirtualVolume, "SmartTimer discovered event during polling"),
                 RST.Event.RstEvents.BadBlockMigration => (SeverityEnum.Error, DeviceTypeEnum.VirtualVolume, "Bad block during migration"),

@@ -191,8 +191,9 @@ namespace SyvaRex
 
         protected override void OnStop()
         {
-            // Cancels both worker loops and waits for them.
-            _mailWorker.Stop();
+            // Cancels both worker loops and waits for them; a service disabled in the registry has
+            // no worker.
+            _mailWorker?.Stop();
         }
 
         protected override void Dispose(bool disposing)

@@ -22,13 +22,14 @@ namespace RstTests
             typeof(SyvaRex.MailService).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(service, args);
         }
 
-        private static string[] MailAfterSpareDisk(string severities)
+        /// <summary>Marks disk 3 as spare, or raises the given driver event, under a started service.</summary>
+        private static string[] MailAfterEvent(string severities, int enabled = 1, string eventLine = null)
         {
             using (var smtp = SimpleSmtpServer.Start())
-            using (new StubState())
+            using (var state = new StubState())
             using (var key = Registry.LocalMachine.CreateSubKey(RegistryWrapper.KeyPath))
             {
-                key.SetValue(RegistryWrapper.ValueName, 1);
+                key.SetValue(RegistryWrapper.ValueName, enabled);
                 Directory.CreateDirectory(Path.GetDirectoryName(ConfigPath));
                 File.WriteAllText(ConfigPath, new JObject
                 {
@@ -39,7 +40,14 @@ namespace RstTests
                 Invoke(service, "OnStart", new object[] { new string[0] });
                 try
                 {
-                    Assert.Equal(0u, new RstActions(() => new RpcDataClient()).MarkAsSpare(3));
+                    if (eventLine == null)
+                    {
+                        Assert.Equal(0u, new RstActions(() => new RpcDataClient()).MarkAsSpare(3));
+                    }
+                    else
+                    {
+                        File.AppendAllText(state.Path + ".events", eventLine + "\n");
+                    }
                     for (var wait = 0; wait < 50 && smtp.ReceivedEmailCount == 0; wait++)
                     {
                         Thread.Sleep(200);
@@ -56,18 +64,21 @@ namespace RstTests
         [Fact]
         public void DiskEventMailsTheSystemReport()
         {
-            var body = Assert.Single(MailAfterSpareDisk("Information, Warning, Error"));
+            var body = Assert.Single(MailAfterEvent("Information, Warning, Error"));
 
             Assert.Contains("Disk state change (Pass-through disk).", body);
             Assert.Contains("Simulated SSD 3", body);
             Assert.Contains("Disks supported: 8", body);
             Assert.Contains("Usage: Spare", body);
+            Assert.Contains("NGSA rebuild done", Assert.Single(MailAfterEvent("Information", eventLine: "0x10000 0x800000")));
         }
 
         [Fact]
         public void EventOfAnUncheckedSeverityBringsNoMail()
         {
-            Assert.Empty(MailAfterSpareDisk("Error"));
+            Assert.Empty(MailAfterEvent("Error"));
+            // Disabled in the registry, the service starts no worker and still stops.
+            Assert.Empty(MailAfterEvent("Information, Warning, Error", 0));
         }
     }
 }

@@ -65,6 +65,8 @@ namespace RstTests
             {
                 var awaiter = container.Resolve<IEventAsyncAwaiter>();
                 var actions = container.Resolve<IActionInvoker>().Actions;
+                // The event worker opens its client on its own thread.
+                await Task.Delay(500);
                 foreach (var disk in new uint[] { 3, 4 })
                 {
                     var wait = awaiter.WaitOnEvent(RST.Event.RstEvents.UpdateDisk, false);
