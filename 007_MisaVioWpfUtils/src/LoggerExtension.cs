@@ -99,13 +99,12 @@ namespace MisaVio.Wpf.Utils
                     }
                 }
 
-                // Loose disks come after the arrays. A disk that belongs to an array shows up both
-                // under the array at indent 30 and here at indent 27. Only spare disks are left
-                // out of this list.
+                // Loose disks come after the arrays. Array members are left out of this list, as
+                // they are shown under their array at indent 30.
                 hardwareSpecifications.AppendLine();
                 foreach (var disk in disksOnController)
                 {
-                    if (disk.Usage != DiskUsageEnum.SpareDisk) // skip spare disks as we already show them in Array
+                    if (disk.Usage != DiskUsageEnum.ArrayMember) // skip array disks as we already show them in Array
                     {
                         hardwareSpecifications.AppendIndent(27);
                         hardwareSpecifications.AppendLine(disk.DumpDiskInfo());

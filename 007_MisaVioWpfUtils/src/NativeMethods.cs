@@ -30,6 +30,6 @@ namespace MisaVio.Wpf.Utils
         /// PreserveSig=false turns a failing HRESULT into a thrown exception, which callers catch.
         /// </summary>
         [DllImport(DWMAPI_FILENAME, CallingConvention = CallingConvention.Winapi, CharSet = CharSet.Unicode, ExactSpelling = false, SetLastError = true, PreserveSig = false)]
-        internal static extern uint DwmSetWindowAttribute(IntPtr hwnd, DWMWINDOWATTRIBUTE attribute, ref DWM_WINDOW_CORNER_PREFERENCE pvAttribute, uint cbAttribute);
+        internal static extern void DwmSetWindowAttribute(IntPtr hwnd, DWMWINDOWATTRIBUTE attribute, ref DWM_WINDOW_CORNER_PREFERENCE pvAttribute, uint cbAttribute);
     }
 }

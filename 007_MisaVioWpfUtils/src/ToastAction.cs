@@ -24,9 +24,8 @@ namespace MisaVio.Wpf.Utils
             var strBuilder = new StringBuilder();
 
             strBuilder.Append("<actions>");
-            // Content and arguments go into single-quoted attributes without escaping. An
-            // apostrophe, '<' or '&' in either one produces invalid toast XML.
-            strBuilder.Append("<action content ='" + _content + "' arguments ='" + _arguments + "' activationType='protocol'/>");
+            // Content and arguments are escaped for their single-quoted attributes.
+            strBuilder.Append("<action content ='" + System.Security.SecurityElement.Escape(_content) + "' arguments ='" + System.Security.SecurityElement.Escape(_arguments) + "' activationType='protocol'/>");
             strBuilder.Append("</actions>");
 
             return strBuilder.ToString();

@@ -14,14 +14,13 @@ namespace MisaVio.Wpf.Utils
         }
 
         /// <summary>
-        /// Title and content are inserted raw, so XML markup characters in them change or break the
-        /// toast document.
+        /// Title and content are escaped, so XML markup characters in them stay text.
         /// </summary>
         public sealed override string ToString()
         {
             var message = new StringBuilder();
-            message.Append("<text>" + _title + "</text>");
-            message.Append("<text>" + _content + "</text>");
+            message.Append("<text>" + System.Security.SecurityElement.Escape(_title) + "</text>");
+            message.Append("<text>" + System.Security.SecurityElement.Escape(_content) + "</text>");
             return message.ToString();
         }
     }

@@ -178,7 +178,7 @@ namespace MisaVio.Wpf.Utils.CustomControls
                 // Empty segments are dropped so a drive root such as "C:\" (giving "C:" and "")
                 // can still match.
                 var sepPath = path.Split('\\').Where(x => x != string.Empty).ToArray();
-                foreach (var item in PinnedItems)
+                foreach (var item in PinnedItems ?? Enumerable.Empty<IPinnedItem>())
                 {
                     var sepItemPath = item.FilePath.Split('\\');
                     if (sepPath.Where(x => !sepItemPath.Contains(x)).Count() == 0)//subset

@@ -62,7 +62,7 @@ namespace MisaVio.Wpf.Utils.Selectors
         private string GetResourceName(object item)
         {
             // A null or unmatched ViewMemeberPath, or a non-string property value, yields no name.
-            var itemProperty = item.GetType()
+            var itemProperty = ViewMemeberPath == null ? null : item.GetType()
                 .GetProperty(ViewMemeberPath);
 
             if (itemProperty != null)
