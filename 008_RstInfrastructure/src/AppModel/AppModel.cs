@@ -31,10 +31,10 @@ namespace RstInfrastructure.AppModel
         private string GetStoragePath()
         {
             var path = ApplicationData.Current?.LocalFolder?.Path;
-            // use executing assembly path if we don't know the app local folder
+            // use executing assembly folder if we don't know the app local folder
             if (path is null)
             {
-                path = Assembly.GetExecutingAssembly().CodeBase;
+                path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             }
 
             return path;
@@ -56,8 +56,16 @@ namespace RstInfrastructure.AppModel
         private string GetVersion()
         {
             string version = null;
-            // Null without package identity; then the version stays null.
-            var versionInfo = Package.Current?.Id?.Version;
+            // Without package identity Package.Current throws; then the version stays null.
+            PackageVersion? versionInfo;
+            try
+            {
+                versionInfo = Package.Current?.Id?.Version;
+            }
+            catch (InvalidOperationException)
+            {
+                versionInfo = null;
+            }
             if (versionInfo != null)
                 version = $"{versionInfo.Value.Major}.{versionInfo.Value.Minor}.{versionInfo.Value.Build}.{versionInfo.Value.Revision}";
             return version;
