@@ -275,7 +275,8 @@ namespace RstHsaMwRpcClient
                             return null;
                         }
                         disk["HDRaidSubClassCodeInRaid"] = !((bool?)disk["HDRaidSubClassCodeInRaid"] ?? false);
-                        disk["HDRaidSubClassCodeSwitchCounter"] = ((uint?)disk["HDRaidSubClassCodeSwitchCounter"] ?? 0) + 1;
+                        // The counter holds the switches left.
+                        disk["HDRaidSubClassCodeSwitchCounter"] = Math.Max(0, ((int?)disk["HDRaidSubClassCodeSwitchCounter"] ?? 0) - 1);
                         // The switch takes effect at the next restart: no event until then.
                         return 0;
                     }

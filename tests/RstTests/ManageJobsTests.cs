@@ -148,6 +148,10 @@ namespace RstTests
                 actions.ChangeWindowFlushingStateCommand.Execute(null);
                 Assert.False((bool)DesktopApp.Eventually(() => app.Record("Volume", 1)["WindowsFlushingEnabled"], x => !(bool)x));
                 app.AssertToast("Buffer flushing is disabled.");
+                // An undecided box sends nothing and reports the failure.
+                actions.WindowFlushingBufferCheck.IsChecked = null;
+                actions.ChangeWindowFlushingStateCommand.Execute(null);
+                app.AssertToast("Buffer flushing could not be changed.");
             }
         }
 
@@ -232,10 +236,15 @@ namespace RstTests
             {
                 state["lists"]["Disk"][2]["IsOptaneModule"] = true;
                 state["lists"]["Disk"][2]["Usage"] = "RST_DISK_USAGE_BOOT";
+                // A hybrid pair of two other disks has no partner for this one.
+                state["lists"]["Disk"][0]["HybridNvmeDiskType"] = "Cache";
+                state["lists"]["Disk"][1]["HybridNvmeDiskType"] = "Data";
             }))
             {
                 var removal = app.Open<SafeDeviceRemovalViewModel>(app.Disk(3).Actions.SwitchToViewCommand, DiskContextEnum.SafeDeviceRemoval);
+                Assert.True(removal.IsSafeDeviceRemovalEnabled);
                 removal.SafeDeviceRemovalCommand.Execute(null);
+                Assert.False(removal.IsSafeDeviceRemovalEnabled);
 
                 var restart = DesktopApp.Eventually(() => app.Manage.SelectedContent as RestartAfterSafeDeviceRemovalViewModel, x => x != null);
                 Assert.False((bool)app.Record("Disk", 3)["HDRaidSubClassCodeInRaid"]);

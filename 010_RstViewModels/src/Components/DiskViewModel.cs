@@ -84,14 +84,14 @@ namespace RstViewModels.Components
 			IResourceFetcher resourceFetcher, IToast toast,
 			IEventAsyncAwaiter eventAwaiter, Func<IEnumerable<IDiskModel>> diskModelsFunc)
 		{
-			// The model's Updated event is not subscribed here, yet Dispose unsubscribes
-			// OnModelUpdated; removing a handler that was never added does nothing.
+			// The model's Updated event reruns Update until Dispose unsubscribes it.
 			_model = model;
 			_resourceFetcher = resourceFetcher;
 			_contextSwitcher = contextSwitcher;
 			_toast = toast;
 			_eventAwaiter = eventAwaiter;
 			_diskModelsFunc = diskModelsFunc;
+			_model.Updated += OnModelUpdated;
 			Update();
 		}
 		#endregion
@@ -658,8 +658,7 @@ namespace RstViewModels.Components
 				PcieBusWidth = PcieBusSpeed = _resourceFetcher.Fetch(ResourceKeys.TNa);
 			}
 
-			// SystemText is set only for a system disk and is never cleared, so a disk that stops
-			// being a system disk keeps its old text.
+			// SystemText is set only for a system disk and cleared otherwise.
 			if (_model.IsSystemDisk)
 			{
 				SystemText = _resourceFetcher.Fetch(ResourceKeys.TDisksSystemText);
@@ -667,6 +666,7 @@ namespace RstViewModels.Components
 			}
 			else
 			{
+				SystemText = null;
 				SystemYesNo = _resourceFetcher.Fetch(ResourceKeys.TNo);
 			}
 			PasswordProtection = GetDiskPasswordProtectedState();

@@ -150,8 +150,8 @@ namespace RstViewModels.Components
         {
             Status = _resourceFetcher.GetEnumString(_model.OptaneVolumeConcatState);
             // Usable capacity is taken from the slow disk's total size, not from a size on the
-            // controller model itself.
-            UsableDriveCapacity = _model.SlowDisk.TotalSize.Format();
+            // controller model itself; without a data disk it reads N/A, as on the array.
+            UsableDriveCapacity = _model.SlowDisk != null ? _model.SlowDisk.TotalSize.Format() : _resourceFetcher.Fetch(ResourceKeys.TNa);
             // Three-way mapping of the nullable flag: null gives the "unknown" text, true gives
             // "yes", false gives "no".
             SystemVolume = _model.IsSystemVolume == null ? _resourceFetcher.Fetch(ResourceKeys.ReportUnknown) : _model.IsSystemVolume == true ? _resourceFetcher.Fetch(ResourceKeys.BooleanYes) : _resourceFetcher.Fetch(ResourceKeys.BooleanNo);

@@ -74,10 +74,9 @@ namespace RstViewModels.Components
 
             set
             {
-                // The inverted value is passed on, so switching this on requests a status of false
-                // from the model. The call is fire-and-forget; the data is refreshed only if the
-                // model reports success.
-                SetWindowsFlushing(!value);
+                // The switch's value is the requested flushing status. The call is fire-and-forget;
+                // the data is refreshed only if the model reports success.
+                SetWindowsFlushing(value);
                 OnPropertyChanged(nameof(IsWindowsFlushingSwitchOn));
             }
         }

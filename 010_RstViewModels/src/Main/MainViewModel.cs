@@ -41,6 +41,7 @@ namespace RstViewModels.Main
             _language = lanuguage;
             ManageViewModel = managePageViewModel;
             _mainModel = mainModel;
+            MainModel = mainModel;
             OptaneMainViewModel = optaneMainViewModel;
             AboutViewModel = aboutViewModel;
             RAIDViewModel = raidViewModel;

@@ -38,7 +38,7 @@ namespace RstViewModels.Manage
         private IVerifier<(IDiskModel, IEnumerable<IDiskModel>)> _diskCompabilityWithDiskSet;
 
         private IControllerModel _controllerModel;
-        private IEnumerable<StripSizeEnum> _availableStripSizes;
+        private IEnumerable<StripSizeEnum> _availableStripSizes = Enumerable.Empty<StripSizeEnum>();
         private List<RAIDInfoViewModel> _availableRaids;
         private string _volumeName;
         private RAIDInfoViewModel _selectedRaidInfo;
@@ -364,8 +364,8 @@ namespace RstViewModels.Manage
             defaultStripSize = _controllerModel.GetDefaultStripSize(_selectedRaidInfo.RaidLevel, selectedDisks);
             if (defaultStripSize != StripSizeEnum.None)
             {
-                // Throws if no stripe-size list was ever loaded, for example when the first level
-                // offered does not support stripe sizes.
+                // Before any stripe-size list is loaded, for example when the first level offered
+                // does not support stripe sizes, the list is empty and this gives the default.
                 SelectedStripSize = _availableStripSizes.FirstOrDefault(x => x == defaultStripSize);
             }
             else if (_availableStripSizes.ContainsAny(x => x == _model.StripSize))

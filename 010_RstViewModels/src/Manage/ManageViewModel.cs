@@ -158,11 +158,12 @@ namespace RstViewModels.Manage
 
             set
             {
-                // The check is on the current model, not on the new value. Once the field is null,
-                // further assignments are ignored.
-                if (this._manageModel != null)
+                // Reloads follow the model assigned last.
+                if (this._manageModel != value)
                 {
+                    if (this._manageModel != null) this._manageModel.Reload -= this.OnReload;
                     this._manageModel = value;
+                    if (value != null) value.Reload += this.OnReload;
                     this.OnPropertyChanged(nameof(this.ManageModel));
                 }
             }

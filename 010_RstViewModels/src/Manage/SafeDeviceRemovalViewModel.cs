@@ -68,8 +68,7 @@ namespace RstViewModels.Manage
             get { return _isSafeDeviceRemovalEnabled; }
             set
             {
-                // Whatever this condition decides, the unconditional assignment after it leaves
-                // the value true.
+                // Enabled only while the disk is in RAID and has switches left.
                 if (_model.HDRaidSubClassCodeInRaid != null &&
                     _model.HDRaidSubClassCodeInRaid == true &&
                     _model.HDRaidSubClassCodeSwitchCounter != null &&
@@ -81,7 +80,6 @@ namespace RstViewModels.Manage
                 {
                     _isSafeDeviceRemovalEnabled = false;
                 }
-                _isSafeDeviceRemovalEnabled = true;
 
                 OnPropertyChanged(nameof(IsSafeDeviceRemovalEnabled));
             }
@@ -159,12 +157,12 @@ namespace RstViewModels.Manage
             // exactly two exist. For example, disks A (cache) and B (data) with A selected give B.
             var hybridDisks = disksModelsFunc().Where(x => x.HybridNvmeDiskType == HybridNvmeDiskType.Cache || x.HybridNvmeDiskType == HybridNvmeDiskType.Data);
             
-            if (hybridDisks.Count() != 2)
+            if (hybridDisks.Count() != 2 || !hybridDisks.Any(x => x.Id == _model.Id))
             {
                 return null;
             }
 
-            // Returns null when the selected disk is not one of the two.
+            // Null as well when the selected disk is not one of the two.
             return hybridDisks.SingleOrDefault(x => x.Id != _model.Id);
         }
 

@@ -405,10 +405,12 @@ namespace RstViewModels.Optane {
             this._currentOptaneStatus = this.Model.Status;
             this.UpdatePinningVisibility();
 
-            // The link is only ever switched on here; a later status does not hide it again.
+            // The link is shown for this status only.
             if (this._currentOptaneStatus == OptaneStatusEnum.ErrorSystemVolumeOnSlowDisk) {
                 //// add link to intel webside
                 this.DisplayIntelPageLink = true;
+            } else {
+                this.DisplayIntelPageLink = false;
             }
 
             switch (this._currentOptaneStatus) {

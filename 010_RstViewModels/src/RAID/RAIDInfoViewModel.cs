@@ -99,16 +99,16 @@ namespace RstViewModels.RAID
                     LongDescription = _resourceFetcher.Fetch(ResourceKeys.RAID10LongDescription);
                     PerformanceCount = 75;
                     ProtectionCount = 100;
-                    // 66 is a rating, not a computed figure; none of these values is derived from
-                    // disk count or size.
-                    CapacityCount = 66;
+                    // These are ratings, not computed figures; none of these values is derived
+                    // from disk count or size.
+                    CapacityCount = 50;
                     break;
                 case RaidLevelEnum.Raid5:
                     ShortDescription = _resourceFetcher.Fetch(ResourceKeys.RAID5ShortDescription);
                     LongDescription = _resourceFetcher.Fetch(ResourceKeys.RAID5LongDescription);
                     PerformanceCount = 100;
                     ProtectionCount = 100;
-                    CapacityCount = 50;
+                    CapacityCount = 66;
                     break;
                 // Any level outside these four gets the failure text and all ratings at zero
                 // rather than throwing.

@@ -176,8 +176,7 @@ namespace RstViewModels.RAID
                     new RAIDInfoViewModel(RaidLevelEnum.Raid5, _resourceFetcher)
                 };
 
-            // Support must be set before choosing the initial level, though the initial choice is
-            // made by level alone, so it can land on a disabled card.
+            // Support must be set before choosing the initial level, which takes enabled cards only.
             SetRaidSupport(raidSupport);
             SetInitialRaidLevel();
         }
@@ -214,7 +213,7 @@ namespace RstViewModels.RAID
 
         private void SetInitialRaidLevel()
         {
-            SelectedRaidInfo = AvailableRaids.Where(x => x.RaidLevel == _selectionModel.SelectedRaidLevel).FirstOrDefault();
+            SelectedRaidInfo = AvailableRaids.Where(x => x.RaidLevel == _selectionModel.SelectedRaidLevel && x.IsEnabled).FirstOrDefault();
             if (SelectedRaidInfo != null)
             {
                 SelectedRaidInfo.IsSelected = true;
@@ -237,6 +236,8 @@ namespace RstViewModels.RAID
             else if (firstEnableBus != null)
             {
                 firstEnableBus.IsChecked = true;
+                // The model and the level cards follow the bus checked instead.
+                BusSelectedChange(firstEnableBus);
             }
         }
 

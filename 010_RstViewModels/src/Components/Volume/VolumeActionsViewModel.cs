@@ -287,8 +287,7 @@ namespace RstViewModels.Components.Volume
 
             WindowFlushingBufferCheck.IsEnabled = true;
 
-            // A toast is sent even when nothing was invoked; its state text reads IsChecked.Value,
-            // which throws if the box is still null.
+            // A toast is sent even when nothing was invoked; a box still null reads as disabled.
             SendWindowFlushingToast(isSuccess);
         }
 
@@ -310,7 +309,7 @@ namespace RstViewModels.Components.Volume
             var titleKey = ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_Title;
             var contentKey = isSuccessfull ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_SuccessText : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_FailureText;
 
-            var stateKey = WindowFlushingBufferCheck.IsChecked.Value == true ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_EnabledOption : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_DisabledOption;
+            var stateKey = WindowFlushingBufferCheck.IsChecked == true ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_EnabledOption : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_DisabledOption;
 
             var title = _resourceFetcher.Fetch(titleKey);
             // The state word is lowercased so it reads inside the sentence, e.g. "Enabled" becomes
