@@ -69,10 +69,9 @@ namespace CyteVia.Components
             {
                 return UnknownPcieParameter;
             }
-            // An unknown width makes GetPCIeWidth return -1, so the product comes out negative
-            // (for example V2 gives -500) and not -1.
-            pciSpeedValue *= GetPCIeWidth(pcieWidth);
-            return pciSpeedValue;
+            // An unknown width makes GetPCIeWidth return -1, and the speed is unknown too.
+            var width = GetPCIeWidth(pcieWidth);
+            return width == UnknownPcieParameter ? UnknownPcieParameter : pciSpeedValue * width;
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ namespace CyteVia.Verifiers
         public bool Validate(IDiskModel disk, out IEnumerable<ErrorCode> errors)
         {
             errors = Enumerable.Empty<ErrorCode>();
+            _hasError = false;
             // The gate passes for a hybrid member, for an SSD whose controller lacks the HDD
             // one-touch feature, or for an HDD whose controller lacks the SSD one-touch feature.
             // Any other disk fails without the state checks.
@@ -44,10 +45,12 @@ namespace CyteVia.Verifiers
                 if (!isApplicable)
                 {
                     errors = ErrorCode.Undefined.ForSingle();
+                    _hasError = true;
                 }
                 return isApplicable;
             }
             errors = ErrorCode.Undefined.ForSingle();
+            _hasError = true;
             return false;
         }
 

@@ -58,6 +58,7 @@ namespace CyteVia.Verifiers
                 array.IsNotNull() &&
                 IsDiskCompatibleWithArray(disk, array, volume.RaidLevel))
             {
+                errors = Enumerable.Empty<ErrorCode>();
                 return true;
             }
 

@@ -44,6 +44,7 @@ namespace CyteVia.Verifiers
         public bool Validate(IDiskModel param, out IEnumerable<ErrorCode> errors)
         {
             errors = ErrorCode.DPR_UnknownError.ForSingle();
+            _hasError = true;
 
             // Disks over two terabytes fail unless the controller can boot two-terabyte arrays.
             if (param.TotalSize > Size.ControllerTwoTeraBytes && !_featuresVerifier.Validate((ControllerFeaturesEnum.CAN_BOOT_TWO_TB_ARRAY, param.ControllerId)))
@@ -73,6 +74,7 @@ namespace CyteVia.Verifiers
                             param.IsShadowMbrEnabled != true)
                         {
                             errors = Enumerable.Empty<ErrorCode>();
+                            _hasError = false;
                             return true;
                         }
                     }

@@ -48,13 +48,16 @@ namespace CyteVia.Verifiers
                     if (IsSelected)
                     {
                         // check if there is any volume that is neither failed nor offline
-                        return ArrayModel.Volumes.Any(vol =>
+                        bool hasVolume = ArrayModel.Volumes.Any(vol =>
                         vol.State != VolumeStateEnum.FAILED &&
                         vol.State != VolumeStateEnum.OFFLINE);
+                        errors = hasVolume ? Enumerable.Empty<ErrorCode>() : errors;
+                        return hasVolume;
                     }
                     return false;
                 }
                 // At-risk disks of any other usage pass without an array lookup.
+                errors = Enumerable.Empty<ErrorCode>();
                 return true;
             }
             return false;

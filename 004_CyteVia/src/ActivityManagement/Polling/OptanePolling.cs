@@ -43,7 +43,11 @@ namespace CyteVia.ActivityManagement.Polling
             this.IsRunning = true;
 
             await _pollingTask;
-            _pollingTask = StartPolling(TimeSpan.FromSeconds(1));
+            // A Stop while waiting leaves polling stopped.
+            if (this.IsRunning)
+            {
+                _pollingTask = StartPolling(TimeSpan.FromSeconds(1));
+            }
         }
 
         protected override void DoPolling()
