@@ -41,7 +41,6 @@ namespace RstViewModels.Main
             _language = lanuguage;
             ManageViewModel = managePageViewModel;
             _mainModel = mainModel;
-            MainModel = mainModel;
             OptaneMainViewModel = optaneMainViewModel;
             AboutViewModel = aboutViewModel;
             RAIDViewModel = raidViewModel;
@@ -95,11 +94,7 @@ namespace RstViewModels.Main
             get;
         }
 
-        public IMainModel MainModel
-        {
-            get;
-            private set;
-        }
+        public IMainModel MainModel => _mainModel;
         public IPinningFilesAndFoldersViewModel PinningFilesAndFoldersViewModel
         {
             get;
