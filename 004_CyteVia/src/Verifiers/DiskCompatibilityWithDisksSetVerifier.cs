@@ -86,11 +86,11 @@ namespace CyteVia.Verifiers
 
         bool IsDiskLocationNeedToBeChecked(IDiskModel checkedDisk)
         {
-            // Throws if several controllers share the Id. If none matches, the null result throws
-            // on controller.Id.
+            // Throws if several controllers share the Id. A disk on no native controller needs no
+            // port location check.
             var controller = _controllersModelsFunc().SingleOrDefault(x => x.Id == checkedDisk.ControllerId);
 
-            return _controllerFeatureVerifier.Validate((ControllerFeaturesEnum.PortLocationForHddOneTouch, controller.Id));
+            return controller != null && _controllerFeatureVerifier.Validate((ControllerFeaturesEnum.PortLocationForHddOneTouch, controller.Id));
         }
 
         bool CheckNextDiskCompatibility(IDiskModel diskModel, IDiskModel checkedDisk, bool isCheckForPortLocationNeeded)
