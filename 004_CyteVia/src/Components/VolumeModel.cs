@@ -172,7 +172,7 @@ namespace CyteVia.Components
 
         public async Task<bool> Rename(string newName)
         {
-            return await _volumeActions.RenameVolumeAction.InvokeAsyc((this, newName));
+            return await _volumeActions.RenameVolumeAction.InvokeAsync((this, newName));
         }
 
         public bool CanDelete()
@@ -189,7 +189,7 @@ namespace CyteVia.Components
             // The flag is set before the action runs and stays set even when the action returns
             // false.
             _isDeleteInProgress = true;
-            return await _volumeActions.DeleteVolumeAction.InvokeAsyc(this);
+            return await _volumeActions.DeleteVolumeAction.InvokeAsync(this);
         }
 
         public bool CanInitialize()
@@ -202,12 +202,12 @@ namespace CyteVia.Components
 
         public async Task<bool> Initialize()
         {
-            return await _volumeActions.InitializeVolumeAction.InvokeAsyc(this);
+            return await _volumeActions.InitializeVolumeAction.InvokeAsync(this);
         }
 
         public async Task<bool> Verify()
         {
-            return await _volumeActions.VerifyVolumeAction.InvokeAsyc(this);
+            return await _volumeActions.VerifyVolumeAction.InvokeAsync(this);
         }
 
         public bool CanVerify()
@@ -222,7 +222,7 @@ namespace CyteVia.Components
         /// </summary>
         public void Cancel()
         {
-            _volumeActions.CancelVolumeAction.InvokeAsyc(this);
+            _volumeActions.CancelVolumeAction.InvokeAsync(this);
         }
 
         public bool CanCancel()
@@ -240,7 +240,7 @@ namespace CyteVia.Components
 
         public async Task<bool> IncreaseVolumeSize()
         {
-            return await _volumeActions.VolumeExpandAction.InvokeAsyc(this);
+            return await _volumeActions.VolumeExpandAction.InvokeAsync(this);
         }
 
         public bool CanIncreaseSize()
@@ -252,7 +252,7 @@ namespace CyteVia.Components
 
         public async Task<bool> MarkAsNormal()
         {
-            return await _volumeActions.MarkAsNormalAction.InvokeAsyc(this);
+            return await _volumeActions.MarkAsNormalAction.InvokeAsync(this);
         }
 
         public bool CanMarkAsNormal()
@@ -289,12 +289,12 @@ namespace CyteVia.Components
                 return false;
             }
             _logger.Info($"Trying to set CacheMode to:{policy}");
-            return await _volumeActions.SetVolumeCachePolicyAction.InvokeAsyc((this, policy));
+            return await _volumeActions.SetVolumeCachePolicyAction.InvokeAsync((this, policy));
         }
 
         public async Task<bool> SetWindowsFlushingStatus(bool status)
         {
-            return await _volumeActions.SetVolumeWindowFlushingAction.InvokeAsyc((this, status));
+            return await _volumeActions.SetVolumeWindowFlushingAction.InvokeAsync((this, status));
         }
 
         /// <summary>
@@ -302,7 +302,7 @@ namespace CyteVia.Components
         /// </summary>
         public async Task<bool> ChangeRaidType(StripSizeEnum newStripSize, RaidLevelEnum newRaidLevel, ulong newSizeInBytes, IEnumerable<IDiskModel> disks)
         {
-            return await _volumeActions.VolumeRaidChangeAction.InvokeAsyc((this, newStripSize, newRaidLevel, disks));
+            return await _volumeActions.VolumeRaidChangeAction.InvokeAsync((this, newStripSize, newRaidLevel, disks));
         }
 
         public bool CanChangeRaidType()

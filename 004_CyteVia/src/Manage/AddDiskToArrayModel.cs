@@ -74,7 +74,7 @@ namespace CyteVia.Manage
 
         public async Task<bool> AddDisksToArray(IEnumerable<IDiskModel> selectedDisks)
         {
-            return await _actions.AddDiskToArrayAction.InvokeAsyc((_model, selectedDisks));
+            return await _actions.AddDiskToArrayAction.InvokeAsync((_model, selectedDisks));
         }
 
         public IEnumerable<IDiskModel> DistinctModelDisks(IEnumerable<IDiskModel> selectedDisks)

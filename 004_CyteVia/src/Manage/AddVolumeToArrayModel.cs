@@ -97,7 +97,7 @@ namespace CyteVia.Manage
         public async Task<bool> AddVolumeToArray(RaidLevelEnum? raidLevel, string name)
         {
             return raidLevel.HasValue && name.IsNotNull() &&
-                   await _arrayActions.AddVolumeToArrayAction.InvokeAsyc((_arrayModel, raidLevel.Value, name));
+                   await _arrayActions.AddVolumeToArrayAction.InvokeAsync((_arrayModel, raidLevel.Value, name));
         }
 
         /// <summary>

@@ -212,16 +212,16 @@ namespace CyteVia.Optane
                     // mode unless it is the in-development value, else the action without a mode.
                     if (_optaneActions.EnableOptaneActionWithMode.IsSupported && SelectedEnableMode.IsNotNull())
                     {
-                        enabled = await _optaneActions.EnableOptaneActionWithMode.InvokeAsyc((slowDisk, fastDisk, SelectedEnableMode.Value));
+                        enabled = await _optaneActions.EnableOptaneActionWithMode.InvokeAsync((slowDisk, fastDisk, SelectedEnableMode.Value));
                     }
                     else if (_optaneActions.EnableOptaneActionWithMode.IsSupported && diskPair.FileCacheModeRecommended.IsNotNull() &&
                         diskPair.FileCacheModeRecommended != NgsaFileCacheModeEnum.In_Development_DoNotUseInProduction)
                     {
-                        enabled = await _optaneActions.EnableOptaneActionWithMode.InvokeAsyc((slowDisk, fastDisk, diskPair.FileCacheModeRecommended.Value));
+                        enabled = await _optaneActions.EnableOptaneActionWithMode.InvokeAsync((slowDisk, fastDisk, diskPair.FileCacheModeRecommended.Value));
                     }
                     else
                     {
-                        enabled = await _optaneActions.EnableOptaneAction.InvokeAsyc((slowDisk, fastDisk));
+                        enabled = await _optaneActions.EnableOptaneAction.InvokeAsync((slowDisk, fastDisk));
                     }
 
                     if (!enabled)

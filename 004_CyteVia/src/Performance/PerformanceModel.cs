@@ -37,7 +37,7 @@ namespace CyteVia.Performance
         /// <returns>the result of the operation</returns>
         public async Task<bool> SetLPMStatus(bool status)
         {
-            var result = await _performanceActions.SetLPMAction.InvokeAsyc(status);
+            var result = await _performanceActions.SetLPMAction.InvokeAsync(status);
             // Runs even when the set action failed. The refresh must finish before the model is
             // read again, so the new instance reflects the change.
             await _refreshAction.TryRefreshData();

@@ -70,7 +70,7 @@ namespace CyteVia.RAID
                 _createdVolume != null &&
                 _volumeActions.InitializeVolumeAction.IsSupported)
             {
-                if (await _volumeActions.InitializeVolumeAction.InvokeAsyc(_createdVolume))
+                if (await _volumeActions.InitializeVolumeAction.InvokeAsync(_createdVolume))
                 {
                     // The volume is read again so that the returned model shows its state after
                     // initialization.
@@ -90,7 +90,7 @@ namespace CyteVia.RAID
         {
             if (_config.EnableWriteBackCache == true && _createdVolume != null && _volumeActions.SetVolumeCachePolicyAction.IsSupported)
             {
-                var result = await _volumeActions.SetVolumeCachePolicyAction.InvokeAsyc((_createdVolume, VolumeCachePolicyEnum.Balanced));
+                var result = await _volumeActions.SetVolumeCachePolicyAction.InvokeAsync((_createdVolume, VolumeCachePolicyEnum.Balanced));
                 // The volume is read again whether or not the policy change succeeded.
                 SetCreatedVolume();
                 return (result, _createdVolume);
@@ -125,7 +125,7 @@ namespace CyteVia.RAID
         {
             // On failure, _createdVolume keeps its earlier value, which is null unless a previous
             // creation succeeded.
-            var result = await _raidActions.CreateVolumeAction.InvokeAsyc(_config);
+            var result = await _raidActions.CreateVolumeAction.InvokeAsync(_config);
             if (result)
             {
                 SetCreatedVolume();

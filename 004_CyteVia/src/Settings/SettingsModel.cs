@@ -103,7 +103,7 @@ namespace CyteVia.Settings
                     break;
                 }
 
-                resultOfRohiSetState = await _controllerActions.RebuildOnHotAction.InvokeAsyc((controller, enable));
+                resultOfRohiSetState = await _controllerActions.RebuildOnHotAction.InvokeAsync((controller, enable));
             }
 
             // Refreshes even after a failure, so the displayed state matches whatever controllers

@@ -101,7 +101,7 @@ namespace RstViewModels.Manage
             // abandoned mid-way.
             IsClearMetadataEnabled = false;
             IsCancelEnabled = false;
-            SendActionToast(await _diskActions.ClearMetadata.InvokeAsyc(_model));
+            SendActionToast(await _diskActions.ClearMetadata.InvokeAsync(_model));
             // Always returns to the default context after the toast, whether it succeeded or
             // failed.
             Cancel();

@@ -204,7 +204,7 @@ namespace RstViewModels.Manage
             this.IsCancelEnabled = false;
             // The action's result only chooses the toast text. The screen returns to the overview
             // either way.
-            this.SendActionToast(await this._diskActions.MarkAsSpare.InvokeAsyc(this._model));
+            this.SendActionToast(await this._diskActions.MarkAsSpare.InvokeAsync(this._model));
             this.Cancel();
         }
 

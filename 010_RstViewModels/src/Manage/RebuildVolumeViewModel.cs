@@ -137,7 +137,7 @@ namespace RstViewModels.Manage
             // Uses the backing field, so a null selection here would throw before the rebuild is
             // invoked.
             var diskTorebuildWith = _selectedDiskForRebuild.GetDiskModel();
-            var isActionSucessfull = await _volumeActions.RebuildVolumeAction.InvokeAsyc((_model, diskTorebuildWith));
+            var isActionSucessfull = await _volumeActions.RebuildVolumeAction.InvokeAsync((_model, diskTorebuildWith));
             SendActionToast(isActionSucessfull);
             // Runs after the toast whether the rebuild succeeded or failed.
             Cancel();

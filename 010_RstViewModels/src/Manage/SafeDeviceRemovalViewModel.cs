@@ -127,13 +127,13 @@ namespace RstViewModels.Manage
             IsSafeDeviceRemovalEnabled = false;
             IsCancelEnabled = false;
 
-            bool isSuccess = await _diskActions.SafeDeviceRemoval.InvokeAsyc(_model);
+            bool isSuccess = await _diskActions.SafeDeviceRemoval.InvokeAsync(_model);
 
             if (_modelInHybridPair != null)
             {
                 // The partner's result is ignored; the toast and the restart decision depend only
                 // on the selected disk.
-                await _diskActions.SafeDeviceRemoval.InvokeAsyc(_modelInHybridPair);
+                await _diskActions.SafeDeviceRemoval.InvokeAsync(_modelInHybridPair);
             }
 
             SendActionToast(isSuccess);

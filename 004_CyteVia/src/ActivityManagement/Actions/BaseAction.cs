@@ -27,7 +27,7 @@ namespace CyteVia.ActivityManagement.Actions
 
         public virtual bool IsSupported => _invoker.CheckActionSupport(_actionBody);
 
-        public Task<bool> InvokeAsyc(T args) => InvokeAsyncCore(args);
+        public Task<bool> InvokeAsync(T args) => InvokeAsyncCore(args);
 
         protected abstract Task<bool> InvokeAsyncCore(T args);
 

@@ -171,7 +171,7 @@ namespace RstViewModels.Components.Disk
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.MarkAsAvailable.InvokeAsyc(_diskModel);
+            var isSuccessfull = await _diskActions.MarkAsAvailable.InvokeAsync(_diskModel);
             SendMarkAsAvailableToast(isSuccessfull);
 
             _isActionPending = false;
@@ -186,7 +186,7 @@ namespace RstViewModels.Components.Disk
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.SuppressSmart.InvokeAsyc(_diskModel);
+            var isSuccessfull = await _diskActions.SuppressSmart.InvokeAsync(_diskModel);
             SendSupressSmartToast(isSuccessfull);
 
             _isActionPending = false;
@@ -198,7 +198,7 @@ namespace RstViewModels.Components.Disk
             _isActionPending = true;
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.MarkAsNormal.InvokeAsyc(_diskModel);
+            var isSuccessfull = await _diskActions.MarkAsNormal.InvokeAsync(_diskModel);
             SendActionToast(ResourceKeys.MARK_AS_NORMAL, isSuccessfull ? ResourceKeys.MARK_AS_NORMAL_SUCCESS : ResourceKeys.MARK_AS_NORMAL_FAIL);
 
             _isActionPending = false;

@@ -209,7 +209,7 @@ namespace RstViewModels.Components.Volume
             // enabled flags re-evaluate together.
             OnPropertyChanged(string.Empty);
 
-            await _volumeActions.CancelVolumeAction.InvokeAsyc(_model);
+            await _volumeActions.CancelVolumeAction.InvokeAsync(_model);
 
             _isActionPending = false;
 
@@ -257,7 +257,7 @@ namespace RstViewModels.Components.Volume
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _volumeActions.MarkAsNormalAction.InvokeAsyc(_model);
+            var isSuccessfull = await _volumeActions.MarkAsNormalAction.InvokeAsync(_model);
             SendMarkAsNormalToast(isSuccessfull);
 
             _isActionPending = false;
@@ -276,7 +276,7 @@ namespace RstViewModels.Components.Volume
             // the result reports failure.
             if (WindowFlushingBufferCheck.IsChecked != null)
             {
-                isSuccess = await _volumeActions.SetVolumeWindowFlushingAction.InvokeAsyc((_model, WindowFlushingBufferCheck.IsChecked.Value));
+                isSuccess = await _volumeActions.SetVolumeWindowFlushingAction.InvokeAsync((_model, WindowFlushingBufferCheck.IsChecked.Value));
 
                 if (isSuccess == false)
                 {

@@ -8,6 +8,6 @@ namespace RstInterfaces.ActivityManagement
     /// </summary>
     public interface IAction<in T> : ISupportedAction
     {
-        Task<bool> InvokeAsyc(T args);
+        Task<bool> InvokeAsync(T args);
     }
 }

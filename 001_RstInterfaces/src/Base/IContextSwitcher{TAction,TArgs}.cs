@@ -3,8 +3,8 @@ namespace RstInterfaces.Base
     /// <summary>
     /// Switches to the view for the given action, passing the item it works on.
     /// </summary>
-    public interface IContextSwitcher<in Taction, in Targs> : IContextSwitcher
+    public interface IContextSwitcher<in TAction, in TArgs> : IContextSwitcher
     {
-        void SwitchContext(Taction action, Targs args);
+        void SwitchContext(TAction action, TArgs args);
     }
 }
