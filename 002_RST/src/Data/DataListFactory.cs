@@ -7,16 +7,16 @@ namespace RST.Data
 {
     /// <summary>
     /// Reads the list named after the interface without its leading 'I' ("Disk" for IDisk) and
-    /// parses each record into a new Tclass.
+    /// parses each record into a new TClass.
     /// </summary>
     public class DataListFactory : IDataListFactory<JObject>
     {
-        public List<Tifc> FetchObjectList<Tifc, Tclass>(IRstDataSource source) where Tclass : IRstDataType<JObject>, Tifc, new()
+        public List<TInterface> FetchObjectList<TInterface, TClass>(IRstDataSource source) where TClass : IRstDataType<JObject>, TInterface, new()
         {
-            var list = new List<Tifc>();
-            foreach (var record in source.GetObjectList(typeof(Tifc).Name.Substring(1)))
+            var list = new List<TInterface>();
+            foreach (var record in source.GetObjectList(typeof(TInterface).Name.Substring(1)))
             {
-                var item = new Tclass();
+                var item = new TClass();
                 item.Parse(record);
                 list.Add(item);
             }

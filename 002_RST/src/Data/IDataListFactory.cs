@@ -10,6 +10,6 @@ namespace RST.Data
     /// </summary>
     public interface IDataListFactory<T>
     {
-        List<Tifc> FetchObjectList<Tifc, Tclass>(IRstDataSource source) where Tclass : IRstDataType<T>, Tifc, new();
+        List<TInterface> FetchObjectList<TInterface, TClass>(IRstDataSource source) where TClass : IRstDataType<T>, TInterface, new();
     }
 }

@@ -34,9 +34,9 @@ namespace RST.Data.SessionData
         public IEnumerable<IThirdPartyDisk> ThirdPartyDiskList => Fetch<IThirdPartyDisk, ThirdPartyDisk>();
         public IEnumerable<IThirdPartyPhysicalInterface> ThirdPartyPhysicalInterfaceList => Fetch<IThirdPartyPhysicalInterface, ThirdPartyPhysicalInterface>();
 
-        private List<Tifc> Fetch<Tifc, Tclass>() where Tclass : IRstDataType<JObject>, Tifc, new()
+        private List<TInterface> Fetch<TInterface, TClass>() where TClass : IRstDataType<JObject>, TInterface, new()
         {
-            return _factory.FetchObjectList<Tifc, Tclass>(_source());
+            return _factory.FetchObjectList<TInterface, TClass>(_source());
         }
 
         public void Dispose()
