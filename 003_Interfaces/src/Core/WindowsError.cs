@@ -7,12 +7,4 @@ namespace Interfaces.Core
     {
         Success = 0
     }
-
-    /// <summary>
-    /// A directory created with restricted access.
-    /// </summary>
-    public interface ISecureDirectory
-    {
-        string Path { get; }
-    }
 }
