@@ -32,7 +32,7 @@ namespace CyteVia.ActivityManagement
         private List<IOptaneControllerModel> _optaneControllerModels;
         private List<IPortModel> _portModels;
         private List<ISystemInfoModel> _systemInfoModels;
-        private List<IATAPIDeviceModel> _aTAPIDeviceModels;
+        private List<IATAPIDeviceModel> _atapiDeviceModels;
         private List<IHybridDiskModel> _hybridDiskModels;
 
         #endregion Fields
@@ -127,7 +127,7 @@ namespace CyteVia.ActivityManagement
             get { return _systemInfoModels; }
         }
 
-        public IEnumerable<IATAPIDeviceModel> ATAPIDeviceModels => _aTAPIDeviceModels;
+        public IEnumerable<IATAPIDeviceModel> ATAPIDeviceModels => _atapiDeviceModels;
 
         public IEnumerable<IHybridDiskModel> HybridDiskModels => _hybridDiskModels;
 
@@ -153,9 +153,9 @@ namespace CyteVia.ActivityManagement
             _diskModels = new List<IDiskModel>();
             // Third-party disks can also yield optical drives into this same list. The null check
             // lets either method create it, whichever runs first.
-            if (_aTAPIDeviceModels.IsNull())
+            if (_atapiDeviceModels.IsNull())
             {
-                _aTAPIDeviceModels = new List<IATAPIDeviceModel>();
+                _atapiDeviceModels = new List<IATAPIDeviceModel>();
             }
 
             // Only hard drives and optical drives get models. Any other DeviceType is skipped
@@ -176,10 +176,10 @@ namespace CyteVia.ActivityManagement
                         break;
 
                     case DeviceTypeEnum.OpticalDrive:
-                        var aTAPIDeviceModel = _scope.Resolve<IATAPIDeviceModel>(new TypedParameter(typeof(IDisk), disk),
+                        var atapiDeviceModel = _scope.Resolve<IATAPIDeviceModel>(new TypedParameter(typeof(IDisk), disk),
                                                                   new TypedParameter(typeof(IPortModel), portModel),
                                                                    new TypedParameter(typeof(ControllerTypeEnum), controllerType));
-                        _aTAPIDeviceModels.Add(aTAPIDeviceModel);
+                        _atapiDeviceModels.Add(atapiDeviceModel);
                         break;
                 }
             }
@@ -187,9 +187,9 @@ namespace CyteVia.ActivityManagement
 
         private void ResolveThirdPartyDiskModels(IRstData data)
         {
-            if (_aTAPIDeviceModels.IsNull())
+            if (_atapiDeviceModels.IsNull())
             {
-                _aTAPIDeviceModels = new List<IATAPIDeviceModel>();
+                _atapiDeviceModels = new List<IATAPIDeviceModel>();
             }
             _thirdPartyDiskModels = new List<IThirdPartyDiskModel>();
 
@@ -211,10 +211,10 @@ namespace CyteVia.ActivityManagement
                         break;
 
                     case DeviceTypeEnum.OpticalDrive:
-                        var aTAPIDeviceModel = _scope.Resolve<IATAPIDeviceModel>(new TypedParameter(typeof(IThirdPartyDisk), disk),
+                        var atapiDeviceModel = _scope.Resolve<IATAPIDeviceModel>(new TypedParameter(typeof(IThirdPartyDisk), disk),
                                                                   new TypedParameter(typeof(IPortModel), portModel),
                                                                   new TypedParameter(typeof(ControllerTypeEnum), controllerType));
-                        _aTAPIDeviceModels.Add(aTAPIDeviceModel);
+                        _atapiDeviceModels.Add(atapiDeviceModel);
                         break;
                 }
             }

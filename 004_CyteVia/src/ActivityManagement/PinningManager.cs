@@ -66,11 +66,9 @@ namespace CyteVia.ActivityManagement
                 // Files and apps can share a path; grouping by FilePath keeps only the first entry
                 // per path, and files come first, so a file entry wins over an app entry for the
                 // same path.
-                var result = pinnedFiles.Union(pinnedApps)
-                                                .GroupBy(item => item.FilePath)
-                                                .Select(group => group.First());
-
-                return result;
+                return pinnedFiles.Union(pinnedApps)
+                                  .GroupBy(item => item.FilePath)
+                                  .Select(group => group.First());
             });
         }
 
@@ -196,10 +194,8 @@ namespace CyteVia.ActivityManagement
         {
             try
             {
-                var result = _pinningService.GetPinnedApplications()
-                                            .Select(x => _pinnedItemAppFunc.Invoke(x)).ToList();
-
-                return result;
+                return _pinningService.GetPinnedApplications()
+                                      .Select(x => _pinnedItemAppFunc.Invoke(x)).ToList();
             }
             catch (PinException ex)
             {
@@ -215,10 +211,8 @@ namespace CyteVia.ActivityManagement
         {
             try
             {
-                var result = _pinningService.GetPinnedFilesDirectories()
-                                            .Select(x => _pinnedItemFileFunc.Invoke(x)).ToList();
-
-                return result;
+                return _pinningService.GetPinnedFilesDirectories()
+                                      .Select(x => _pinnedItemFileFunc.Invoke(x)).ToList();
             }
             catch (PinException ex)
             {

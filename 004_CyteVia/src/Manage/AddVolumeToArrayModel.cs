@@ -22,13 +22,13 @@ namespace CyteVia.Manage
         private readonly IArrayModel _arrayModel;
         private readonly IArrayActions _arrayActions;
         private readonly IVerifier<(IArrayModel, RaidLevelEnum)> _raidToArrayVerifier;
-        private readonly IVerifier<IArrayModel> _arrayVolumeExpansionVerfier;
+        private readonly IVerifier<IArrayModel> _arrayVolumeExpansionVerifier;
         private readonly IVerifier<string> _nameVerifier;
         private readonly Func<IEnumerable<IControllerModel>> _controllerModelsFunc;
 
         public AddVolumeToArrayModel(IArrayModel arrayModel,
                                      IArrayActions arrayActions,
-                                     [KeyFilter(VerifiersEnum.ArrayVolumeExpansion)] IVerifier<IArrayModel> arrayVolumeExpansionVerfier,
+                                     [KeyFilter(VerifiersEnum.ArrayVolumeExpansion)] IVerifier<IArrayModel> arrayVolumeExpansionVerifier,
                                      [KeyFilter(VerifiersEnum.RaidToArray)] IVerifier<(IArrayModel, RaidLevelEnum)> raidToArrayVerifier,
                                      [KeyFilter(VerifiersEnum.Name)] IVerifier<string> nameVerifier,
                                      Func<IEnumerable<IControllerModel>> controllerModelsFunc)
@@ -36,14 +36,14 @@ namespace CyteVia.Manage
             // Every dependency is checked here, so the members below never test them for null.
             arrayModel.ThrowOnNull(nameof(arrayModel));
             arrayActions.ThrowOnNull(nameof(arrayActions));
-            arrayVolumeExpansionVerfier.ThrowOnNull(nameof(arrayVolumeExpansionVerfier));
+            arrayVolumeExpansionVerifier.ThrowOnNull(nameof(arrayVolumeExpansionVerifier));
             raidToArrayVerifier.ThrowOnNull(nameof(raidToArrayVerifier));
             nameVerifier.ThrowOnNull(nameof(nameVerifier));
             controllerModelsFunc.ThrowOnNull(nameof(controllerModelsFunc));
 
             _arrayModel = arrayModel;
             _arrayActions = arrayActions;
-            _arrayVolumeExpansionVerfier = arrayVolumeExpansionVerfier;
+            _arrayVolumeExpansionVerifier = arrayVolumeExpansionVerifier;
             _raidToArrayVerifier = raidToArrayVerifier;
             _nameVerifier = nameVerifier;
             _controllerModelsFunc = controllerModelsFunc;
@@ -108,7 +108,7 @@ namespace CyteVia.Manage
         {
             return raidLevel.HasValue && name.IsNotNull() &&
                     _arrayActions.AddVolumeToArrayAction.IsSupported &&
-                   _arrayVolumeExpansionVerfier.Validate(_arrayModel) &&
+                   _arrayVolumeExpansionVerifier.Validate(_arrayModel) &&
                    _raidToArrayVerifier.Validate((_arrayModel, raidLevel.Value)) &&
                    _nameVerifier.Validate(name);
         }

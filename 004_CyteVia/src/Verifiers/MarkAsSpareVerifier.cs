@@ -87,15 +87,13 @@ namespace CyteVia.Verifiers
         {
             var controllers = _controllersCreationFunc();
             // Max throws on an empty sequence, so at least one controller must be returned.
-            var maxSupportedDisksOnControllers = controllers.Max(x => x.TotalDisksSupported);
-            return maxSupportedDisksOnControllers;
+            return controllers.Max(x => x.TotalDisksSupported);
         }
 
         private int GetNumberOfSpareDisks()
         {
             var disks = _disksCreationFunc();
-            var numberOfSpares = disks.Count(x => x.Usage == DiskUsageEnum.SPARE);
-            return numberOfSpares;
+            return disks.Count(x => x.Usage == DiskUsageEnum.SPARE);
         }
 
         /// <summary>

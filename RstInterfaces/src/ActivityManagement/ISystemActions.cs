@@ -8,6 +8,6 @@ namespace RstInterfaces.ActivityManagement
     public interface ISystemActions
     {
         IAction<bool> SetLPMAction { get; }
-        IAction<PersistentEventsEnum> ResetPerisitentEventAction { get; }
+        IAction<PersistentEventsEnum> ResetPersistentEventAction { get; }
     }
 }

@@ -13,9 +13,9 @@ namespace CyteVia.ActivityManagement.Actions
         /// Constructor of <see cref="SystemActions"/> class.
         /// </summary>
         /// <param name="setLPMAction">Set LPM Action</param>
-        /// <param name="resetPerisitentEventAction">Reset event action</param>
+        /// <param name="resetPersistentEventAction">Reset event action</param>
         /// <param name="actionInvoker">Action invoker.</param>
-        public SystemActions(IAction<bool> setLPMAction, IAction<PersistentEventsEnum> resetPerisitentEventAction, IActionInvoker actionInvoker) : base(actionInvoker)
+        public SystemActions(IAction<bool> setLPMAction, IAction<PersistentEventsEnum> resetPersistentEventAction, IActionInvoker actionInvoker) : base(actionInvoker)
         {
             // The invoker is also assigned to _actionInvoker after being passed to the base
             // constructor.
@@ -24,7 +24,7 @@ namespace CyteVia.ActivityManagement.Actions
             // The LPM action takes a bool switch, and the reset action takes the persistent event
             // to reset.
             SetLPMAction = setLPMAction;
-            ResetPerisitentEventAction = resetPerisitentEventAction;            
+            ResetPersistentEventAction = resetPersistentEventAction;            
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace CyteVia.ActivityManagement.Actions
         /// <summary>
         /// Reset event performed action
         /// </summary>
-        public IAction<PersistentEventsEnum> ResetPerisitentEventAction { get; }
+        public IAction<PersistentEventsEnum> ResetPersistentEventAction { get; }
 
     }
 }

@@ -23,7 +23,7 @@ namespace CyteVia.ActivityManagement.Events
         private ILogger _logger;
         private IResourceFetcher _resourceFetcher;
         private IToast _toast;
-        private bool _lanuchToast;
+        private bool _launchToast;
         private CancellationTokenSource _cancelationTokenSource;
 
         public EventAsyncAwaiter(IRstAnyEventProvider eventProvider, ILogger logger, IToast toast, IResourceFetcher resourceFetcher)
@@ -43,7 +43,7 @@ namespace CyteVia.ActivityManagement.Events
             _cancelationTokenSource = new CancellationTokenSource();
             _eventProvider.RstAnyEvent += OnAnyEvent;
             _expectedEvent = expectedEvent;
-            _lanuchToast = launchToast;
+            _launchToast = launchToast;
             return await StartWaitingForEvent(TimeSpan.FromSeconds(waitingTime));
         }
 
@@ -95,7 +95,7 @@ namespace CyteVia.ActivityManagement.Events
                 // ends the wait.
                 _eventProvider.RstAnyEvent -= OnAnyEvent;
                 _cancelationTokenSource.Cancel(false);
-                if (_lanuchToast)
+                if (_launchToast)
                 {
                     _toast.SendInfo(_resourceFetcher.Fetch(ResourceKeys.Expected_event_occured), _resourceFetcher.Fetch(_expectedEvent.ToString()));
                 }

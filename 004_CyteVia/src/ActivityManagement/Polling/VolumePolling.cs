@@ -82,7 +82,7 @@ namespace CyteVia.ActivityManagement.Polling
             }
             // Raw progress is scaled against the fixed maximum; for example half that maximum
             // gives 50.
-            return (uint)((decimal.Divide(model.Progress.Value,this._maximumProgress))*100);
+            return (uint)(decimal.Divide(model.Progress.Value, _maximumProgress) * 100);
         }
     }
 }
