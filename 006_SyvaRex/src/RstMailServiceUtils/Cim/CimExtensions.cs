@@ -29,8 +29,7 @@ namespace RstMailServiceUtils.Cim
 			}
 			else
 			{
-				var typedValue = (T)value;
-				return typedValue;
+				return (T)value;
 			}
 		}
 	}

@@ -135,8 +135,7 @@ namespace SyvaRex
                 strBuilder.AppendLine();
                 strBuilder.AppendLine(systemReportInEnglish);
             }
-            var mailBody = strBuilder.ToString();
-            return mailBody;
+            return strBuilder.ToString();
         }
 
         /// <summary>

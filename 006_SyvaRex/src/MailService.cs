@@ -47,8 +47,7 @@ namespace SyvaRex
         private string CombineConfigPath()
         {
             string commonAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            string configPath = System.IO.Path.Combine(commonAppDataPath, "Intel\\RST", "RstMailConfig.json");
-            return configPath;
+            return System.IO.Path.Combine(commonAppDataPath, "Intel\\RST", "RstMailConfig.json");
         }
 
         /// <summary>
@@ -147,9 +146,9 @@ namespace SyvaRex
                 return;
             }
 
-            var hsaUseMonitor = new HsaPackageMonitor(_logger);
-            hsaUseMonitor.HsaUninstalling += HsaPackageMonitor_HsaUninstalling;
-            hsaUseMonitor.HsaUpdating += HsaPackageMonitor_HsaUpdating;
+            var hsaPackageMonitor = new HsaPackageMonitor(_logger);
+            hsaPackageMonitor.HsaUninstalling += HsaPackageMonitor_HsaUninstalling;
+            hsaPackageMonitor.HsaUpdating += HsaPackageMonitor_HsaUpdating;
 
             IRstDataSource rstDataSource = new RstHsaMwRpcClient.RpcDataClient();
             RST.Data.SessionData.IRstData rstData = new RST.Data.SessionData.RstData(() => rstDataSource, new RST.Data.DataListFactory());
@@ -164,10 +163,9 @@ namespace SyvaRex
             _cimHelper = new CimHelper(_logger);
             // Any non-English language adds an English copy of the report to each mail.
             bool localized = systemCulture.TwoLetterISOLanguageName != "en";
-            var systemReport = new SyvaRex.MailSender(rstData, _logger, resourceFetcher, _cimHelper, mailManager ,localized);
+            var mailSender = new MailSender(rstData, _logger, resourceFetcher, _cimHelper, mailManager, localized);
 
-            IRstEventSource RstEventSource() => new RstHsaMwRpcClient.RpcEventClient();
-            _mailWorker = new MailWorker(RstEventSource(), systemReport, _logger);
+            _mailWorker = new MailWorker(new RstHsaMwRpcClient.RpcEventClient(), mailSender, _logger);
 
             (bool success, string configPath) = FindConfigFile();
             if (!success)

@@ -60,11 +60,9 @@ namespace SyvaRex
                 rstEventsMap[eventType].Add(eventItem.eventVector);
             }
 
-            var rstEventData = rstEventsMap.
+            return rstEventsMap.
                 Select(pair => new RstEventData(pair.Value, pair.Key)).
                 ToList();
-
-            return rstEventData;
         }
 
         private RstEventType GetEventType(uint controllerScsiHost)

@@ -90,8 +90,7 @@ namespace RstMailServiceUtils.Cim
 		{
 			// Each DCOM call on the local session gives up after 15 seconds.
 			var dcomOptions = new DComSessionOptions { Timeout = TimeSpan.FromSeconds(15) };
-			var session = CimSession.Create(ComputerName, dcomOptions);
-			return session;
+			return CimSession.Create(ComputerName, dcomOptions);
 		}
 
 		/// <summary>
@@ -108,8 +107,7 @@ namespace RstMailServiceUtils.Cim
 				{
 					// ToList forces the query inside the try so CIM errors during enumeration are
 					// caught and retried.
-					var result = CimSession.EnumerateInstances(Cimv2Namespace, className).ToList();
-					return result;
+					return CimSession.EnumerateInstances(Cimv2Namespace, className).ToList();
 				}
 				catch (CimException cimException)
 				{
