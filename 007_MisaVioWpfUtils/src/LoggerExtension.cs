@@ -53,8 +53,8 @@ namespace MisaVio.Wpf.Utils
                 // id matches no entry in ControllerModels are never printed.
                 var disksOnController = config.DiskModels.Where(x => x.ControllerId == controller.Id);
                 var arraysOnController = config.ArrayModels.Where(x => x.ControllerId == controller.Id);
-                var lstOptane = config.OptaneControllerModels.Where(x => x.ControllerId == controller.Id);
-                foreach (var optane in lstOptane)
+                var optaneControllers = config.OptaneControllerModels.Where(x => x.ControllerId == controller.Id);
+                foreach (var optane in optaneControllers)
                 {
                     hardwareSpecifications.AppendLine();
                     hardwareSpecifications.AppendIndent(27);

@@ -70,7 +70,7 @@ namespace MisaVio.Wpf.Autofac
                 .AsImplementedInterfaces();
             builder.RegisterType<PinningServiceApi>().As<IPinningServiceApi>().SingleInstance();
             builder.RegisterType<RstViewModels.Main.MainViewModel>().AsImplementedInterfaces().SingleInstance()
-                .WithParameter("lanuguage", CultureInfo.CurrentUICulture.Name);
+                .WithParameter("language", CultureInfo.CurrentUICulture.Name);
 
             Container = builder.Build();
 

@@ -308,11 +308,11 @@ namespace MisaVio.Wpf.Utils.CustomControls
         {
             if (e.OriginalSource is FrameworkElement element)
             {
-                var obj = FindListViewItem(element);
-                if (obj != null)
+                var listViewItem = FindListViewItem(element);
+                if (listViewItem != null)
                 {
                     // Double-click opens folders only; files are ignored.
-                    if (obj.DataContext is FileInfoWithIcon file && !file.IsFile)
+                    if (listViewItem.DataContext is FileInfoWithIcon file && !file.IsFile)
                     {
                         _selectedDir = file.Path;
                         PathBlock.Text = PathDisplay(_selectedDir);

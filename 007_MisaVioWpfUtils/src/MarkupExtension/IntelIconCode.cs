@@ -19,7 +19,7 @@ namespace MisaVio.Wpf.Utils.MarkupExtension
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            return char.ConvertFromUtf32((int)(Icon));
+            return char.ConvertFromUtf32((int)Icon);
         }
     }
 }

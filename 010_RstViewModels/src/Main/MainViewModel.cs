@@ -25,7 +25,7 @@ namespace RstViewModels.Main
         bool _isInfoOpened;
 
         public MainViewModel(
-            string lanuguage, 
+            string language, 
             IOptaneMainViewModel optaneMainViewModel, 
             IAboutViewModel aboutViewModel, 
             IManageViewModel managePageViewModel,
@@ -38,7 +38,7 @@ namespace RstViewModels.Main
             IInformationViewModel informationViewModel,
             IApplicationSettings applicationSettings)
         {
-            _language = lanuguage;
+            _language = language;
             ManageViewModel = managePageViewModel;
             _mainModel = mainModel;
             OptaneMainViewModel = optaneMainViewModel;
