@@ -27,13 +27,13 @@ namespace RstInfrastructure.Toast
         public override string ToString()
         {
             var actionBuilder = new StringBuilder();
-            actionBuilder.Append($"<actions>");
+            actionBuilder.Append("<actions>");
             // Both values are escaped because they are embedded inside single-quoted XML
             // attributes; unescaped quotes or ampersands would break LoadXml.
             actionBuilder.Append($"<action content ='{SecurityElement.Escape(_content)}' " +
                                  $"arguments ='{SecurityElement.Escape(_arguments)}' " +
-                                 $"activationType='protocol'/>");
-            actionBuilder.Append($"</actions>");
+                                 "activationType='protocol'/>");
+            actionBuilder.Append("</actions>");
 
             return actionBuilder.ToString();
         }

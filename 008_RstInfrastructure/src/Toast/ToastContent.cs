@@ -30,12 +30,12 @@ namespace RstInfrastructure.Toast
             get
             {
                 var visualBuilder = new System.Text.StringBuilder();
-                visualBuilder.Append($"<visual><binding template='ToastGeneric'>");
+                visualBuilder.Append("<visual><binding template='ToastGeneric'>");
                 // Order matters for ToastGeneric: the first text element is the title, the second
                 // the body, then the image.
-                visualBuilder.Append($"{Message}");
-                visualBuilder.Append($"{Image}");
-                visualBuilder.Append($"</binding></visual>");
+                visualBuilder.Append(Message);
+                visualBuilder.Append(Image);
+                visualBuilder.Append("</binding></visual>");
 
                 return visualBuilder.ToString();
             }
@@ -100,10 +100,10 @@ namespace RstInfrastructure.Toast
         /// <summary>Get Xml from toast</summary>
         private string GetToastXml()
         {
-            return  $"<toast launch='{ArgLaunch}'>" +
-                    $"{ToastVisual}" +
-                    $"{Action}" +
-                    $"</toast>";
+            return $"<toast launch='{ArgLaunch}'>" +
+                   ToastVisual +
+                   Action +
+                   "</toast>";
         }
 
         #endregion
