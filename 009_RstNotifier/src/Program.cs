@@ -64,13 +64,12 @@ namespace RstNotifier
                         return;
                     }
 
-                    // This is the path of this executable, not its folder; everything after the
-                    // last backslash is cut off next.
-                    string folderPath = Assembly.GetExecutingAssembly().Location;
-                    int lastBackslashIndex = folderPath.LastIndexOf("\\");
+                    // Everything after the last backslash of this executable's path is cut off next.
+                    string executablePath = Assembly.GetExecutingAssembly().Location;
+                    int lastBackslashIndex = executablePath.LastIndexOf("\\");
                     // Resolves to a sibling folder of this program's folder, so both must be
                     // installed side by side under one parent.
-                    string fullName = Path.GetFullPath(folderPath.Substring(0, lastBackslashIndex) + @"\..\"
+                    string fullName = Path.GetFullPath(executablePath.Substring(0, lastBackslashIndex) + @"\..\"
                         + @"RstHSA.Wpf\\" + EXEC_NAME);
 
                     ProcessStartInfo startInfo = new ProcessStartInfo();
