@@ -759,20 +759,20 @@ namespace RstViewModels.Components
 			_contextSwitcher?.SwitchContext(DiskContextEnum.ClearMetadataContext, _model);
 		}
 
-		void SendMarkAsAvaliableToast(bool isActionSuccessfull)
+		void SendMarkAsAvaliableToast(bool isActionSuccessful)
 		{
 			var titleResource = ResourceKeys.TToastMarkAsAvailableTitle;
-			var textResource = isActionSuccessfull ?
+			var textResource = isActionSuccessful ?
 				ResourceKeys.TToastActionSucceeded :
 				ResourceKeys.TToastActionFailed;
 
 			SendActionToast(titleResource, textResource);
 		}
 
-		void SendResetSmartToast(bool isActionSuccessfull)
+		void SendResetSmartToast(bool isActionSuccessful)
 		{
 			var titleResource = ResourceKeys.TToastResetSmartTitle;
-			var textResource = isActionSuccessfull ?
+			var textResource = isActionSuccessful ?
 				ResourceKeys.TToastActionSucceeded :
 				ResourceKeys.TToastActionFailed;
 

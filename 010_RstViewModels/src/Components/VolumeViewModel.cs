@@ -418,18 +418,18 @@ namespace RstViewModels.Components
 
         private async void MarkAsNormal()
         {
-            var isActionSuccesfull = await _model.MarkAsNormal();
-            SendActionToast(isActionSuccesfull);
+            var isActionSuccessful = await _model.MarkAsNormal();
+            SendActionToast(isActionSuccessful);
         }
 
         /// <summary>
         /// The fetched and formatted strings are discarded and the toast is never called, so no
         /// message is shown whatever the outcome.
         /// </summary>
-        private void SendActionToast(bool isSuccesfull)
+        private void SendActionToast(bool isSuccessful)
         {
             _resourceFetcher.Fetch(ResourceKeys.Success);
-            if (!isSuccesfull)
+            if (!isSuccessful)
             {
                 string.Format(_resourceFetcher.Fetch(ResourceKeys.MarkAsNormalTheData), _model.Name);
                 return;

@@ -174,9 +174,9 @@ namespace RstViewModels.Manage {
             Cancel();
         }
 
-        private void SendActionToast(bool isActionSuccesfull, string disks) {
+        private void SendActionToast(bool isActionSuccessful, string disks) {
             var disk = disks.IsNull() ? string.Empty : disks;
-            var template = isActionSuccesfull ? ResourceKeys.AddDiskToArraySucceedDescription
+            var template = isActionSuccessful ? ResourceKeys.AddDiskToArraySucceedDescription
                                               : ResourceKeys.AddDiskToArrayFailDescription;
             var title = ResourceKeys.AddDiskToArrayTitle;
 

@@ -127,9 +127,9 @@ namespace RstViewModels.Manage
             // result.
             Cancel();
         }
-        private void SendActionToast(bool isActionSuccesfull, string volumeName)
+        private void SendActionToast(bool isActionSuccessful, string volumeName)
         {
-            var actionResult = isActionSuccesfull ? ResourceKeys.SUCCESFULL_VOLUME_ADD : ResourceKeys.UNSUCCESFULL_VOLUME_ADD;
+            var actionResult = isActionSuccessful ? ResourceKeys.SUCCESFULL_VOLUME_ADD : ResourceKeys.UNSUCCESFULL_VOLUME_ADD;
             var toastType = ResourceKeys.VOLUME_ADD;
             // The fetched message is formatted with the volume name as {0} and the array name as
             // {1}.

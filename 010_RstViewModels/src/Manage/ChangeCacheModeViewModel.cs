@@ -155,8 +155,8 @@ namespace RstViewModels.Manage
             // These auto-properties raise nothing themselves, so one empty-name notification
             // pushes both disabled states to the view before awaiting.
             OnPropertyChanged(string.Empty);
-            var succeded = await Model.SetCachePolicy(SelectedCachePolicy);
-            SendActionToast(succeded);
+            var succeeded = await Model.SetCachePolicy(SelectedCachePolicy);
+            SendActionToast(succeeded);
             // The screen closes whether the change succeeded or failed; the notice reports the
             // result.
             Cancel();
@@ -165,14 +165,14 @@ namespace RstViewModels.Manage
         {
             _contextSwitcher.SetDefaultContext();
         }
-        private void SendActionToast(bool isSuccessfull)
+        private void SendActionToast(bool isSuccessful)
         {
             var volumeModified = _resourceFetcher.Fetch(ResourceKeys.VOLUME_MODIFIED);
             // Item2 is the display string and is used whether or not the lookup succeeded; the
             // current policy is read from the model after the await.
             var currentPolicy = _resourceFetcher.TryGetEnumString(_model.CachePolicy).Item2;
             var futurePolicy = _resourceFetcher.TryGetEnumString(SelectedCachePolicy).Item2;
-            var message = isSuccessfull ? string.Format(_resourceFetcher.Fetch(ResourceKeys.SUCCESFULL_STATUS_CHANGE_INFO), currentPolicy, futurePolicy)
+            var message = isSuccessful ? string.Format(_resourceFetcher.Fetch(ResourceKeys.SUCCESFULL_STATUS_CHANGE_INFO), currentPolicy, futurePolicy)
                 : string.Format(_resourceFetcher.Fetch(ResourceKeys.UNSUCCESFULL_STATUS_CHANGE_INFO), currentPolicy);
             _toast.SendInfo(volumeModified,message);
         }

@@ -35,7 +35,7 @@ namespace RstViewModels.Manage
         private IContextSwitcher _contextSwitcher;
         private IVerifier<(IVolumeModel, RaidLevelEnum)> _raidLevelMigrationVerifier;
         private IVerifier<IDiskModel> _diskForRaidVerifier;
-        private IVerifier<(IDiskModel, IEnumerable<IDiskModel>)> _diskCompabilityWithDiskSet;
+        private IVerifier<(IDiskModel, IEnumerable<IDiskModel>)> _diskCompatibilityWithDiskSet;
 
         private IControllerModel _controllerModel;
         private IEnumerable<StripSizeEnum> _availableStripSizes = Enumerable.Empty<StripSizeEnum>();
@@ -60,7 +60,7 @@ namespace RstViewModels.Manage
             [KeyFilter(VerifiersEnum.Name)] IVerifier<string> nameVerifier,
             [KeyFilter(VerifiersEnum.DiskAddToArray)] IVerifier<(IArrayModel, IDiskModel)> diskAddToArrayVerifier,
             [KeyFilter(VerifiersEnum.DiskForRaid)] IVerifier<IDiskModel> diskForRaidVerifier,
-            [KeyFilter(VerifiersEnum.DiskCompabilityWithRaidDisk)] IVerifier<(IDiskModel model, IEnumerable<IDiskModel> diskSet)> diskCompabilityWithDiskSet,
+            [KeyFilter(VerifiersEnum.DiskCompabilityWithRaidDisk)] IVerifier<(IDiskModel model, IEnumerable<IDiskModel> diskSet)> diskCompatibilityWithDiskSet,
             IExceptionRaiser<HsaExceptionBase> exceptionRaiser,
             IResourceFetcher resourceFetcher,
             IToast toast)
@@ -74,7 +74,7 @@ namespace RstViewModels.Manage
             _isChangeRaidEnabled = true;
             IsCancelEnabled = true;
             NameVerifier = nameVerifier;
-            _diskCompabilityWithDiskSet = diskCompabilityWithDiskSet;
+            _diskCompatibilityWithDiskSet = diskCompatibilityWithDiskSet;
             _controllersCreationFunc = controllersCreationFunc;
             _arraysCreationFunc = arraysCreationFunc;
             _exceptionRaiser = exceptionRaiser;
@@ -338,7 +338,7 @@ namespace RstViewModels.Manage
             {
                 // Once the checked count reaches the level's maximum, every unchecked disk is
                 // disabled; checked disks are never changed here.
-                disk.IsEnabled = (maxDisks > checkedDisks.Count()) && _diskForRaidVerifier.Validate(disk.GetDiskModel()) && _diskCompabilityWithDiskSet.Validate((disk.GetDiskModel(), checkedDisks));
+                disk.IsEnabled = (maxDisks > checkedDisks.Count()) && _diskForRaidVerifier.Validate(disk.GetDiskModel()) && _diskCompatibilityWithDiskSet.Validate((disk.GetDiskModel(), checkedDisks));
             }
         }
 
@@ -429,10 +429,10 @@ namespace RstViewModels.Manage
             throw _exceptionRaiser.ThrowException(ErrorCode.InternalError, "", null, false);
         }
 
-        private void SendActionToast(bool isSucesssfull)
+        private void SendActionToast(bool isSuccessful)
         {
             var caption = _resourceFetcher.Fetch(ResourceKeys.ActionStatusChange);
-            var text = isSucesssfull ?
+            var text = isSuccessful ?
                     string.Format(_resourceFetcher.Fetch(ResourceKeys.VolumeChanged), _model.Name, _resourceFetcher.GetEnumString(SelectedRaidInfo.RaidLevel)) :
                     string.Format(_resourceFetcher.Fetch(ResourceKeys.FailedChangeVolume), _model.Name, _resourceFetcher.GetEnumString(SelectedRaidInfo.RaidLevel));
 

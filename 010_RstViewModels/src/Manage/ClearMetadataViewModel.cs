@@ -112,9 +112,9 @@ namespace RstViewModels.Manage
             _contextSwitcher.SetDefaultContext();
         }
 
-        private void SendActionToast(bool isActionSuccessfull)
+        private void SendActionToast(bool isActionSuccessful)
         {
-            ResourceKeys requestedText = isActionSuccessfull ? ResourceKeys.MetadataCleared : ResourceKeys.FailedClearMetadata;
+            ResourceKeys requestedText = isActionSuccessful ? ResourceKeys.MetadataCleared : ResourceKeys.FailedClearMetadata;
             string caption = _resourceFetcher.Fetch(ResourceKeys.Confirmation);
             _toast.SendInfo(caption, string.Format(_resourceFetcher.Fetch(requestedText), _model.Model));
         }

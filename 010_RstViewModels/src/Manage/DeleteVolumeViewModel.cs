@@ -177,11 +177,11 @@ namespace RstViewModels.Manage
         /// <summary>
         /// Sends the action toast.
         /// </summary>
-        /// <param name="isActionSuccessfull">if set to <c>true</c> [is action successfull].</param>
-        private void SendActionToast(bool isActionSuccessfull)
+        /// <param name="isActionSuccessful">if set to <c>true</c> [is action successfull].</param>
+        private void SendActionToast(bool isActionSuccessful)
         {
             var toastTitleResourceKey = ResourceKeys.DeleteNotification;
-            var toastMessageResourceKey = isActionSuccessfull ? ResourceKeys.PassDeleteMessage : ResourceKeys.FailDeletingMessage;
+            var toastMessageResourceKey = isActionSuccessful ? ResourceKeys.PassDeleteMessage : ResourceKeys.FailDeletingMessage;
 
             // The message resource is used as a format string, with the volume name as argument
             // {0}.

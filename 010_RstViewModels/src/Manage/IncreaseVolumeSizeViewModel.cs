@@ -190,9 +190,9 @@ namespace RstViewModels.Manage
         /// <summary>
         /// Sends the action toast.
         /// </summary>
-        /// <param name="isSuccessfull">if set to <c>true</c> [is successfull].</param>
+        /// <param name="isSuccessful">if set to <c>true</c> [is successfull].</param>
         /// <param name="originalVolume">The volume before the resize: Item2 tells whether a single match was found, and Item1 holds that match.</param>
-        private void SendActionToast(bool isSuccessfull, (IVolumeModel, bool) originalVolume)
+        private void SendActionToast(bool isSuccessful, (IVolumeModel, bool) originalVolume)
         {
             // If no single volume matches, the size is left as an empty string, and the success
             // message is still sent. The size is shown in whole gigabytes; for example, 512.4
@@ -202,7 +202,7 @@ namespace RstViewModels.Manage
             var toastTitle = this._resourceFetcher.Fetch(ResourceKeys.IncreaseVolumeSize);
             // Only the success message carries the size, as argument {1}. The failure message gets
             // just the name, as argument {0}.
-            var toastMessage = isSuccessfull ? string.Format(this._resourceFetcher.Fetch(ResourceKeys.IncreaseVolumeSucess), this._model.Name, originalSize)
+            var toastMessage = isSuccessful ? string.Format(this._resourceFetcher.Fetch(ResourceKeys.IncreaseVolumeSucess), this._model.Name, originalSize)
                                              : string.Format(this._resourceFetcher.Fetch(ResourceKeys.IncreaseVolumeFailed), this._model.Name);
             this._toast.SendInfo(toastTitle, toastMessage);
         }

@@ -173,14 +173,14 @@ namespace RstViewModels.Manage
         /// <summary>
         /// Sends the action toast.
         /// </summary>
-        /// <param name="isSuccessfull">if set to <c>true</c> [is successfull].</param>
-        private void SendActionToast(bool isSuccessfull)
+        /// <param name="isSuccessful">if set to <c>true</c> [is successfull].</param>
+        private void SendActionToast(bool isSuccessful)
         {
-            var toastTitleresource = ResourceKeys.InitailizeVolumeDialogTitle;
-            var toastMessageResource = isSuccessfull ? ResourceKeys.PassInitializeMessage : ResourceKeys.FailInitializeMessage;
+            var toastTitleResource = ResourceKeys.InitailizeVolumeDialogTitle;
+            var toastMessageResource = isSuccessful ? ResourceKeys.PassInitializeMessage : ResourceKeys.FailInitializeMessage;
             // Unlike the other actions, this message is used as fetched, with no volume name
             // formatted into it.
-            this._toast.SendInfo(this._resourceFetcher.Fetch(toastTitleresource), this._resourceFetcher.Fetch(toastMessageResource));
+            this._toast.SendInfo(this._resourceFetcher.Fetch(toastTitleResource), this._resourceFetcher.Fetch(toastMessageResource));
         }
 
         /// <summary>

@@ -211,10 +211,10 @@ namespace RstViewModels.Manage
         /// <summary>
         /// Sends the action toast.
         /// </summary>
-        /// <param name="isActionSuccessfull">if set to <c>true</c> [is action successfull].</param>
-        private void SendActionToast(bool isActionSuccessfull)
+        /// <param name="isActionSuccessful">if set to <c>true</c> [is action successfull].</param>
+        private void SendActionToast(bool isActionSuccessful)
         {
-            var toastMessageResource = isActionSuccessfull ? ResourceKeys.DiskMarkedAsSpare : ResourceKeys.FailedDiskMarkAsSpare;
+            var toastMessageResource = isActionSuccessful ? ResourceKeys.DiskMarkedAsSpare : ResourceKeys.FailedDiskMarkAsSpare;
             // The disk's Model value is formatted into the message as argument {0}.
             this._toast.SendInfo(this._resourceFetcher.Fetch(ResourceKeys.MarkAsSpareDisk), string.Format(this._resourceFetcher.Fetch(toastMessageResource), this._model.Model));
         }

@@ -136,17 +136,17 @@ namespace RstViewModels.Manage
 
             // Uses the backing field, so a null selection here would throw before the rebuild is
             // invoked.
-            var diskTorebuildWith = _selectedDiskForRebuild.GetDiskModel();
-            var isActionSucessfull = await _volumeActions.RebuildVolumeAction.InvokeAsync((_model, diskTorebuildWith));
-            SendActionToast(isActionSucessfull);
+            var diskToRebuildWith = _selectedDiskForRebuild.GetDiskModel();
+            var isActionSuccessful = await _volumeActions.RebuildVolumeAction.InvokeAsync((_model, diskToRebuildWith));
+            SendActionToast(isActionSuccessful);
             // Runs after the toast whether the rebuild succeeded or failed.
             Cancel();
         }
 
-        private void SendActionToast(bool isSucessfull)
+        private void SendActionToast(bool isSuccessful)
         {
             var actionTitle = ResourceKeys.rebuild_VolumeAction;
-            var actionMessage = isSucessfull ? ResourceKeys.action_Success : ResourceKeys.action_Failed;
+            var actionMessage = isSuccessful ? ResourceKeys.action_Success : ResourceKeys.action_Failed;
 
             _toast.SendInfo(_resourceFetcher.Fetch(actionTitle), _resourceFetcher.Fetch(actionMessage));
         }
@@ -164,8 +164,8 @@ namespace RstViewModels.Manage
                 // whether a disk is offered.
                 if (_diskForVolumeRebuildVerifier.Validate((disk, _model), out var _))
                 {
-                    var rebuildingDiskvm = new RAIDDiskViewModel(disk, _resourceFetcher);
-                    DiskToRebuildTo.Add(rebuildingDiskvm);
+                    var rebuildingDiskViewModel = new RAIDDiskViewModel(disk, _resourceFetcher);
+                    DiskToRebuildTo.Add(rebuildingDiskViewModel);
 
                 }
             }

@@ -145,10 +145,10 @@ namespace RstViewModels.Manage
             Cancel();
         }
 
-        void SendActionToast(bool isSuccessfull)
+        void SendActionToast(bool isSuccessful)
         {
             var title = _resourceFetcher.Fetch(ResourceKeys.RenameVolumeViewModel_title);
-            var message = isSuccessfull ?
+            var message = isSuccessful ?
                 string.Format(_resourceFetcher.Fetch(ResourceKeys.RenameVolumeViewModel_Success), Model.Name, NewName) :
                 string.Format(_resourceFetcher.Fetch(ResourceKeys.RenameVolume_Failure), Model.Name);
 

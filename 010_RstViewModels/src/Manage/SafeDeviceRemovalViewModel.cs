@@ -166,11 +166,11 @@ namespace RstViewModels.Manage
             return hybridDisks.SingleOrDefault(x => x.Id != _model.Id);
         }
 
-        private void SendActionToast(bool isActionSuccessfull)
+        private void SendActionToast(bool isActionSuccessful)
         {
-            var safeDevRemSucc = isActionSuccessfull ? ResourceKeys.safeDevRem_Success : ResourceKeys.safeDevRem_Failure;
+            var messageKey = isActionSuccessful ? ResourceKeys.safeDevRem_Success : ResourceKeys.safeDevRem_Failure;
 
-            _toast.SendInfo(_resourceFetcher.Fetch(ResourceKeys.SafeDeviceRemovalViewModel_Title), string.Format(_resourceFetcher.Fetch(safeDevRemSucc), _model.Model));
+            _toast.SendInfo(_resourceFetcher.Fetch(ResourceKeys.SafeDeviceRemovalViewModel_Title), string.Format(_resourceFetcher.Fetch(messageKey), _model.Model));
         }
 
         private void Cancel()

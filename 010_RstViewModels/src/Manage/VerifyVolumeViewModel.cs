@@ -105,10 +105,10 @@ namespace RstViewModels.Manage
             Cancel();
         }
 
-        void SendActionToast(bool isActionSuccessfull)
+        void SendActionToast(bool isActionSuccessful)
         {
             var actionTitle = ResourceKeys.verify_VolumeAction;
-            var actionMessage = isActionSuccessfull ? ResourceKeys.verifyVolume_Success : ResourceKeys.verifyVolume_Failed;
+            var actionMessage = isActionSuccessful ? ResourceKeys.verifyVolume_Success : ResourceKeys.verifyVolume_Failed;
 
             _toast.SendInfo(_resourceFetcher.Fetch(actionTitle), string.Format(_resourceFetcher.Fetch(actionMessage), _model.Name));
         }

@@ -484,10 +484,10 @@ namespace RstViewModels.Optane {
         public void SetDefaultContext() {
             // Only Enabled or Disabled is chosen, and the old page is not disposed here, unlike in
             // SwitchContext.
-            var defualtViewModel = this.Model.IsOptaneEnabled ? 
+            var defaultViewModel = this.Model.IsOptaneEnabled ? 
                 this._optaneContextDict[OptaneStatusEnum.Enabled](this, this.Model)
                 : this._optaneContextDict[OptaneStatusEnum.Disabled](this, this.Model);
-            this.CurrentChildViewModel = defualtViewModel;
+            this.CurrentChildViewModel = defaultViewModel;
         }
     }
 }

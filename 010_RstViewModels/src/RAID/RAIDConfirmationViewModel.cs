@@ -204,15 +204,10 @@ namespace RstViewModels.RAID
         {
             // This is a deferred query, so each enumeration builds new DiskViewModel instances;
             // the collection and the name list below get separate objects.
-            var diskModels = _config.SelectedDisks.Select(x =>
-            {
-                var viewModel = new DiskViewModel(
-                    x,
-                    y => new DiskPropertiesViewModel(y, _resourceFetcher, null),
-                    _resourceFetcher);
-
-                return viewModel;
-            });
+            var diskModels = _config.SelectedDisks.Select(x => new DiskViewModel(
+                x,
+                y => new DiskPropertiesViewModel(y, _resourceFetcher, null),
+                _resourceFetcher));
 
             var proposedArrayViewModel = new ProposedConfigurationViewModel()
             {
@@ -259,34 +254,34 @@ namespace RstViewModels.RAID
             _contextSwitcher.SetDefaultContext();
         }
 
-        private void SendCreateVolumeToast(bool isSuccessfull, IVolumeModel model)
+        private void SendCreateVolumeToast(bool isSuccessful, IVolumeModel model)
         {
             var toastTitle = _resourceFetcher.Fetch(ResourceKeys.RAID);
-            var toastBody = isSuccessfull
+            var toastBody = isSuccessful
                 ? string.Format(_resourceFetcher.Fetch(ResourceKeys.VOLUME_CREATE_INFO_TOAST_SUCCESS), model.Name)
                 : string.Format(_resourceFetcher.Fetch(ResourceKeys.VOLUME_CREATE_INFO_TOAST_FAILURE), _config.VolumeName);
 
             _toast.SendInfo(toastTitle, toastBody);
         }
 
-        private void SendWriteBackCacheToast(bool isSuccessfull, IVolumeModel model, VolumeCachePolicyEnum oldCachePolcy)
+        private void SendWriteBackCacheToast(bool isSuccessful, IVolumeModel model, VolumeCachePolicyEnum oldCachePolcy)
         {
             var toastTitle = _resourceFetcher.Fetch(ResourceKeys.CacheHeader);
             // Item2 is the text from the try-lookup and is used whether or not the lookup
             // succeeded.
             string valueFrom = _resourceFetcher.TryGetEnumString(oldCachePolcy).Item2;
             string valueTo = _resourceFetcher.TryGetEnumString(model.CachePolicy).Item2;
-            var toastBody = isSuccessfull
+            var toastBody = isSuccessful
                 ? string.Format(_resourceFetcher.Fetch(ResourceKeys.CACHE_CHANGE_INFO_TOAST_SUCCESS), valueFrom, valueTo)
                 : string.Format(_resourceFetcher.Fetch(ResourceKeys.CACHE_CHANGE_INFO_TOAST_FAILURE), valueFrom);
 
             _toast.SendInfo(toastTitle, toastBody);
         }
 
-        private void SendInitializeVolumeToast(bool isSuccessfull, IVolumeModel model)
+        private void SendInitializeVolumeToast(bool isSuccessful, IVolumeModel model)
         {
             var toastTitle = _resourceFetcher.Fetch(ResourceKeys.INITIALIZE);
-            var toastBody = isSuccessfull
+            var toastBody = isSuccessful
                 ? string.Format(_resourceFetcher.Fetch(ResourceKeys.VOLUME_INITIALIZE_INFO_TOAST_SUCCESS), model.Name)
                 : string.Format(_resourceFetcher.Fetch(ResourceKeys.VOLUME_INITIALIZE_INFO_TOAST_FAILURE), model.Name);
 

@@ -21,7 +21,7 @@ namespace RstViewModels.Components.Array
         private readonly IContextSwitcher<ArrayContextEnum, IArrayModel> _contextSwitcher;
 
         private readonly IVerifier<IArrayModel> _arrayDisksExpansionVerifier;
-        private readonly IVerifier<IArrayModel> _arrayVolumeExpansionVerifie;
+        private readonly IVerifier<IArrayModel> _arrayVolumeExpansionVerifier;
 
 
         public ArrayActionsViewModel(IArrayModel model, IArrayActions actions, IContextSwitcher<ArrayContextEnum,IArrayModel> contextSwitcher,
@@ -38,7 +38,7 @@ namespace RstViewModels.Components.Array
             _actions = actions;
             _contextSwitcher = contextSwitcher;
             _arrayDisksExpansionVerifier = arrayDisksExpansionVerifier;
-            _arrayVolumeExpansionVerifie = arrayVolumeExpansionVerifier;
+            _arrayVolumeExpansionVerifier = arrayVolumeExpansionVerifier;
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace RstViewModels.Components.Array
         /// </summary>
         public bool IsAddDiskToArrayVisible => _actions.AddDiskToArrayAction.IsSupported && _arrayDisksExpansionVerifier.Validate(_model);
 
-        public bool IsAddVolumeToArrayVisible => _actions.AddVolumeToArrayAction.IsSupported && _arrayVolumeExpansionVerifie.Validate(_model);
+        public bool IsAddVolumeToArrayVisible => _actions.AddVolumeToArrayAction.IsSupported && _arrayVolumeExpansionVerifier.Validate(_model);
 
         /// <summary>
         /// A new command object is created on every read of this property.

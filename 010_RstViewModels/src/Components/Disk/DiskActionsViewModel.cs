@@ -31,7 +31,7 @@ namespace RstViewModels.Components.Disk
             , IResourceFetcher resourceFetcher
             , IToast toast
         , [KeyFilter(VerifiersEnum.AvailableDiskVerifier)] IVerifier<IDiskModel> availableDiskVerifier
-            , [KeyFilter(VerifiersEnum.ClearMetadataVerifier)] IVerifier<IDiskModel> clearMetdataVerifier
+            , [KeyFilter(VerifiersEnum.ClearMetadataVerifier)] IVerifier<IDiskModel> clearMetadataVerifier
             , [KeyFilter(VerifiersEnum.SpareDiskVerifier)] IVerifier<IDiskModel> spareDiskVerifier
             , [KeyFilter(VerifiersEnum.MarkDiskAsNormal)] IVerifier<IDiskModel> markDiskAsNormalVerifier)
         {
@@ -40,7 +40,7 @@ namespace RstViewModels.Components.Disk
             _diskActions = diskActions;
             _spareDiskVerifier = spareDiskVerifier;
             _availableDiskVerifier = availableDiskVerifier;
-            _clearMetdataVerifier = clearMetdataVerifier;
+            _clearMetadataVerifier = clearMetadataVerifier;
             _contextSwitcher = contextSwitcher;
             _toast = toast;
             _resourceFetcher = resourceFetcher;
@@ -51,7 +51,7 @@ namespace RstViewModels.Components.Disk
             _diskActions.ThrowOnNull(nameof(_diskActions));
             _spareDiskVerifier.ThrowOnNull(nameof(_spareDiskVerifier));
             _availableDiskVerifier.ThrowOnNull(nameof(_availableDiskVerifier));
-            _clearMetdataVerifier.ThrowOnNull(nameof(_clearMetdataVerifier));
+            _clearMetadataVerifier.ThrowOnNull(nameof(_clearMetadataVerifier));
             _contextSwitcher.ThrowOnNull(nameof(_contextSwitcher));
             _toast.ThrowOnNull(nameof(_toast));
             _resourceFetcher.ThrowOnNull(nameof(_resourceFetcher));
@@ -86,7 +86,7 @@ namespace RstViewModels.Components.Disk
 
         public bool IsClearMetadataVisible
         {
-            get { return _diskActions.ClearMetadata.IsSupported && _clearMetdataVerifier.Validate(_diskModel); }
+            get { return _diskActions.ClearMetadata.IsSupported && _clearMetadataVerifier.Validate(_diskModel); }
         }
 
         public bool IsSupressSmartVisible
@@ -171,8 +171,8 @@ namespace RstViewModels.Components.Disk
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.MarkAsAvailable.InvokeAsync(_diskModel);
-            SendMarkAsAvailableToast(isSuccessfull);
+            var isSuccessful = await _diskActions.MarkAsAvailable.InvokeAsync(_diskModel);
+            SendMarkAsAvailableToast(isSuccessful);
 
             _isActionPending = false;
 
@@ -186,8 +186,8 @@ namespace RstViewModels.Components.Disk
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.SuppressSmart.InvokeAsync(_diskModel);
-            SendSupressSmartToast(isSuccessfull);
+            var isSuccessful = await _diskActions.SuppressSmart.InvokeAsync(_diskModel);
+            SendSupressSmartToast(isSuccessful);
 
             _isActionPending = false;
             OnPropertyChanged(string.Empty);
@@ -198,8 +198,8 @@ namespace RstViewModels.Components.Disk
             _isActionPending = true;
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _diskActions.MarkAsNormal.InvokeAsync(_diskModel);
-            SendActionToast(ResourceKeys.MARK_AS_NORMAL, isSuccessfull ? ResourceKeys.MARK_AS_NORMAL_SUCCESS : ResourceKeys.MARK_AS_NORMAL_FAIL);
+            var isSuccessful = await _diskActions.MarkAsNormal.InvokeAsync(_diskModel);
+            SendActionToast(ResourceKeys.MARK_AS_NORMAL, isSuccessful ? ResourceKeys.MARK_AS_NORMAL_SUCCESS : ResourceKeys.MARK_AS_NORMAL_FAIL);
 
             _isActionPending = false;
             OnPropertyChanged(string.Empty);
@@ -213,18 +213,18 @@ namespace RstViewModels.Components.Disk
             OnPropertyChanged(string.Empty);
         }
 
-        private void SendMarkAsAvailableToast(bool isSucessfull)
+        private void SendMarkAsAvailableToast(bool isSuccessful)
         {
             var titleKey = ResourceKeys.DisksPage_MarkAsAvailable_ModalTitle;
-            var contentKey = isSucessfull ? ResourceKeys.DisksPage_MarkAsAvailable_SuccessText : ResourceKeys.DisksPage_MarkAsAvailable_FailureText;
+            var contentKey = isSuccessful ? ResourceKeys.DisksPage_MarkAsAvailable_SuccessText : ResourceKeys.DisksPage_MarkAsAvailable_FailureText;
 
             SendActionToast(titleKey, contentKey);
         }
 
-        private void SendSupressSmartToast(bool isSucessfull)
+        private void SendSupressSmartToast(bool isSuccessful)
         {
             var titleKey = ResourceKeys.DiskSuppressMonitoring_ModalTitle;
-            var contentKey = isSucessfull ? ResourceKeys.DiskSuppressMonitoring_SuccessText : ResourceKeys.DiskSuppressMonitoring_FailureText;
+            var contentKey = isSuccessful ? ResourceKeys.DiskSuppressMonitoring_SuccessText : ResourceKeys.DiskSuppressMonitoring_FailureText;
 
             SendActionToast(titleKey, contentKey);
         }
@@ -290,7 +290,7 @@ namespace RstViewModels.Components.Disk
         private readonly IVerifier<IDiskModel> _spareDiskVerifier;
         private readonly IVerifier<IDiskModel> _markDiskAsNormalVerifier;
         private readonly IVerifier<IDiskModel> _availableDiskVerifier;
-        private readonly IVerifier<IDiskModel> _clearMetdataVerifier;
+        private readonly IVerifier<IDiskModel> _clearMetadataVerifier;
 
         private readonly IDiskModel _diskModel;
         private readonly IDiskActions _diskActions;

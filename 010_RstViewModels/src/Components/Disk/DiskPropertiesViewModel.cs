@@ -339,9 +339,7 @@ namespace RstViewModels.Components.Disk
                 System.IO.File.WriteAllText(xmlFilepath, xmlQuery);
             }
 
-            string path = $"/v:\"{xmlFilepath}\"";
-
-            return path;
+            return $"/v:\"{xmlFilepath}\"";
         }
 
         /// <summary>

@@ -257,8 +257,8 @@ namespace RstViewModels.Components.Volume
 
             OnPropertyChanged(string.Empty);
 
-            var isSuccessfull = await _volumeActions.MarkAsNormalAction.InvokeAsync(_model);
-            SendMarkAsNormalToast(isSuccessfull);
+            var isSuccessful = await _volumeActions.MarkAsNormalAction.InvokeAsync(_model);
+            SendMarkAsNormalToast(isSuccessful);
 
             _isActionPending = false;
             OnPropertyChanged(string.Empty);
@@ -291,10 +291,10 @@ namespace RstViewModels.Components.Volume
             SendWindowFlushingToast(isSuccess);
         }
 
-        private void SendMarkAsNormalToast(bool isSuccessfull)
+        private void SendMarkAsNormalToast(bool isSuccessful)
         {
             var titleKey = ResourceKeys.VolumesPage_MarkAsNormalModal_Title;
-            var contentKey = isSuccessfull ? ResourceKeys.VolumesPage_MarkAsNormalModal_SuccessText : ResourceKeys.VolumesPage_MarkAsNormalModal_FailureText;
+            var contentKey = isSuccessful ? ResourceKeys.VolumesPage_MarkAsNormalModal_SuccessText : ResourceKeys.VolumesPage_MarkAsNormalModal_FailureText;
 
             var title = _resourceFetcher.Fetch(titleKey);
             // The content resource is a format string whose first placeholder receives the volume
@@ -304,10 +304,10 @@ namespace RstViewModels.Components.Volume
             _toast.SendInfo(title, content);
         }
 
-        private void SendWindowFlushingToast(bool isSuccessfull)
+        private void SendWindowFlushingToast(bool isSuccessful)
         {
             var titleKey = ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_Title;
-            var contentKey = isSuccessfull ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_SuccessText : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_FailureText;
+            var contentKey = isSuccessful ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_SuccessText : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_FailureText;
 
             var stateKey = WindowFlushingBufferCheck.IsChecked == true ? ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_EnabledOption : ResourceKeys.VolumesPage_ModifyWindowWriteBackCacheModal_DisabledOption;
 
