@@ -289,12 +289,11 @@ namespace CyteVia.ActivityManagement
         /// </summary>
         private ErrorCode GetErrorCodeForPinning(IOptaneControllerModel optaneModel)
         {
-            ErrorCode failReason = ErrorCode.CONTROLLER_GENERIC_EXCEPTION;
+            ErrorCode failReason;
 
             if (!optaneModel.OptaneStatus.IsOptaneEnabled)
             {
-                failReason = ErrorCode.PINNING_DISABLED_IN_BIOS;
-                return failReason;
+                return ErrorCode.PINNING_DISABLED_IN_BIOS;
             }
 
             var pinningStatus = optaneModel.OptaneStatus.PinningStatus;

@@ -279,86 +279,82 @@ namespace CyteVia.Autofac
 
         private IEnumerable<IDiskModel> ResolveDiskModels(IComponentContext context)
         {
-            // The cache is cast to IModelsSet, so the registered ModelsCache must also implement
-            // that interface. If it does not, this throws InvalidCastException at resolve time.
-            return ((IModelsSet)context.Resolve<IModelsCache>()).DiskModels;
+            return context.Resolve<IModelsCache>().DiskModels;
         }
 
         private IEnumerable<IThirdPartyDiskModel> ResolveThirdPartyDiskModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).ThirdPartyDiskModels;
+            return context.Resolve<IModelsCache>().ThirdPartyDiskModels;
         }
 
         private IEnumerable<IVolumeModel> ResolveVolumeModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).VolumeModels;
+            return context.Resolve<IModelsCache>().VolumeModels;
         }
 
         private IEnumerable<IArrayModel> ResolveArrayModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).ArrayModels;
+            return context.Resolve<IModelsCache>().ArrayModels;
         }
 
         private IEnumerable<IControllerModel> ResolveControllerModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).ControllerModels;
+            return context.Resolve<IModelsCache>().ControllerModels;
         }
 
         private IEnumerable<IThirdPartyControllerModel> ResolveThirdPartyControllerModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).ThirdPartyControllerModels;
+            return context.Resolve<IModelsCache>().ThirdPartyControllerModels;
         }
 
         private IEnumerable<IOptaneDiskPairModel> ResolveOptaneDiskPairModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).OptaneDiskPairModels;
+            return context.Resolve<IModelsCache>().OptaneDiskPairModels;
         }
 
         private IEnumerable<IOptaneStatus> ResolveOptaneStatus(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).OptaneStatusModels;
+            return context.Resolve<IModelsCache>().OptaneStatusModels;
         }
 
         private IEnumerable<IOptaneControllerModel> ResolveOptaneControllers(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).OptaneControllerModels;
+            return context.Resolve<IModelsCache>().OptaneControllerModels;
         }
 
         private IEnumerable<IVolatileOptaneMigrationModel> ResolveVolatileOptaneMigrationModels(IComponentContext context)
         {
-            // The volatile collections come through IVolatileModelsSet rather than IModelsSet. The
-            // same cache instance must implement both interfaces.
-            return ((IVolatileModelsSet)context.Resolve<IModelsCache>()).VolatileOptaneMigrationModels;
+            return context.Resolve<IModelsCache>().VolatileOptaneMigrationModels;
         }
 
         private IEnumerable<IVolumeVolatileModel> ResolveVolumeVolatileModels(IComponentContext context)
         {
-            return ((IVolatileModelsSet)context.Resolve<IModelsCache>()).VolumeVolatileModels;
+            return context.Resolve<IModelsCache>().VolumeVolatileModels;
         }
 
         private IEnumerable<IOptaneOptimizationInfoModel> ResolveVolatileOptaneOptimizationModels(IComponentContext context)
         {
-            return ((IVolatileModelsSet)context.Resolve<IModelsCache>()).VolatileOptaneOptimizationModels;
+            return context.Resolve<IModelsCache>().VolatileOptaneOptimizationModels;
         }
 
         private IEnumerable<IPortModel> ResolvePortModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).PortModels;
+            return context.Resolve<IModelsCache>().PortModels;
         }
 
         private IEnumerable<ISystemInfoModel> ResolveSystemInfoModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).SystemInfoModels;
+            return context.Resolve<IModelsCache>().SystemInfoModels;
         }
 
         private IEnumerable<IATAPIDeviceModel> ResolveATAPIDeviceModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).ATAPIDeviceModels;
+            return context.Resolve<IModelsCache>().ATAPIDeviceModels;
         }
 
         private IEnumerable<IHybridDiskModel> ResolveHybridDiskModels(IComponentContext context)
         {
-            return ((IModelsSet)context.Resolve<IModelsCache>()).HybridDiskModels;
+            return context.Resolve<IModelsCache>().HybridDiskModels;
         }
 
         #endregion

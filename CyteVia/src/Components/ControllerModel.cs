@@ -168,9 +168,9 @@ namespace CyteVia.Components
             }
             catch (ArgumentOutOfRangeException)
             {
-                // Zero stands for no default. An unknown level throws KeyNotFoundException, which
-                // this catch does not handle.
-                return (StripSizeEnum)0;
+                // An unknown strip size stands for no default. An unknown level throws
+                // KeyNotFoundException, which this catch does not handle.
+                return StripSizeEnum.StripSizeUnknown;
             }
         }
 

@@ -32,7 +32,7 @@ namespace CyteVia.Exceptions
         /// keeps its number rather than becoming Unknown.
         /// </summary>
         public HsaException(COMException comException)
-            : this(CastToErrorCode(comException.HResult), ProcessComExceptionMessage(comException.Message), (Exception)comException, false)
+            : this(CastToErrorCode(comException.HResult), ProcessComExceptionMessage(comException.Message), comException, false)
         {
         }
 

@@ -83,7 +83,7 @@ namespace CyteVia.Verifiers
             //Check that the RemainingVolumeSlots are greater than 0
             //Check that the numberOfPhysicalDisks are less than the controllerModel
             //TotalDisksSupported 
-            if (param.RemainingVolumeSlots > 0 && numberOfDisks < (uint)param.TotalDisksSupported)
+            if (param.RemainingVolumeSlots > 0 && numberOfDisks < param.TotalDisksSupported)
             {
                 // Both the state and the out value are set on this path, so a result left over
                 // from an earlier failed call does not persist.

@@ -674,8 +674,8 @@ namespace RstViewModels.Components
 			NativeCommandQueuing = _model.HasNcqSupport == true ? _resourceFetcher.Fetch(ResourceKeys.TYes) : _resourceFetcher.Fetch(ResourceKeys.TNo);
 			TransferRate = GetTransferRate();
 			// The casts to ulong let BytesFormatter take the sector sizes.
-			PhysicalSectorSize = BytesFormatter.Format((ulong)_model.PhysicalSectorSize);
-			LogicalSectorSize = BytesFormatter.Format((ulong)_model.LogicalSectorSize);
+			PhysicalSectorSize = BytesFormatter.Format(_model.PhysicalSectorSize);
+			LogicalSectorSize = BytesFormatter.Format(_model.LogicalSectorSize);
 
 			if (_model.State == DiskStateEnum.DiskStateFailed)
 			{

@@ -159,11 +159,11 @@ namespace RstViewModels.Components
             // Sector sizes are shown as formatted byte counts, or the "unknown" text when the
             // model has no value.
             PhysicalSectorSize = _model.PhysicalSectorSize.HasValue
-                                     ? BytesFormatter.Format((ulong)_model.PhysicalSectorSize.Value)
+                                     ? BytesFormatter.Format(_model.PhysicalSectorSize.Value)
                                      : _resourceFetcher.Fetch(ResourceKeys.ReportUnknown);
 
             LogicalSectorSize = _model.LogicalSectorSize.HasValue
-                                    ? BytesFormatter.Format((ulong)_model.LogicalSectorSize.Value)
+                                    ? BytesFormatter.Format(_model.LogicalSectorSize.Value)
                                     : _resourceFetcher.Fetch(ResourceKeys.ReportUnknown);
 
             // The warning is shown exactly when safe device removal is reported as off.

@@ -107,7 +107,7 @@ namespace RstViewModels.Components
             {
                 // Rebuild is allowed only when the verifier passes; its error list is thrown away
                 // here.
-                return _volumeRebuildVerifier.Validate(_model, out IEnumerable<ErrorCode> validationErrors);
+                return _volumeRebuildVerifier.Validate(_model, out _);
             }
 
         }
@@ -350,11 +350,11 @@ namespace RstViewModels.Components
             BlocksWithMediaErrors = _model.BadBlocks.ToString();
 
             PhysicalSectorSize = _model.PhysicalSectorSize.HasValue
-                                     ? BytesFormatter.Format((ulong)_model.PhysicalSectorSize.Value)
+                                     ? BytesFormatter.Format(_model.PhysicalSectorSize.Value)
                                      : _resourceFetcher.Fetch(ResourceKeys.ReportUnknown);
 
             LogicalSectorSize = _model.LogicalSectorSize.HasValue
-                                    ? BytesFormatter.Format((ulong)_model.LogicalSectorSize.Value)
+                                    ? BytesFormatter.Format(_model.LogicalSectorSize.Value)
                                     : _resourceFetcher.Fetch(ResourceKeys.ReportUnknown);
             DataStripSize = _resourceFetcher.GetEnumString(_model.StripSize);
 

@@ -99,8 +99,8 @@ namespace RstViewModels.Components.Volume
             BlocksWithMediaErrors = _model.BadBlocks.ToString();
             // Sector sizes are optional; when absent a "not available" resource string is shown
             // instead of a formatted size.
-            PhysicalSectorSize = _model.PhysicalSectorSize.HasValue ? BytesFormatter.Format((ulong)_model.PhysicalSectorSize.Value) : _resourceFetcher.Fetch(ResourceKeys.VolumesPage_ValueNotAvailableTooltip);
-            LogicalSectorSize = _model.LogicalSectorSize.HasValue ? BytesFormatter.Format((ulong)_model.LogicalSectorSize.Value) : _resourceFetcher.Fetch(ResourceKeys.VolumesPage_ValueNotAvailableTooltip);
+            PhysicalSectorSize = _model.PhysicalSectorSize.HasValue ? BytesFormatter.Format(_model.PhysicalSectorSize.Value) : _resourceFetcher.Fetch(ResourceKeys.VolumesPage_ValueNotAvailableTooltip);
+            LogicalSectorSize = _model.LogicalSectorSize.HasValue ? BytesFormatter.Format(_model.LogicalSectorSize.Value) : _resourceFetcher.Fetch(ResourceKeys.VolumesPage_ValueNotAvailableTooltip);
             DataStripSize = _resourceFetcher.GetEnumString(_model.StripSize);
             IsInitialized = _model.IsInitialized ? _resourceFetcher.Fetch(ResourceKeys.VolumesPage_VolumeDetails_YesText) : _resourceFetcher.Fetch(ResourceKeys.VolumesPage_VolumeDetails_NoText);
             // Progress is appended verbatim, e.g. 42 becomes "42%".

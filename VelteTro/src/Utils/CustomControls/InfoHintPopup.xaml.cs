@@ -21,7 +21,7 @@ namespace VelteTro.Utils.CustomControls
 
         public object HintContent
         {
-            get { return (object)GetValue(HintContentProperty); }
+            get { return GetValue(HintContentProperty); }
             set { SetValue(HintContentProperty, value); }
         }
 
