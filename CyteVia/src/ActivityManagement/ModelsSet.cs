@@ -375,13 +375,13 @@ namespace CyteVia.ActivityManagement
         private void ResolveOptaneControllers(IRstData data)
         {
             _optaneControllerModels = new List<IOptaneControllerModel>();
-            var controllerModelsWithOpteneFeature = _controllerModels.Where(c => c.IsFeatureSupported(ControllerFeaturesEnum.IsOptaneAccelerationAvailable));
+            var controllerModelsWithOptaneFeature = _controllerModels.Where(c => c.IsFeatureSupported(ControllerFeaturesEnum.IsOptaneAccelerationAvailable));
 
             // The join keeps only Optane info entries whose controller has a model and supports
             // acceleration. An entry whose controller has no disks has no controller model and is
             // dropped.
             var correctControllerAndOptaneInfoPairs = data.OptaneInfoList
-                .Join(controllerModelsWithOpteneFeature,
+                .Join(controllerModelsWithOptaneFeature,
                       info => info.ControllerID,
                       controller => controller.Id,
                       (info, controller) => info);
@@ -457,15 +457,15 @@ namespace CyteVia.ActivityManagement
         private void ResolveHybridDiskModels(IEnumerable<IHybridDiskSet> hybridDisksSet)
         {
             _hybridDiskModels = new List<IHybridDiskModel>();
-            foreach (var hybirdDiskDataModel in hybridDisksSet)
+            foreach (var hybridDiskDataModel in hybridDisksSet)
             {
                 // DiskModels holds only hard drives, so optical drives are never candidates for
                 // the cache or storage role.
                 var cacheDiskModel = DiskModels.FirstOrDefault(x => x.HybridNvmeDiskType == HybridNvmeDiskType.Cache
-                                                                    && hybirdDiskDataModel.DiskIds.ContainsAny(y => y == x.Id));
+                                                                    && hybridDiskDataModel.DiskIds.ContainsAny(y => y == x.Id));
 
                 var storageDiskModel = DiskModels.FirstOrDefault(x => x.HybridNvmeDiskType == HybridNvmeDiskType.Storage
-                                                                      && hybirdDiskDataModel.DiskIds.ContainsAny(y => y == x.Id));
+                                                                      && hybridDiskDataModel.DiskIds.ContainsAny(y => y == x.Id));
 
                 // A hybrid set is built when at least one side is found. The other side may then
                 // be null inside the tuple passed on.
@@ -479,7 +479,7 @@ namespace CyteVia.ActivityManagement
 
                     var hybridDiskModel = _scope.Resolve<IHybridDiskModel>(new TypedParameter(typeof((IDiskModel, IDiskModel)),
                                                                                               (cacheDiskModel, storageDiskModel)),
-                                                                           new TypedParameter(typeof(IHybridDiskSet), hybirdDiskDataModel),
+                                                                           new TypedParameter(typeof(IHybridDiskSet), hybridDiskDataModel),
                                                                            new TypedParameter(typeof(IOptaneControllerModel), optaneDiskPairModel));
 
                     _hybridDiskModels.Add(hybridDiskModel);

@@ -26,7 +26,7 @@ namespace CyteVia.ActivityManagement
         private Func<PinApplication, IPinnedItem> _pinnedItemAppFunc;
         private Func<PinFile, IPinnedItem> _pinnedItemFileFunc;
         private NLog.ILogger _logger;
-        private CancellationTokenSource _cancelationTokenSource;
+        private CancellationTokenSource _cancellationTokenSource;
         private bool _isPinningAvailable = false;
         private IRefreshAction _refreshAction;
      
@@ -46,12 +46,12 @@ namespace CyteVia.ActivityManagement
             _pinnedItemAppFunc = pinnedItemAppFunc;
             _pinnedItemFileFunc = pinnedItemFileFunc;
             _logger = logger;
-            _cancelationTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = new CancellationTokenSource();
             _refreshAction = refreshAction;
 
             // Starts the background availability poll from the constructor; it keeps running until
             // Dispose.
-            CheckPinningServiceAvailibility();
+            CheckPinningServiceAvailability();
         }
 
         public async Task<IEnumerable<IPinnedItem>> GetPinnedItems()
@@ -171,7 +171,7 @@ namespace CyteVia.ActivityManagement
         /// </summary>
         public void Dispose()
         {
-            _cancelationTokenSource.Cancel(true);
+            _cancellationTokenSource.Cancel(true);
         }
 
         /// <summary>
@@ -341,9 +341,9 @@ namespace CyteVia.ActivityManagement
         /// transition, true when the check passes and false when it throws. Because the flag starts
         /// false, the first successful check raises true.
         /// </summary>
-        private async void CheckPinningServiceAvailibility()
+        private async void CheckPinningServiceAvailability()
         {
-            await PeriodicTask.Run(TimeSpan.FromSeconds(5), _cancelationTokenSource.Token, () => 
+            await PeriodicTask.Run(TimeSpan.FromSeconds(5), _cancellationTokenSource.Token, () => 
             {
                 try
                 {

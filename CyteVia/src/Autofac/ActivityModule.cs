@@ -182,7 +182,7 @@ namespace CyteVia.Autofac
                 // holding one fixed at registration.
                 var refresh = args.Resolve<System.Func<IRefreshAction>>();
                 Expression<System.Func<uint, uint>> volumeDeleteExpression = id => rstActions.VolumeDelete(id);
-                Expression<System.Func<uint, uint>> volumeInitializExpression = id => rstActions.VolumeInitialize(id);
+                Expression<System.Func<uint, uint>> volumeInitializeExpression = id => rstActions.VolumeInitialize(id);
                 Expression<System.Func<uint, bool, uint>> volumeVerifyExpression = (id, repair) => rstActions.VolumeVerify(id, repair);
                 Expression<System.Func<uint, uint>> volumeCancelVerifyExpression = id => rstActions.VolumeCancelVerify(id);
                 // Expansion always passes 0 as the second argument to VolumeExpand, so callers
@@ -207,7 +207,7 @@ namespace CyteVia.Autofac
                 return new VolumeActions(
                     actionInvoker,
                     new DeleteVolumeAction(actionInvoker, volumeDeleteExpression, eventAsyncAwaiter, volumeModelsResolver, refresh),
-                    new InitializeVolumeAction(actionInvoker, volumeInitializExpression, eventAsyncAwaiter, volumeModelsResolver, refresh),
+                    new InitializeVolumeAction(actionInvoker, volumeInitializeExpression, eventAsyncAwaiter, volumeModelsResolver, refresh),
                     new RenameVolumeAction(actionInvoker, renameVolumeExpression, eventAsyncAwaiter, volumeModelsResolver, refresh),
                     new SetVolumeCachePolicyAction(actionInvoker, setCachePolicyExpression, refresh, volumeModelsResolver),
                     new VerifyVolumeAction(actionInvoker, volumeVerifyExpression, eventAsyncAwaiter, volumeModelsResolver, refresh),

@@ -240,7 +240,7 @@ namespace CyteVia.Autofac
 
         #endregion
 
-        #region Methodds
+        #region Methods
 
         /// <summary>
         /// Expects three TypedParameters in order: the IOptaneDiskPair, the slow disk model and the

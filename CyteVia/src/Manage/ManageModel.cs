@@ -51,14 +51,14 @@ namespace CyteVia.Manage
                              Func<IEnumerable<IPortModel>> emptyPortModelsFunc,
                              IRefreshAction refreshAction,
                              Func<IEnumerable<IOptaneControllerModel>> optaneControllerModelsFunc,
-                             Func<IEnumerable<IATAPIDeviceModel>> atapDevicesModelsFunc)
+                             Func<IEnumerable<IATAPIDeviceModel>> atapiDeviceModelsFunc)
         {
             _refreshAction = refreshAction;
             _diskModelsFunc = diskModelsFunc;
             _arrayModelsFunc = arrayModelsFunc;
             _portModelsFunc = emptyPortModelsFunc;
             _optaneControllerModelsFunc = optaneControllerModelsFunc;
-            _atapiDeviceModelsFunc = atapDevicesModelsFunc;
+            _atapiDeviceModelsFunc = atapiDeviceModelsFunc;
             
             // Only free disks and empty ports are kept. The filters are deferred, so they are
             // applied again each time the collections are enumerated.

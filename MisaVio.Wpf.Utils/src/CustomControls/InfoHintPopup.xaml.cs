@@ -111,8 +111,8 @@ namespace MisaVio.Wpf.Utils.CustomControls
             // exists.
             if (string.IsNullOrEmpty(AutomationProperties.GetName(this)))
             {
-                var contnetAPN = GetTextFromContent(HintContent);
-                AutomationProperties.SetName(this, contnetAPN);
+                var automationName = GetTextFromContent(HintContent);
+                AutomationProperties.SetName(this, automationName);
             }
         }
     }

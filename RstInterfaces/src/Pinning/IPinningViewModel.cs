@@ -22,7 +22,7 @@ namespace RstInterfaces.Pinning
         /// Already formatted as text for display.
         /// </summary>
         string RemainingFileCacheSpaceGB { get; }
-        void PinnItems(IEnumerable<IPinnedItem> itemsToPin);
+        void PinItems(IEnumerable<IPinnedItem> itemsToPin);
         string PinningInfoMessage { get; }
         bool IsEnabled { get; }
         /// <summary>

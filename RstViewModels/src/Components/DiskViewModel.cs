@@ -37,7 +37,7 @@ namespace RstViewModels.Components
 		string _dataCache;
 		string _nativeCommandQueuing;
 		string _transferRate;
-		string _phisicalSectorSize;
+		string _physicalSectorSize;
 		string _logicalSectorSize;
 		string _pcieBusWidth;
 		string _pcieBusSpeed;
@@ -404,12 +404,12 @@ namespace RstViewModels.Components
 		}
 		public string PhysicalSectorSize
 		{
-			get { return _phisicalSectorSize; }
+			get { return _physicalSectorSize; }
 			set
 			{
-				if (_phisicalSectorSize != value)
+				if (_physicalSectorSize != value)
 				{
-					_phisicalSectorSize = value;
+					_physicalSectorSize = value;
 					OnPropertyChanged(nameof(PhysicalSectorSize));
 				}
 			}

@@ -22,9 +22,9 @@ namespace RstViewModels.Components
         public StorageStatusViewModel(IEnumerable<ISystemInfoModel> systemInfoModel, IResourceFetcher resourceFetcher)
         {
             _resourceFetcher = resourceFetcher;
-            (ISystemInfoModel model, bool endevourSucceeded) = systemInfoModel.TrySingleOrDefault();
+            (ISystemInfoModel model, bool found) = systemInfoModel.TrySingleOrDefault();
 
-            if(endevourSucceeded)
+            if(found)
             {
                 _status = model.SystemStatus;
             }

@@ -264,12 +264,12 @@ namespace RstViewModels.RAID
             _toast.SendInfo(toastTitle, toastBody);
         }
 
-        private void SendWriteBackCacheToast(bool isSuccessful, IVolumeModel model, VolumeCachePolicyEnum oldCachePolcy)
+        private void SendWriteBackCacheToast(bool isSuccessful, IVolumeModel model, VolumeCachePolicyEnum oldCachePolicy)
         {
             var toastTitle = _resourceFetcher.Fetch(ResourceKeys.CacheHeader);
             // Item2 is the text from the try-lookup and is used whether or not the lookup
             // succeeded.
-            string valueFrom = _resourceFetcher.TryGetEnumString(oldCachePolcy).Item2;
+            string valueFrom = _resourceFetcher.TryGetEnumString(oldCachePolicy).Item2;
             string valueTo = _resourceFetcher.TryGetEnumString(model.CachePolicy).Item2;
             var toastBody = isSuccessful
                 ? string.Format(_resourceFetcher.Fetch(ResourceKeys.CACHE_CHANGE_INFO_TOAST_SUCCESS), valueFrom, valueTo)

@@ -35,7 +35,7 @@ namespace CyteVia.ActivityManagement.Actions
                              IAction<(IVolumeModel volume, bool isOn)> setVolumeWindowFlushingAction,
                              IAction<IVolumeModel> cancelVolumeAction,
                              IAction<IVolumeModel> markAsNormalVolumeAction,
-                             IAction<(IVolumeModel volumed, StripSizeEnum stripSize, RaidLevelEnum raidLevel, IEnumerable<IDiskModel> disksIds)> volumeRaidChangeAction,
+                             IAction<(IVolumeModel volume, StripSizeEnum stripSize, RaidLevelEnum raidLevel, IEnumerable<IDiskModel> disksIds)> volumeRaidChangeAction,
                              IAction<(IVolumeModel volume, IDiskModel disk)> rebuildVolumeAction) : base(actionInvoker)
         {
             // Parameter order differs from property order, so the names, not the positions, decide

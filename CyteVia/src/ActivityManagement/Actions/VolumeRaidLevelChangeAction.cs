@@ -77,7 +77,7 @@ namespace CyteVia.ActivityManagement.Actions
             {
                 // The event wait starts before the driver call so that a VolumeChgMigration raised
                 // during the call is not missed.
-                var eventAwatiTask = AwaitOnEvent(VolumeChgMigration, _refreshActionFunc?.Invoke());
+                var eventAwaitTask = AwaitOnEvent(VolumeChgMigration, _refreshActionFunc?.Invoke());
                 // The disk models are converted to a list of Ids because the driver signature
                 // takes List<uint>.
                 List<uint> disksIds = args.disksIds.Select(x => x.Id).ToList();
@@ -86,13 +86,13 @@ namespace CyteVia.ActivityManagement.Actions
                 {
                     // The refreshed arrays are read only once the migration event has been
                     // received.
-                    await eventAwatiTask;
-                    (var parentArray, var arrayRetriveResult) = _arraysModelsFunc.Invoke().TrySingleOrDefault(x => x.Id == args.volumeModel.ArrayId);
+                    await eventAwaitTask;
+                    (var parentArray, var arrayRetrieveResult) = _arraysModelsFunc.Invoke().TrySingleOrDefault(x => x.Id == args.volumeModel.ArrayId);
                     // The call fails when no single array matches the volume's ArrayId, or when
                     // more than one does.
-                    if (arrayRetriveResult)
+                    if (arrayRetrieveResult)
                     {
-                        (var parentVolume, var volumeRetriveResult) = parentArray.Volumes.TrySingleOrDefault(x => x.Id == args.volumeModel.Id);
+                        (var parentVolume, var volumeRetrieveResult) = parentArray.Volumes.TrySingleOrDefault(x => x.Id == args.volumeModel.Id);
 
                         // A null Disks collection on the array makes the result false.
                         var arrayDisks = parentArray.Disks?.Select(x => x.Id);
@@ -101,7 +101,7 @@ namespace CyteVia.ActivityManagement.Actions
                             // Every requested disk has to belong to the array by now. An empty
                             // request passes this check.
                             var changeExecuted = disksIds.All(x => arrayDisks.Contains(x));
-                            if (volumeRetriveResult && changeExecuted)
+                            if (volumeRetrieveResult && changeExecuted)
                             {
                                 // Success is judged on the refreshed volume: both the strip size
                                 // and the RAID level must equal the requested values.

@@ -24,7 +24,7 @@ namespace CyteVia.ActivityManagement.Events
         private IResourceFetcher _resourceFetcher;
         private IToast _toast;
         private bool _launchToast;
-        private CancellationTokenSource _cancelationTokenSource;
+        private CancellationTokenSource _cancellationTokenSource;
 
         public EventAsyncAwaiter(IRstAnyEventProvider eventProvider, ILogger logger, IToast toast, IResourceFetcher resourceFetcher)
         {
@@ -40,7 +40,7 @@ namespace CyteVia.ActivityManagement.Events
             // Each wait starts with an empty set, a new token source and its own subscription, so
             // events from an earlier wait do not count and an earlier wait's end does not end it.
             _currentEvents = new List<RstEvents>();
-            _cancelationTokenSource = new CancellationTokenSource();
+            _cancellationTokenSource = new CancellationTokenSource();
             _eventProvider.RstAnyEvent += OnAnyEvent;
             _expectedEvent = expectedEvent;
             _launchToast = launchToast;
@@ -57,9 +57,9 @@ namespace CyteVia.ActivityManagement.Events
         {
             try
             {
-                var delayTask = Task.Delay(waitingTime, _cancelationTokenSource.Token);
+                var delayTask = Task.Delay(waitingTime, _cancellationTokenSource.Token);
                 // Checks every 500 ms, so the default 5 seconds allows about ten checks.
-                var periodicCheckingTask = PeriodicTask.Run(TimeSpan.FromMilliseconds(500), _cancelationTokenSource.Token, HandleEventUsingToast);
+                var periodicCheckingTask = PeriodicTask.Run(TimeSpan.FromMilliseconds(500), _cancellationTokenSource.Token, HandleEventUsingToast);
 
                 var completed = await Task.WhenAny(delayTask, periodicCheckingTask);
 
@@ -67,12 +67,12 @@ namespace CyteVia.ActivityManagement.Events
                 // by itself mean a timeout. The event set is checked again to decide.
                 if (completed.Id == delayTask.Id && !_currentEvents.Any(x => x == _expectedEvent))
                 {
-                    _cancelationTokenSource.Cancel();
+                    _cancellationTokenSource.Cancel();
                     _logger.Warn("Expected event " + _expectedEvent.ToString() + " was not received.");
                     return false;
                 }
 
-                _cancelationTokenSource.Cancel();
+                _cancellationTokenSource.Cancel();
                 _logger.Info("Received expexcted event: " + _expectedEvent.ToString());
                 return true;
             }
@@ -94,7 +94,7 @@ namespace CyteVia.ActivityManagement.Events
                 // Collection stops as soon as the expected event is seen, and the cancel below
                 // ends the wait.
                 _eventProvider.RstAnyEvent -= OnAnyEvent;
-                _cancelationTokenSource.Cancel(false);
+                _cancellationTokenSource.Cancel(false);
                 if (_launchToast)
                 {
                     _toast.SendInfo(_resourceFetcher.Fetch(ResourceKeys.Expected_event_occured), _resourceFetcher.Fetch(_expectedEvent.ToString()));

@@ -286,7 +286,7 @@ namespace RstViewModels.Components.Disk
             Usage = _resourceFetcher.GetEnumString(_model.Usage);
             Size = BytesFormatter.Format(_model.TotalSize);
             Header = GetHeader();
-            DiskAddressString = GetDiskAddresString();
+            DiskAddressString = GetDiskAddressString();
             PortLocation = GetPortLocation();
             EventViewerQueryPath = GetEventViewerPath();
             Type = GetModelType();
@@ -346,7 +346,7 @@ namespace RstViewModels.Components.Disk
         /// A missing disk shows the not-available text for both controller and port instead of its
         /// address values.
         /// </summary>
-        private string GetDiskAddresString()
+        private string GetDiskAddressString()
         {
             if (_model.State == DiskStateEnum.NoDisk)
             {
