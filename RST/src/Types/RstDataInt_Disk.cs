@@ -1,5 +1,0 @@
-using RstHsaMwRpcClientInterface;
-
-namespace RST.Types
-{
-}
