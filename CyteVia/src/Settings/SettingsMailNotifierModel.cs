@@ -62,14 +62,14 @@ namespace CyteVia.Settings
             Recipients = new List<string>();
             MaxRecipientsCapacity = MAX_RECIPIENTS_CAPACITY;
 
-            AvaiableDeviceTypes = new List<DeviceTypeEnum>()
+            AvailableDeviceTypes = new List<DeviceTypeEnum>()
             {
                 DeviceTypeEnum.Switch,
                 DeviceTypeEnum.AccessPoint,
                 DeviceTypeEnum.Controller,
             };
 
-            AvaiableSeverities = new List<SeverityEnum>()
+            AvailableSeverities = new List<SeverityEnum>()
             {
                 SeverityEnum.Critical,
                 SeverityEnum.Major,
@@ -104,9 +104,9 @@ namespace CyteVia.Settings
 
         public SeverityEnum Severities { get; set; }
 
-        public IEnumerable<DeviceTypeEnum> AvaiableDeviceTypes { get; }
+        public IEnumerable<DeviceTypeEnum> AvailableDeviceTypes { get; }
 
-        public IEnumerable<SeverityEnum> AvaiableSeverities { get; }
+        public IEnumerable<SeverityEnum> AvailableSeverities { get; }
 
         /// <summary>
         /// The extra delay after installation gives the new service time to settle before callers

@@ -24,10 +24,10 @@ namespace RstInterfaces.Settings
         /// </summary>
         DeviceTypeEnum DeviceTypes { get; set; }
 
-        IEnumerable<DeviceTypeEnum> AvaiableDeviceTypes { get; }
+        IEnumerable<DeviceTypeEnum> AvailableDeviceTypes { get; }
 
         SeverityEnum Severities { get; set; }
-        IEnumerable<SeverityEnum> AvaiableSeverities { get; }
+        IEnumerable<SeverityEnum> AvailableSeverities { get; }
 
         /// <summary>
         /// Returns false when the configuration could not be written.
